@@ -1,0 +1,6 @@
+public class BJSeat
+{
+	public BJUserHand[] Hands { get { return hands; } }
+
+	private BJUserHand[] hands;
+}

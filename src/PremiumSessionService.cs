@@ -1,0 +1,12 @@
+using SyreRia;
+
+public class PremiumSessionService : SessionService
+{
+    protected override int TokenExpireTime
+    {
+        get
+        {
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace SyreRia
+{
+	public class AirportIosPlatformConnector : AbstractPlatformConnector
+	{
+		public AirportIosPlatformConnector ()
+		{
+		}
+	}
+}

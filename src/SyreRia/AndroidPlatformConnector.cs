@@ -1,0 +1,10 @@
+namespace SyreRia
+{
+	public class AndroidPlatformConnector :AbstractPlatformConnector
+	{
+		public AndroidPlatformConnector ()
+		{
+		
+		}
+	}
+}

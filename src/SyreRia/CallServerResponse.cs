@@ -1,0 +1,24 @@
+namespace SyreRia
+{
+	public class CallServerResponse : BaseFloResponse
+	{
+		private string message;
+
+		public CallServerResponse ()
+		{
+		}
+
+		public string Message
+		{
+			get
+			{
+				return message;
+			}
+
+			set
+			{
+				message = value;
+			}
+		}
+	}
+}

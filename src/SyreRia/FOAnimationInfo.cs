@@ -1,0 +1,5 @@
+using System.Linq.Expressions;
+
+namespace SyreRia {
+    public abstract class FOAnimationInfo {}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace SyreRia
+{
+	public class FOMilesPayPage : FOAbstractPage
+	{
+	}
+}

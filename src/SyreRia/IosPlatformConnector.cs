@@ -1,0 +1,10 @@
+namespace SyreRia
+{
+	public class IosPlatformConnector :AbstractPlatformConnector
+	{
+		public IosPlatformConnector ()
+		{
+		
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using Newtonsoft.Json;
+
+namespace SyreRia
+{
+    public class PapiFoodOrderDetails
+    {
+        private FoodOrderItem[] items;
+
+        public PapiFoodOrderDetails()
+        {
+        }
+
+        [JsonProperty("items")]
+        public FoodOrderItem[] Items
+        {
+            get { return items; }
+            set { items = value; }
+        }
+    }
+}

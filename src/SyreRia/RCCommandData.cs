@@ -1,0 +1,7 @@
+namespace SyreRia {
+	
+	public class RCCommandData : WebPopupData {
+
+	}
+
+}

@@ -1,0 +1,9 @@
+namespace SyreRia
+{
+	public class RewardClaim : BaseEntity
+	{
+
+		public RewardClaim() {}
+
+	}
+}

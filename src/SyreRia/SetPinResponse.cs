@@ -1,0 +1,9 @@
+namespace SyreRia
+{
+	public class SetPinResponse:BaseFloResponse
+	{
+		public SetPinResponse()
+		{
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace SyreRia
+{
+	public class SetTipAmountResponse:BaseFloResponse
+	{
+		public SetTipAmountResponse()
+		{
+		}
+	}
+}

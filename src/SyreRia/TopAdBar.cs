@@ -1,0 +1,9 @@
+using UnityEngine;
+ 
+namespace SyreRia
+{
+public class TopAdBar : MonoBehaviour
+{
+    protected virtual void Awake() { }
+}
+}

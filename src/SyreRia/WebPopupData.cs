@@ -1,0 +1,6 @@
+namespace SyreRia
+{
+	public class WebPopupData
+    {
+	}
+}
