@@ -1,0 +1,106 @@
+// Part of the Unity engine stand-in: the typed commands, the user's input and the screen.
+//   show [NAME]               the active objects as an indented tree, with what their components show
+//   call Type.Method [args]   a public method of the first active component of that type
+//   wait SECONDS              lets the loop run before the next command
+//   quit
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    static class Commands
+    {
+        internal static void Run(string line)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) return;
+            string[] parts = line.Split(new[] { ' ' }, 2);
+            string verb = parts[0], rest = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (verb)
+            {
+                case "show":
+                    Show(rest);
+                    break;
+                case "call":
+                    Call(rest);
+                    break;
+                case "wait":
+                    Player.Wait(float.Parse(rest, CultureInfo.InvariantCulture));
+                    break;
+                case "quit":
+                    Player.Quit();
+                    break;
+                default:
+                    Player.Out.WriteLine("unknown command: " + verb);
+                    break;
+            }
+        }
+
+        static void Show(string name)
+        {
+            if (name.Length > 0)
+            {
+                GameObject found = GameObject.Find(name);
+                if (found == null) Player.Out.WriteLine("no active object: " + name);
+                else Print(found, 0);
+                return;
+            }
+            foreach (GameObject root in GameObject.live.Where(g => g.transform.parent == null && g.activeInHierarchy).ToArray())
+                Print(root, 0);
+        }
+
+        static void Print(GameObject go, int depth)
+        {
+            string shown = string.Concat(go.components.Select(c => c.Describe()).Where(d => d != null).Select(d => " " + d));
+            Player.Out.WriteLine(new string(' ', 2 * depth) + go.name + shown);
+            foreach (Transform child in go.transform.children)
+                if (child.gameObject.activeSelf) Print(child.gameObject, depth + 1);
+        }
+
+        static void Call(string text)
+        {
+            string[] words = text.Split(new[] { ' ' }, 2);
+            int dot = words[0].LastIndexOf('.');
+            if (dot < 0)
+            {
+                Player.Out.WriteLine("call Type.Method [args]");
+                return;
+            }
+            string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
+            Component target = GameObject.live.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
+                .FirstOrDefault(c => !c.destroyed && Named(c.GetType(), typeName));
+            if (target == null)
+            {
+                Player.Out.WriteLine("no active component: " + typeName);
+                return;
+            }
+            string argText = words.Length > 1 ? words[1].Trim() : "";
+            foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.Name == method))
+            {
+                ParameterInfo[] ps = m.GetParameters();
+                string[] args = argText.Length == 0 ? new string[0] : argText.Split(new[] { ' ' }, Math.Max(ps.Length, 1));
+                if (args.Length > ps.Length || ps.Skip(args.Length).Any(p => !p.IsOptional)) continue;
+                object[] values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+                m.Invoke(target, values);
+                return;
+            }
+            Player.Out.WriteLine("no method " + method + " taking those arguments on " + typeName);
+        }
+
+        static bool Named(Type t, string name)
+        {
+            for (; t != null; t = t.BaseType)
+                if (t.Name == name || t.FullName == name) return true;
+            return false;
+        }
+
+        static object Convert(string text, Type type)
+        {
+            if (type == typeof(string)) return text;
+            if (type.IsEnum) return Enum.Parse(type, text, true);
+            return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+        }
+    }
+}
