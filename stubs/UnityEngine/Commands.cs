@@ -1,12 +1,17 @@
 // Part of the Unity engine stand-in: the typed commands, the user's input and the screen.
 //   show [NAME]               the active objects as an indented tree, with what their components show
 //   call Type.Method [args]   a public method of the first active component of that type
+//   click NAME                fires an active, interactable Button's onClick
+//   type NAME TEXT            types TEXT into an InputField and leaves it
+//   toggle NAME [on|off]      sets (or flips) a Toggle
+//   select NAME INDEX         chooses a Dropdown's option
 //   wait SECONDS              lets the loop run before the next command
 //   quit
 using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using UnityEngine.UI;
 
 namespace UnityEngine
 {
@@ -26,6 +31,30 @@ namespace UnityEngine
                 case "call":
                     Call(rest);
                     break;
+                case "click":
+                    Button button = Find<Button>(rest);
+                    if (button == null) return;
+                    if (button.IsInteractable()) button.onClick.Invoke();
+                    else Player.Out.WriteLine("not interactable: " + rest);
+                    break;
+                case "type":
+                    string[] typed = rest.Split(new[] { ' ' }, 2);
+                    InputField field = Find<InputField>(typed[0]);
+                    if (field != null && field.IsInteractable()) field.Type(typed.Length > 1 ? typed[1] : "");
+                    else if (field != null) Player.Out.WriteLine("not interactable: " + typed[0]);
+                    break;
+                case "toggle":
+                    string[] words = rest.Split(' ');
+                    Toggle toggle = Find<Toggle>(words[0]);
+                    if (toggle == null) return;
+                    if (!toggle.IsInteractable()) Player.Out.WriteLine("not interactable: " + words[0]);
+                    else toggle.isOn = words.Length > 1 ? words[1] == "on" : !toggle.isOn;
+                    break;
+                case "select":
+                    string[] choice = rest.Split(' ');
+                    Dropdown dropdown = Find<Dropdown>(choice[0]);
+                    if (dropdown != null) dropdown.value = int.Parse(choice[1], CultureInfo.InvariantCulture);
+                    break;
                 case "wait":
                     Player.Wait(float.Parse(rest, CultureInfo.InvariantCulture));
                     break;
@@ -36,6 +65,15 @@ namespace UnityEngine
                     Player.Out.WriteLine("unknown command: " + verb);
                     break;
             }
+        }
+
+        /// <summary>The first active object named <paramref name="name"/> (or ending in that path) carrying a T.</summary>
+        static T Find<T>(string name) where T : Behaviour
+        {
+            T found = GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(name))
+                .Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null && c.enabled);
+            if (found == null) Player.Out.WriteLine("no active " + typeof(T).Name + ": " + name);
+            return found;
         }
 
         static void Show(string name)
@@ -53,7 +91,7 @@ namespace UnityEngine
 
         static void Print(GameObject go, int depth)
         {
-            string shown = string.Concat(go.components.Select(c => c.Describe()).Where(d => d != null).Select(d => " " + d));
+            string shown = string.Concat(go.components.Where(c => !(c is Behaviour b) || b.enabled).Select(c => c.Describe()).Where(d => d != null).Select(d => " " + d));
             Player.Out.WriteLine(new string(' ', 2 * depth) + go.name + shown);
             foreach (Transform child in go.transform.children)
                 if (child.gameObject.activeSelf) Print(child.gameObject, depth + 1);
