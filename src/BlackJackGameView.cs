@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using SyreRia;
 
 /*
  * Main class for the game view.

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 namespace SyreRia
 {
-	using GALROREL = GALRORELApplication;
 
 	public class AbstractPopupsManager : MonoBehaviour, IGalrorelService
 	{
