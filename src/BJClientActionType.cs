@@ -1,0 +1,7 @@
+public enum BJClientActionType
+{
+	HIT,
+	STAND,
+	DOUBLE_DOWN,
+	SPLIT
+}

@@ -1,0 +1,5 @@
+public enum BJGameState
+{
+	PLAYER_TURN,
+	FINISHED
+}

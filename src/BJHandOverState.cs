@@ -1,0 +1,6 @@
+public enum BJHandOverState
+{
+	WIN,
+	LOSE,
+	PUSH
+}

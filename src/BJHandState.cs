@@ -1,0 +1,7 @@
+public enum BJHandState
+{
+	ACTIVE,
+	BUST,
+	BLACKJACK,
+	TWENTY_ONE
+}

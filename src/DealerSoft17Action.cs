@@ -1,0 +1,5 @@
+public enum DealerSoft17Action
+{
+	HIT,
+	STAND
+}

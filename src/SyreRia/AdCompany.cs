@@ -1,0 +1,9 @@
+namespace SyreRia
+{
+	public enum AdCompany
+	{
+		TORRENTIAL,
+		EDITOR,
+		MEDIA_BRIX
+	}
+}

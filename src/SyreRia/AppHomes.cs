@@ -1,0 +1,13 @@
+namespace SyreRia
+{
+	public enum AppHomes
+	{
+		HOME,
+		INTERNET,
+		FLIGHT,
+		ASSISTANCE,
+		FOOD,
+		DRINK,
+		PAY
+	}
+}

@@ -1,0 +1,10 @@
+namespace SyreRia
+{
+	public enum AuthFlowResult
+	{
+		Cancel,
+		Success,
+		Fail,
+		Terminate
+	}
+}

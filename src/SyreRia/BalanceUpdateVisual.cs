@@ -1,0 +1,9 @@
+namespace SyreRia
+{
+	public enum BalanceUpdateVisual
+	{
+		Hidden,
+		Show,
+		ShowAnimated
+	}
+}

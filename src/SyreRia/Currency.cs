@@ -1,0 +1,10 @@
+namespace SyreRia
+{
+	public enum Currency
+	{
+		NONE,
+		TOKENS,
+		CREDITS,
+		REWARD_POINTS
+	}
+}

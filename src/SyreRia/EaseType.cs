@@ -1,0 +1,7 @@
+namespace SyreRia
+{
+	public enum EaseType
+	{
+		EaseInQuad
+	}
+}

@@ -1,0 +1,8 @@
+namespace SyreRia
+{
+	public enum IapProductType
+	{
+		CREDIT,
+		BONUS_CREDIT
+	}
+}

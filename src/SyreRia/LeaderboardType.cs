@@ -1,0 +1,9 @@
+namespace SyreRia
+{
+	public enum LeaderboardType
+	{
+		GLOBAL,
+		TERMINAL,
+		VENUE
+	}
+}

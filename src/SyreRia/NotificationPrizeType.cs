@@ -1,0 +1,6 @@
+namespace SyreRia
+{
+	public enum NotificationPrizeType
+	{
+	}
+}
