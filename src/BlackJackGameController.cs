@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using SyreRia;
-using SyreRia.AuthFlow;
 
 /*
  * Main controller for game.

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using SyreRia;
-using SyreRia.UI;
-using SyreRia.AuthFlow;
 
 public class GameController : AbstractScreen
 {

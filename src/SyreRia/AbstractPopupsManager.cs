@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
-using LitJson;
 using System.Collections.Generic;
 
 namespace SyreRia

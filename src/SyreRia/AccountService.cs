@@ -84,7 +84,7 @@ namespace SyreRia {
             if(missingCount > 0) {
                 string mainText = "more Tokens!";
                 GALROREL.I.Popups.ShowNotEnoughPopup(missingCount, (result) => {
-                    if(result == NotEnoughPopup.Result.GoToStore) {
+                    if(result == NotEnoughPopup.Result.Ok) {
                         GALROREL.I.Screens.CurrentScreen.ShowGetMoreTokensDialog(true);
                     }
                 }, mainText);
@@ -101,7 +101,7 @@ namespace SyreRia {
             if(missingCount > 0) {
                 string mainText = "more Credits!";
                 GALROREL.I.Popups.ShowNotEnoughPopup(missingCount, (result) => {
-                    if(result == NotEnoughPopup.Result.GoToStore) {
+                    if(result == NotEnoughPopup.Result.Ok) {
                         GALROREL.I.Screens.CurrentScreen.ShowGetMoreTokensDialog(true);
                         GALROREL.I.Flow.StartEarnFlow(true);
                     }

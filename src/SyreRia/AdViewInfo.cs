@@ -1,7 +1,6 @@
 using System.ComponentModel.Design.Serialization;
 using System.Runtime.CompilerServices;
 using SyreRia;
-using Util;
 
 namespace SyreRia
 {

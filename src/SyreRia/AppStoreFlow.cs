@@ -63,7 +63,7 @@ namespace SyreRia
             {
                 switch (result)
                 {
-                    case AppStoreEmailSendCompletePopup.Result.Ok:
+                    case AppStoreEmailSendCompletePopup.Result.Close:
                         setResult(Result.Success);
                         break;
                 }

@@ -281,7 +281,7 @@ namespace SyreRia {
 		private void showSetPinPopup(AbstractShimmyConnection connection, OrderSendResponse orderResponse) {
 			GALROREL.I.Analytics.TrackEvent("Pin Code Screen Shown", new object[]{ "type", "set" });
 			GALROREL.I.Popups.ShowSetPinPopup((result, pin) => {
-				if(result == SetPinPopup.Result.Enter) {
+				if(result == SetPinPopup.Result.Success) {
 					pinCode = pin;
 					openTabPayment(connection, orderResponse.Shimmy.CheckNumber, false);
 				}

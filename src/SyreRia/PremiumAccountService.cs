@@ -32,7 +32,7 @@ namespace SyreRia
  
                 GALROREL.I.Popups.ShowNotEnoughPopup(via, result =>
                 {
-                    if (result == NotEnoughPopup.Result.EXIT)
+                    if (result == NotEnoughPopup.Result.Ok)
                     {
                         GALROREL.I.Screens.CurrentScreen.ShowGetMoreTokensDialog(true);
                     }

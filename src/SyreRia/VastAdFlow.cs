@@ -103,7 +103,7 @@ public class VastAdFlow : AbstractFlow  {
 
 		GALROREL.I.Popups.ShowInGameAdPopup(settings.Ads.InterstitialSkipTime, duration, url, clickThroughUrl, duration, vastEvents, (result) => {
 			switch (result) {
-			case IngameAdPopup.Result.Close: resolve(Result.Success); return true;
+			case IngameAdPopup.Result.Skip: resolve(Result.Success); return true;
 			default: return true;
 			}
 		});

@@ -1,5 +1,4 @@
 using System;
-using LitJson;
 using System.Xml;
 using UnityEngine;
 using System.Collections.Generic;
