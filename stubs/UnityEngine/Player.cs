@@ -35,6 +35,8 @@ namespace UnityEngine
         internal static readonly List<Component> created = new List<Component>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
+        /// <summary>Per-frame work of the plug-in stand-ins (tweens), run after Update until it returns false.</summary>
+        internal static readonly List<Func<bool>> tickers = new List<Func<bool>>();
         static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         static readonly ConcurrentQueue<Action> posted = new ConcurrentQueue<Action>();
         static readonly ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
@@ -220,6 +222,12 @@ namespace UnityEngine
                 }
             foreach (Component c in all)
                 if (c.started && c.enabledNotified) Send(c, "Update");
+            foreach (Func<bool> tick in tickers.ToArray())
+            {
+                bool more = false;
+                Guard(() => more = tick());
+                if (!more) tickers.Remove(tick);
+            }
             foreach (Invocation i in invokes.Where(i => i.at <= Time.time).ToArray())
             {
                 if (i.repeat >= 0f) i.at += Math.Max(i.repeat, 0.001f);
