@@ -1,0 +1,170 @@
+using System;
+using System.IO;
+using System.Net.WebSockets;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+using Newtonsoft.Json;
+using UnityEngine;
+
+namespace SyreRia
+{
+    /// <summary>
+    /// The card-reader bridge over a WebSocket: each object sent is one JSON text message, each message received is
+    /// one ShimmyMessage. Cancelling (Close) tells the bridge with a ShimmyCancelOrder before closing.
+    /// </summary>
+    public class ShimmyConnection : AbstractShimmyConnection
+    {
+        private const int ReceiveBufferSize = 4096;
+
+        private ClientWebSocket socket;
+        private string checkName;
+        private bool closing;
+
+        /// <summary>Sends go out one after another, as a WebSocket takes one at a time.</summary>
+        private Task sending = Task.CompletedTask;
+
+        public ShimmyConnection()
+        {
+        }
+
+        public override bool IsConnected
+        {
+            get { return socket != null && !closing && socket.State == WebSocketState.Open; }
+        }
+
+        public override void Connect(string url, string checkName)
+        {
+            this.checkName = checkName;
+            socket = new ClientWebSocket();
+
+            Task connecting = connect(url);
+            Player.Await(connecting, () =>
+            {
+                if (closing)
+                {
+                    socket.Abort();
+                    return;
+                }
+
+                if (connecting.IsFaulted)
+                {
+                    invokeError(errorMessage(connecting));
+                    return;
+                }
+
+                receive();
+                invokeConnectionStarted();
+            });
+        }
+
+        public override void SendData(object data)
+        {
+            send(data, () => { });
+        }
+
+        public override void Close()
+        {
+            if (closing || socket == null)
+            {
+                return;
+            }
+
+            if (socket.State != WebSocketState.Open)
+            {
+                closing = true;
+                return;
+            }
+
+            ShimmyCancelOrder cancelOrder = new ShimmyCancelOrder();
+            cancelOrder.Cancel = 1;
+            cancelOrder.CheckName = checkName;
+            send(cancelOrder, () => socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None));
+            closing = true;
+        }
+
+        private async Task connect(string url)
+        {
+            await socket.ConnectAsync(new Uri(url), CancellationToken.None);
+        }
+
+        private void send(object data, Func<Task> then)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(data));
+
+            Task sent = sending = sending.ContinueWith(previous =>
+                socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, CancellationToken.None)
+                    .ContinueWith(_ => then()).Unwrap()).Unwrap();
+
+            Player.Await(sent, () =>
+            {
+                if (sent.IsFaulted && !closing)
+                {
+                    invokeError(errorMessage(sent));
+                }
+            });
+        }
+
+        /// <summary>Reads the bridge's messages until it closes, handing each one to the main thread.</summary>
+        private async void receive()
+        {
+            byte[] buffer = new byte[ReceiveBufferSize];
+            MemoryStream message = new MemoryStream();
+
+            try
+            {
+                while (true)
+                {
+                    WebSocketReceiveResult result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+
+                    if (result.MessageType == WebSocketMessageType.Close)
+                    {
+                        if (socket.State == WebSocketState.CloseReceived)
+                        {
+                            await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None);
+                        }
+                        break;
+                    }
+
+                    message.Write(buffer, 0, result.Count);
+
+                    if (result.EndOfMessage)
+                    {
+                        string text = Encoding.UTF8.GetString(message.ToArray());
+                        message.SetLength(0);
+                        Player.Post(() => onReceived(text));
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Player.Post(() =>
+                {
+                    if (!closing)
+                    {
+                        invokeError(e.Message);
+                    }
+                });
+            }
+
+            socket.Dispose();
+        }
+
+        private void onReceived(string text)
+        {
+            if (closing)
+            {
+                return;
+            }
+
+            invokeMessage(JsonConvert.DeserializeObject<ShimmyMessage>(text));
+        }
+
+        private static string errorMessage(Task task)
+        {
+            Exception e = task.Exception.GetBaseException();
+            return e.Message;
+        }
+    }
+}
