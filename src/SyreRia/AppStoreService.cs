@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 
 using SyreRia;
-using CommonJL;
 
 namespace SyreRia {
     public class AppStoreService : AbstractGalrorelService {

@@ -1,7 +1,6 @@
 namespace SyreRia
 {
 	using System.Collections.Generic;
-	using Config = SyreRia.Config;
 
 	public class ConfigChangeFlow : AbstractFlow
 	{

@@ -1,5 +1,6 @@
 using System;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 
 namespace SyreRia
 {
@@ -81,7 +82,7 @@ namespace SyreRia
         }
     }
 
-    public class FloFlightInfo : AbstractFloData
+    public class FlightInfo : AbstractFloData
     {
         private string message;
         private string flightID;
@@ -98,7 +99,7 @@ namespace SyreRia
         [JsonConverter(typeof(UnixDateTimeConverter))]
         private DateTime scheduledDate;
 
-        public FloFlightInfo(string message, string flightID, string flightNumber, string carrier,
+        public FlightInfo(string message, string flightID, string flightNumber, string carrier,
             string fromAirport, string toAirport, DateTime boardingDate, DateTime scheduleDate)
         {
             this.message = message;
@@ -111,7 +112,7 @@ namespace SyreRia
             this.scheduledDate = scheduleDate;
         }
 
-        public FloFlightInfo() : base()
+        public FlightInfo() : base()
         {
         }
 

@@ -1,0 +1,8 @@
+namespace SyreRia
+{
+    public enum FoodModifierSelectionType
+    {
+        RADIO,
+        CHECKBOX
+    }
+}
