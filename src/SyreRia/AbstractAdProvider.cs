@@ -28,7 +28,7 @@ namespace SyreRia {
 
 		protected void invokeAdCompleteEvent(bool success, AdCompany adCompany, AdType adType) {
 			if(AdCompleteEvent != null) {
-				AdCompleteEvent(success, new AdCompleteInfo(adType, adCompany));
+				AdCompleteEvent(success, new AdCompleteInfo(adCompany, adType));
 			}
 		}
 	}
