@@ -61,7 +61,7 @@ namespace SyreRia
 
         public override void SendData(object data)
         {
-            send(data, () => { });
+            send(data, () => Task.CompletedTask);
         }
 
         public override void Close()
