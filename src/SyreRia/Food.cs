@@ -221,6 +221,19 @@ namespace SyreRia
 			}
 		}
 
+		public int ModifierCollectionId
+		{
+			get
+			{
+				return modifierCollectionId;
+			}
+
+			set
+			{
+				modifierCollectionId = value;
+			}
+		}
+
 		public bool HasModifiers
 		{
 			get
