@@ -1,0 +1,45 @@
+// Part of the stand-in servers: the platform API (accounts, sessions, balances, settings, games).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace StandIn
+{
+    public sealed partial class StandInServer
+    {
+        void RoutePlatform()
+        {
+            Route("/client/settings", c => Settings());
+            Route("/client/games/game/code", c => new { game = Game(c.Required("code")), jackpotInfo = JackpotInfo() });
+            Route("/client/game/info/{code}", c => GameInfo(c, false));
+            Route("/client/game/info/{code}/full", c => GameInfo(c, true));
+        }
+
+        /// <summary>A data file's JSON with {server} pointing at this server.</summary>
+        JToken Served(string file) { return JToken.Parse(Data(file).ToString().Replace("{server}", Url)); }
+
+        JObject Settings() { return (JObject)Served("settings.json"); }
+
+        JObject Game(string code)
+        {
+            JObject game = ((JArray)Data("games.json")).Cast<JObject>().FirstOrDefault(g => (string)g["code"] == code);
+            if (game == null) throw new ApiError("Unknown game " + code);
+            return game;
+        }
+
+        object GameInfo(Call c, bool full)
+        {
+            JObject game = Game(c.Required("code"));
+            Account account = Authorized(c);
+            GameProgress progress = account.Progress((int)game["id"]);
+            return new
+            {
+                game = full ? game : null,
+                clientGame = progress.ClientGame(),
+                clientPPGame = account.PremiumPass((int)game["id"]),
+                jackpotInfo = JackpotInfo()
+            };
+        }
+    }
+}
