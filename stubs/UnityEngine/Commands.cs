@@ -5,6 +5,7 @@
 //   type NAME TEXT            types TEXT into an InputField and leaves it
 //   toggle NAME [on|off]      sets (or flips) a Toggle
 //   select NAME INDEX         chooses a Dropdown's option
+//   web MESSAGE               hands a uniwebview:// message to the open web view, as its page would
 //   wait SECONDS              lets the loop run before the next command
 //   quit
 using System;
@@ -54,6 +55,9 @@ namespace UnityEngine
                     string[] choice = rest.Split(' ');
                     Dropdown dropdown = Find<Dropdown>(choice[0]);
                     if (dropdown != null) dropdown.value = int.Parse(choice[1], CultureInfo.InvariantCulture);
+                    break;
+                case "web":
+                    if (!global::UniWebView.HandMessage(rest)) Player.Out.WriteLine("no open web view");
                     break;
                 case "wait":
                     Player.Wait(float.Parse(rest, CultureInfo.InvariantCulture));
