@@ -1,3 +1,14 @@
 public enum HandActionType
 {
+	DEAL,
+	DEALER_DEAL,
+	HIT,
+	STAND,
+	DOUBLE_DOWN,
+	SPLIT,
+	HOLE_CARD,
+	DEALER_HIT,
+	WIN,
+	LOSE,
+	PUSH
 }

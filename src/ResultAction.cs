@@ -1,3 +1,5 @@
 public enum ResultAction
 {
+	NEXT_HAND,
+	END_GAME
 }

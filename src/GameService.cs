@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+
+using SyreRia;
+
+/*
+ * The blackjack game's service: the platform's games service (GALROREL.I.Games) plus the round's calls.
+ * The server deals and plays; every response carries the whole game state.
+ */
+public class GameService : AbstractGamesService
+{
+    public delegate void GameStartDelegate(BlackJackGameResponse response);
+    public delegate void ClientActionDelegate(BlackJackActionResponse response);
+
+    private long resultId;
+
+    public static GameService I
+    {
+        get { return GALROREL.I.Games as GameService; }
+    }
+
+    #region Round
+
+    public void StartGame(int[] bets, GameStartDelegate handler)
+    {
+        Dictionary<string, object> data = new Dictionary<string, object>() {
+            { "code", CurrentGame.Code },
+            { "bets", string.Join(",", bets) }
+        };
+
+        GALROREL.I.Connection.Call<BlackJackGameResponse>("/client/game/blackjack/start", data, (response) => {
+            if (response.IsSuccess) {
+                resultId = response.ResultId;
+                UpdateUserGame(response);
+            }
+
+            if (handler != null) {
+                handler(response);
+            }
+        }, true);
+    }
+
+    public void ClientAction(BJClientActionType type, int seatIndex, int handIndex, ClientActionDelegate handler)
+    {
+        Dictionary<string, object> data = new Dictionary<string, object>() {
+            { "code", CurrentGame.Code },
+            { "resultId", resultId },
+            { "type", type },
+            { "seatIndex", seatIndex },
+            { "handIndex", handIndex }
+        };
+
+        GALROREL.I.Connection.Call<BlackJackActionResponse>("/client/game/blackjack/action", data, (response) => {
+            if (response.IsSuccess) {
+                UpdateUserGame(response);
+            }
+
+            if (handler != null) {
+                handler(response);
+            }
+        }, true);
+    }
+
+    #endregion
+}
