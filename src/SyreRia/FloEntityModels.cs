@@ -82,7 +82,7 @@ namespace SyreRia
         }
     }
 
-    public class FloFlightInfo : AbstractFloData
+    public class FlightInfo : AbstractFloData
     {
         private string message;
         private string flightID;
@@ -99,7 +99,7 @@ namespace SyreRia
         [JsonConverter(typeof(UnixDateTimeConverter))]
         private DateTime scheduledDate;
 
-        public FloFlightInfo(string message, string flightID, string flightNumber, string carrier,
+        public FlightInfo(string message, string flightID, string flightNumber, string carrier,
             string fromAirport, string toAirport, DateTime boardingDate, DateTime scheduleDate)
         {
             this.message = message;
@@ -112,7 +112,7 @@ namespace SyreRia
             this.scheduledDate = scheduleDate;
         }
 
-        public FloFlightInfo() : base()
+        public FlightInfo() : base()
         {
         }
 
