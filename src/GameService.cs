@@ -11,11 +11,34 @@ public class GameService : AbstractGamesService
     public delegate void GameStartDelegate(BlackJackGameResponse response);
     public delegate void ClientActionDelegate(BlackJackActionResponse response);
 
+    private const string GAME_CODE = "blackjack";
+
     private long resultId;
 
     public static GameService I
     {
         get { return GALROREL.I.Games as GameService; }
+    }
+
+    public override string DefaultGameCode
+    {
+        get { return base.DefaultGameCode ?? GAME_CODE; }
+    }
+
+    /// <summary>
+    /// Loads the game; the game's resources are loaded with it.
+    /// </summary>
+    public override void LoadGame<T>(string gameCode, GameLoadDelegate<T> handler)
+    {
+        base.LoadGame<T>(gameCode, (response) => {
+            if (response.IsSuccess) {
+                GameResourceManager.Instance.SetCurrentGame(response.Game);
+            }
+
+            if (handler != null) {
+                handler(response);
+            }
+        });
     }
 
     #region Round
