@@ -81,7 +81,10 @@ namespace SyreRia
                 parameters["accessToken"] = GALROREL.I.Session.AccessToken;
             }
 
-            UrlUtil.ApplyFloInfo(parameters);
+            if (GALROREL.I.Flo.Info != null)
+            {
+                UrlUtil.ApplyFloInfo(parameters);
+            }
 
             UriBuilder builder = new UriBuilder(Config.ServerUrl + path);
             builder.Query = UrlUtil.GetQueryString(parameters);
