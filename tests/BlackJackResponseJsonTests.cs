@@ -4,27 +4,36 @@ using Xunit;
 
 public class BlackJackResponseJsonTests
 {
-    // The server's JSON keys are the DTOs' camelCase field names; the fields are private, or protected in a base class.
-    const string Json = @"{""clientAction"":{""type"":""HIT"",""seatIndex"":1,""handIndex"":0},
+    // The server's JSON keys are the camelCase field names; the BJ* fields are private, or protected in a base class.
+    const string Json = @"{""resultId"":7,""client"":{""tokens"":990},""clientGame"":{""jackpotProgress"":12},
+        ""result"":{""clientAction"":{""type"":""HIT"",""seatIndex"":1,""handIndex"":0},
         ""game"":{""state"":""FINISHED"",
             ""dealerHand"":{""cards"":[""SK"",""H7""],""value"":17,""state"":""ACTIVE""},
             ""seats"":[{},{""hands"":[{""cards"":[""D9"",""C2"",""HK""],""value"":21,""state"":""TWENTY_ONE"",""bet"":2,
-                ""splitCounter"":0,""maxSplitCount"":1,""doubledDown"":false,""overState"":""WIN"",""tokensWon"":40,""rewardPointsWon"":3}]}]}}";
+                ""splitCounter"":0,""maxSplitCount"":1,""doubledDown"":false,""overState"":""WIN"",""tokensWon"":40,""rewardPointsWon"":3}]}]}}}";
 
-    [Fact]
-    public void ActionResultFillsPrivateAndInheritedFields()
+    static JsonSerializerSettings settings()
     {
         JsonSerializerSettings settings = new JsonSerializerSettings();
         settings.ContractResolver = new IncludePrivateStateContractResolver();
         settings.NullValueHandling = NullValueHandling.Ignore;
+        return settings;
+    }
 
-        BJActionResult result = JsonConvert.DeserializeObject<BJActionResult>(Json, settings);
+    [Fact]
+    public void ActionResponseFillsPrivateAndInheritedFields()
+    {
+        BlackJackActionResponse response = JsonConvert.DeserializeObject<BlackJackActionResponse>(Json, settings());
 
-        Assert.Equal(BJClientActionType.HIT, result.ClientAction.Type);
-        Assert.Equal(1, result.ClientAction.SeatIndex);
-        Assert.Equal(BJGameState.FINISHED, result.Game.State);
-        Assert.Equal(new[] { "SK", "H7" }, result.Game.DealerHand.Cards);
-        BJUserHand hand = result.Game.Seats[1].Hands[0];
+        Assert.True(response.IsSuccess);
+        Assert.Equal(7, response.ResultId);
+        Assert.Equal(990, response.Client.Tokens);
+        Assert.Equal(12, response.ClientGame.JackpotProgress);
+        Assert.Equal(BJClientActionType.HIT, response.Result.ClientAction.Type);
+        Assert.Equal(1, response.Result.ClientAction.SeatIndex);
+        Assert.Equal(BJGameState.FINISHED, response.Result.Game.State);
+        Assert.Equal(new[] { "SK", "H7" }, response.Result.Game.DealerHand.Cards);
+        BJUserHand hand = response.Result.Game.Seats[1].Hands[0];
         Assert.Equal(BJHandState.TWENTY_ONE, hand.State);
         Assert.Equal(21, hand.Value);
         Assert.Equal(BJHandOverState.WIN, hand.OverState);
@@ -32,5 +41,14 @@ public class BlackJackResponseJsonTests
         Assert.Equal(1, hand.MaxSplitCount);
         Assert.Equal(40, hand.TokensWon);
         Assert.Equal(3, hand.RewardPointsWon);
+    }
+
+    [Fact]
+    public void ErrorMakesTheResponseFail()
+    {
+        BlackJackGameResponse response = JsonConvert.DeserializeObject<BlackJackGameResponse>(@"{""error"":{""message"":""Not enough tokens""}}", settings());
+
+        Assert.False(response.IsSuccess);
+        Assert.Equal("Not enough tokens", response.Error.Message);
     }
 }

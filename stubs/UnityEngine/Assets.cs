@@ -128,6 +128,7 @@ namespace UnityEngine
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
+        public Camera worldCamera { get; set; }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -149,6 +150,19 @@ namespace UnityEngine
             Rect r = rect.rect;
             Vector2 local = screenPoint - (Vector2)rect.position;
             return r.Contains(local);
+        }
+
+        /// <summary>Nothing is drawn: a world point's screen point is its x and y (as above).</summary>
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            return worldPoint;
+        }
+
+        /// <summary>The point of the rect's plane under the screen point: the screen point at the rect's depth.</summary>
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
+            return true;
         }
     }
 
