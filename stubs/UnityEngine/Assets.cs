@@ -100,6 +100,8 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
 
+        internal override string Describe() { return sprite != null ? "[sprite " + sprite.name + "]" : null; }
+
         /// <summary>A card-sized sprite of 1 x 1.4 units when the sprite has no size of its own.</summary>
         internal override Vector3 size
         {
