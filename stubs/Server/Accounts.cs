@@ -95,6 +95,44 @@ namespace StandIn
             return token;
         }
 
+        const long Day = 24L * 60 * 60 * 1000;
+
+        static long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); } }
+
+        /// <summary>An AuthResponse: the account, a token (a new one unless given), and whether its daily bonus is due.</summary>
+        object Session(Account account, string token)
+        {
+            return new
+            {
+                connectedAccount = account.User(),
+                accessToken = token ?? Open(account),
+                dailyBonusAwarded = false,
+                dailyBonusAvailable = !account.Guest && Now - account.DailyBonusAwardedAt >= Day
+            };
+        }
+
+        Account Login(string email, string passwordHash)
+        {
+            Account account = accounts.FirstOrDefault(a => !a.Guest && string.Equals(a.Email, email, StringComparison.OrdinalIgnoreCase));
+            if (account == null || account.PasswordHash != passwordHash) throw new ApiError("Wrong email or password.");
+            return account;
+        }
+
+        /// <summary>A new account; a guest who registers keeps what the guest account holds. Both get the sign-up bonus.</summary>
+        Account Register(Call c)
+        {
+            string email = c.Required("email");
+            if (accounts.Any(a => !a.Guest && string.Equals(a.Email, email, StringComparison.OrdinalIgnoreCase)))
+                throw new ApiError("An account with this email already exists.");
+            Account account = c.Token != null && sessions.TryGetValue(c.Token, out Account current) && current.Guest ? current : NewAccount(false);
+            account.Guest = false;
+            account.Email = email;
+            account.PasswordHash = c.Required("password");
+            account.DailyBonusAwardedAt = Now;
+            account.Tokens += (int)Settings()["settings"]["signUpBonus"];
+            return account;
+        }
+
         Account Authorized(Call c)
         {
             if (c.Token == null || !sessions.TryGetValue(c.Token, out Account account)) throw new ApiError("Not authorized");

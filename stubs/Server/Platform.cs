@@ -11,6 +11,10 @@ namespace StandIn
         void RoutePlatform()
         {
             Route("/client/settings", c => Settings());
+            Route("/client/auth/guest", c => Session(NewAccount(true), null));
+            Route("/client/auth/token", c => Session(Authorized(c), c.Token));
+            Route("/client/auth/login", c => Session(Login(c.Required("email"), c.Required("password")), null));
+            Route("/client/auth/register", c => Session(Register(c), null));
             Route("/client/games/game/code", c => new { game = Game(c.Required("code")), jackpotInfo = JackpotInfo() });
             Route("/client/game/info/{code}", c => GameInfo(c, false));
             Route("/client/game/info/{code}/full", c => GameInfo(c, true));
