@@ -100,6 +100,8 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
 
+        internal override string Describe() { return sprite != null ? "[sprite " + sprite.name + "]" : null; }
+
         /// <summary>A card-sized sprite of 1 x 1.4 units when the sprite has no size of its own.</summary>
         internal override Vector3 size
         {
@@ -128,6 +130,7 @@ namespace UnityEngine
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
         public bool overrideSorting { get; set; }
+        public Camera worldCamera { get; set; }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -149,6 +152,19 @@ namespace UnityEngine
             Rect r = rect.rect;
             Vector2 local = screenPoint - (Vector2)rect.position;
             return r.Contains(local);
+        }
+
+        /// <summary>Nothing is drawn: a world point's screen point is its x and y (as above).</summary>
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
+        {
+            return worldPoint;
+        }
+
+        /// <summary>The point of the rect's plane under the screen point: the screen point at the rect's depth.</summary>
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
+            return true;
         }
     }
 
