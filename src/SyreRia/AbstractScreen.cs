@@ -7,7 +7,7 @@ namespace SyreRia
     /// The screen of a game scene: its panels, the dialogs it opens through the flows and the hooks that the session
     /// and the ads call.
     /// </summary>
-    public class AbstractScreen : MonoBehaviour
+    public abstract class AbstractScreen : MonoBehaviour
     {
         #region Panels
         [SerializeField]
