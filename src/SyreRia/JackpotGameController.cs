@@ -77,7 +77,9 @@ namespace SyreRia
 			threshold = (int)game.JackpotThreshold;
 			currentSpins = Mathf.Min (userGameInfo.JackpotProgress, threshold);
 			isPlayable = true;
+			isGameActive = false;
 
+			jackpotPanel.SetGameActive (false);
 			jackpotPanel.gameObject.SetActive (!settings.Disabled);
 			if (jackpotInfo != null) {
 				jackpotPanel.SetInitialPrize ((int)jackpotInfo.CurrentTotal);
