@@ -43,17 +43,27 @@ namespace UnityEngine
         public static int height { get; set; } = 1920;
     }
 
+    /// <summary>The touch screen: a typed command that touches an object presses and lifts at its position within the
+    /// frame.</summary>
     public sealed class Input
     {
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        static int pressedFrame = -1;
+
+        public static Vector3 mousePosition { get; private set; }
 
         public static bool multiTouchEnabled { get; set; }
 
-        public static bool GetMouseButton(int button) { return false; }
+        public static bool GetMouseButton(int button) { return GetMouseButtonDown(button); }
 
-        public static bool GetMouseButtonDown(int button) { return false; }
+        public static bool GetMouseButtonDown(int button) { return button == 0 && pressedFrame == Time.frameCount; }
 
-        public static bool GetMouseButtonUp(int button) { return false; }
+        public static bool GetMouseButtonUp(int button) { return GetMouseButtonDown(button); }
+
+        internal static void Press(Vector3 position)
+        {
+            mousePosition = position;
+            pressedFrame = Time.frameCount;
+        }
     }
 
     public sealed class SystemInfo

@@ -77,6 +77,7 @@ namespace UnityEngine
             T found = GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(name))
                 .Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null && c.enabled);
             if (found == null) Player.Out.WriteLine("no active " + typeof(T).Name + ": " + name);
+            else Input.Press(found.transform.position);
             return found;
         }
 
