@@ -58,6 +58,29 @@ public class UIComponentTests
     }
 
     [Fact]
+    public void ANumberCountsUpInWholeStepsAndEndsOnItsValue()
+    {
+        TextAnimator label = null;
+        Player.Build(() => label = new GameObject("tokensLabel").AddComponent<TextAnimator>());
+        Text text = label.GetComponent<Text>();
+
+        label.SetValue(100, "{0} tokens");
+        Assert.Equal("100 tokens", text.text);
+
+        label.SetValue(400.5f, "{0} tokens", true, 0.3f);
+        Player.RunFor(0.15f);
+        int shown = int.Parse(text.text.Split(' ')[0]);
+        Assert.InRange(shown, 101, 399);
+
+        Player.RunFor(0.2f);
+        Assert.Equal("400.5 tokens", text.text);
+
+        label.SetToZero(true, 0.2f);
+        Player.RunFor(0.3f);
+        Assert.Equal("0 tokens", text.text);
+    }
+
+    [Fact]
     public void SettingTheTipDoesNotReportAChangeButTheUsersPickDoes()
     {
         FOCheckInfoView view = null;
