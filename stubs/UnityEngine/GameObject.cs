@@ -81,10 +81,12 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 
+        /// <summary>This object's components and those of the children that are active below it (the code finds a
+        /// label inside a button it has just hidden).</summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            var found = new List<T>();
-            Collect(this, includeInactive, found);
+            var found = new List<T>(GetComponents<T>());
+            foreach (Transform child in transform.children) Collect(child.gameObject, includeInactive, found);
             return found.ToArray();
         }
 
