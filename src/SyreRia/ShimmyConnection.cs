@@ -106,59 +106,61 @@ namespace SyreRia
             });
         }
 
-        /// <summary>Reads the bridge's messages until it closes, handing each one to the main thread.</summary>
-        private async void receive()
+        /// <summary>Hands the bridge's messages to the main thread one by one, until it closes.</summary>
+        private void receive()
+        {
+            Task<string> receiving = receiveMessage();
+            Player.Await(receiving, () =>
+            {
+                if (receiving.IsFaulted)
+                {
+                    if (!closing)
+                    {
+                        invokeError(errorMessage(receiving));
+                    }
+                    return;
+                }
+
+                if (receiving.Result == null)
+                {
+                    return;
+                }
+
+                if (!closing)
+                {
+                    invokeMessage(JsonConvert.DeserializeObject<ShimmyMessage>(receiving.Result));
+                }
+                receive();
+            });
+        }
+
+        /// <summary>The next message's text, or null when the bridge closes the connection.</summary>
+        private async Task<string> receiveMessage()
         {
             byte[] buffer = new byte[ReceiveBufferSize];
             MemoryStream message = new MemoryStream();
 
-            try
+            while (true)
             {
-                while (true)
+                WebSocketReceiveResult result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
+
+                if (result.MessageType == WebSocketMessageType.Close)
                 {
-                    WebSocketReceiveResult result = await socket.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
-
-                    if (result.MessageType == WebSocketMessageType.Close)
+                    if (socket.State == WebSocketState.CloseReceived)
                     {
-                        if (socket.State == WebSocketState.CloseReceived)
-                        {
-                            await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None);
-                        }
-                        break;
+                        await socket.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, string.Empty, CancellationToken.None);
                     }
+                    socket.Dispose();
+                    return null;
+                }
 
-                    message.Write(buffer, 0, result.Count);
+                message.Write(buffer, 0, result.Count);
 
-                    if (result.EndOfMessage)
-                    {
-                        string text = Encoding.UTF8.GetString(message.ToArray());
-                        message.SetLength(0);
-                        Player.Post(() => onReceived(text));
-                    }
+                if (result.EndOfMessage)
+                {
+                    return Encoding.UTF8.GetString(message.ToArray());
                 }
             }
-            catch (Exception e)
-            {
-                Player.Post(() =>
-                {
-                    if (!closing)
-                    {
-                        invokeError(e.Message);
-                    }
-                });
-            }
-
-            socket.Dispose();
-        }
-
-        private void onReceived(string text)
-        {
-            if (closing)
-            {
-                return;
-            }
-
-            invokeMessage(JsonConvert.DeserializeObject<ShimmyMessage>(text));
         }
 
         private static string errorMessage(Task task)
