@@ -80,9 +80,11 @@ namespace SyreRia
 			isGameActive = false;
 
 			jackpotPanel.SetGameActive (false);
-			jackpotPanel.gameObject.SetActive (!settings.Disabled);
 			if (jackpotInfo != null) {
 				jackpotPanel.SetInitialPrize ((int)jackpotInfo.CurrentTotal);
+			}
+			if (settings.Disabled) {
+				jackpotPanel.gameObject.SetActive (false);
 			}
 		}
 
