@@ -31,6 +31,8 @@ public class CardReaderTests
     [Fact]
     public void TheOrderGoesToTheCardReaderWhichAsksForTheSwipeThenAnswers()
     {
+        // The application's services without its boot; one application a process, as the analytics' super properties say.
+        Mixpanel.SuperProperties.Clear();
         var appObject = new GameObject("GALROREL");
         appObject.SetActive(false);
         Player.Send(appObject.AddComponent<GALRORELApplication>(), "Awake");
@@ -63,6 +65,7 @@ public class CardReaderTests
             listener.Close();
             UnityEngine.Object.Destroy(appObject);
             Player.Frame();
+            Mixpanel.SuperProperties.Clear();
         }
     }
 }
