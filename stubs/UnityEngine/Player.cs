@@ -77,6 +77,13 @@ namespace UnityEngine
                 foreach (GameObject root in GameObject.live.Where(g => g.transform.parent == null).ToArray()) Refresh(root);
         }
 
+        /// <summary>A builder's part: these fields of <paramref name="c"/> stay empty (null) as the scene or prefab holds
+        /// them, instead of being filled.</summary>
+        public static void LeaveEmpty(Component c, params string[] fields)
+        {
+            foreach (string f in fields) Serialization.empty.Add((c, f));
+        }
+
         /// <summary>Brings the lifecycle of an object and its children in line with their active state.</summary>
         internal static void Refresh(GameObject go)
         {
@@ -304,6 +311,25 @@ namespace UnityEngine
         }
 
         internal static void Wait(float seconds) { waitUntil = Time.time + seconds; }
+
+        /// <summary>The host's part: the player quits and starts again in the same process (a restart in tests). Every
+        /// object goes, with what runs on them; registered scenes and resources stay, loaded ones are loaded again.</summary>
+        public static void Reset()
+        {
+            foreach (GameObject go in GameObject.live.Where(g => g.transform.parent == null && !g.asset).ToArray()) DestroyNow(go);
+            coroutines.Clear();
+            invokes.Clear();
+            tickers.Clear();
+            destroys.Clear();
+            while (typed.TryDequeue(out _)) { }
+            while (posted.TryDequeue(out _)) { }
+            pending = 0;
+            sceneToLoad = null;
+            waitUntil = 0f;
+            Quitting = false;
+            Resources.Unload();
+            global::Mixpanel.SuperProperties.Clear();
+        }
 
         public static void Quit() { Quitting = true; }
 

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Resources (the Unity engine is not here). A GameObject path gives a prefab carrying the
-// MonoBehaviour class named like the path's last part (or what the start registered for the path); art gives a blank
-// placeholder; data assets are what the start registers.
+// MonoBehaviour class named like the path's last part (or what the start registered for the path, or else the
+// component class asked for); art gives a blank placeholder; data assets are what the start registers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,6 +35,8 @@ namespace UnityEngine
             return registered.Keys.Where(k => k.StartsWith(folder)).Select(k => Found(Asset(k, typeof(T)), typeof(T))).OfType<T>().ToArray();
         }
 
+        internal static void Unload() { loaded.Clear(); }
+
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
         static Object Found(Object asset, Type type)
@@ -48,13 +50,18 @@ namespace UnityEngine
             if (loaded.TryGetValue(path, out Object asset) && asset != null) return asset;
             if (registered.TryGetValue(path, out Func<Object> make))
             {
-                Player.Build(() => asset = make());
+                Player.Build(() =>
+                {
+                    asset = make();
+                    if (asset is GameObject go) go.asset = true;
+                });
                 return loaded[path] = asset;
             }
             string last = path.Substring(path.LastIndexOf('/') + 1);
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 Type behaviour = Behaviour(last);
+                if (behaviour == null && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract) behaviour = type;
                 return behaviour == null ? null : loaded[path] = Prefab(path, behaviour);
             }
             return loaded[path] = Placeholder(type, last);

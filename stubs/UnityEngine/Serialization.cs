@@ -10,6 +10,8 @@ namespace UnityEngine
 {
     static class Serialization
     {
+        /// <summary>Fields that a builder leaves empty, as the scene or prefab holds them.</summary>
+        internal static readonly HashSet<(Component, string)> empty = new HashSet<(Component, string)>();
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
         static readonly Type[] engineTypes = { typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(RectTransform) };
 
@@ -56,30 +58,44 @@ namespace UnityEngine
         }
 
         /// <summary>Fills the null fields of a component that a scene builder or a prefab created.</summary>
-        internal static void Fill(Component c) { Fill(c, new List<Type> { c.GetType() }); }
+        internal static void Fill(Component c) { Fill(c, new List<Component> { c }); }
 
-        static void Fill(Component c, List<Type> chain)
+        /// <summary><paramref name="chain"/>: the components that hold this one, outermost first. A field of one of their
+        /// types points back at the nearest of them instead of getting a child.</summary>
+        static void Fill(Component c, List<Component> chain)
         {
+            if (c is UI.Selectable selectable && selectable.targetGraphic == null)
+                selectable.targetGraphic = c.GetComponent<UI.Graphic>() ?? c.gameObject.AddComponent<UI.Image>();
             foreach (FieldInfo f in Fields(c.GetType()).Concat(Events(c.GetType())))
             {
-                if (f.DeclaringType.Assembly == typeof(Object).Assembly) continue;
+                if (f.DeclaringType.Assembly == typeof(Object).Assembly || empty.Contains((c, f.Name))) continue;
                 object value = f.GetValue(c);
                 if (value is Object o ? o != null : value != null) continue;
                 Type t = f.FieldType;
                 if (t == typeof(string)) f.SetValue(c, "");
                 else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
                 else if (IsList(t) || IsPlainSerializable(t) && !t.IsAbstract) f.SetValue(c, Activator.CreateInstance(t, true));
-                else if (!typeof(Object).IsAssignableFrom(t) || f.Name.EndsWith("Prefab") || t.IsAbstract || chain.Contains(t)) continue;
+                else if (!typeof(Object).IsAssignableFrom(t) || f.Name.EndsWith("Prefab") || t.IsAbstract) continue;
                 else if (t == typeof(GameObject)) f.SetValue(c, Child(c, f.Name).gameObject);
                 else if (typeof(Component).IsAssignableFrom(t))
                 {
+                    Component owner = engineTypes.Contains(t) ? null : chain.LastOrDefault(h => h != c && t.IsInstanceOfType(h));
+                    if (owner != null || chain.Any(h => h.GetType() == t))
+                    {
+                        f.SetValue(c, owner);
+                        continue;
+                    }
                     Transform child = Child(c, f.Name);
                     Component added = t == typeof(Transform) || t == typeof(RectTransform) ? child : child.gameObject.AddComponent(t);
                     foreach (Component other in added.gameObject.components) Player.created.Remove(other);
                     f.SetValue(c, added);
-                    chain.Add(t);
-                    foreach (Component other in added.gameObject.components) if (other != child) Fill(other, chain);
-                    chain.Remove(t);
+                    foreach (Component other in added.gameObject.components.ToArray())
+                        if (other != child)
+                        {
+                            chain.Add(other);
+                            Fill(other, chain);
+                            chain.Remove(other);
+                        }
                 }
                 else f.SetValue(c, Resources.Placeholder(t, f.Name));
             }

@@ -37,6 +37,8 @@ namespace UnityEngine.UI
         public Type type { get; set; }
         public float fillAmount { get; set; } = 1f;
         public bool preserveAspect { get; set; }
+
+        internal override string Describe() { return fillAmount < 1f ? string.Format("[fill {0:0}%]", fillAmount * 100f) : null; }
     }
 
     public class Selectable : UIBehaviour
