@@ -32,6 +32,11 @@ static class Prefabs
                 Variant(folder + popup, popup.Replace("Popup", variant + "Popup"));
         }
         Resources.Register("Prefabs/PopupsLandscape/RewardCenterPopup", typeof(RewardCenterLandscapePopup));
+        Variant("Prefabs/RewardCenter/RCClaimCompletePopup", mode == Mode.Airport ? "RCPrizeClaimCompleteAirportPopup" : "RCPrizeClaimCompleteStorePopup");
+        Variant("Prefabs/RewardCenterLandscape/RCClaimCompletePopup", "RCPrizeClaimCompleteStoreLandscapePopup");
+        Resources.Register("Prefabs/RewardCenterLandscape/RCAlertPopup", typeof(RCAlertStoreLandscapePopup));
+        Resources.Register("Prefabs/RewardCenter/RCCategoryTab", () => new GameObject("RCCategoryTab", typeof(UITab), typeof(RCCategoryTab)));
+        Resources.Register("Prefabs/RewardCenterLandscape/RCCategoryTab", () => new GameObject("RCCategoryTab", typeof(UITab), typeof(RCCategoryTabLandscape)));
 
         foreach (string hud in new[] { "Token", "Rp", "Credit" })
             Resources.Register("Prefabs/HUD/" + hud, () => new GameObject(hud, typeof(Image)));

@@ -61,7 +61,8 @@ namespace UnityEngine
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 Type behaviour = Behaviour(last);
-                if (behaviour == null && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract) behaviour = type;
+                if ((behaviour == null || !type.IsAssignableFrom(behaviour)) && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract)
+                    behaviour = type;
                 return behaviour == null ? null : loaded[path] = Prefab(path, behaviour);
             }
             return loaded[path] = Placeholder(type, last);
