@@ -138,12 +138,17 @@ namespace SyreRia
             GALROREL.I.Connection.Call<AuthResponse>("/client/auth/guest", null, (AuthResponse response) => {
                 if (response.IsSuccess)
                 {
-                    startSession(response);
+                    setSession(response);
                 }
 
                 if (handler != null)
                 {
                     handler(response);
+                }
+
+                if (response.IsSuccess)
+                {
+                    sessionStarted(response);
                 }
             }, true);
         }
@@ -159,8 +164,7 @@ namespace SyreRia
             GALROREL.I.Connection.Call<AuthResponse>("/client/auth/token", query, (AuthResponse response) => {
                 if (response.IsSuccess)
                 {
-                    startSession(response);
-                    restoreSession();
+                    setSession(response);
                 }
                 else if (accessToken == cachedAccessToken)
                 {
@@ -170,6 +174,12 @@ namespace SyreRia
                 if (handler != null)
                 {
                     handler(response);
+                }
+
+                if (response.IsSuccess)
+                {
+                    sessionStarted(response);
+                    restoreSession();
                 }
             }, true);
         }
@@ -248,17 +258,23 @@ namespace SyreRia
             query.Add("password", MD5.Hash(password));
 
             GALROREL.I.Connection.Call<AuthResponse>(path, query, (AuthResponse response) => {
+                bool isNewSession = !HasSession;
+
                 if (response.IsSuccess)
                 {
-                    bool isNewSession = !HasSession;
+                    setSession(response);
+                }
 
+                if (handler != null)
+                {
+                    handler(response);
+                }
+
+                if (response.IsSuccess)
+                {
                     if (isNewSession)
                     {
-                        startSession(response);
-                    }
-                    else
-                    {
-                        setSession(response);
+                        sessionStarted(response);
                     }
 
                     if (OnAuthorized != null)
@@ -266,18 +282,14 @@ namespace SyreRia
                         OnAuthorized(isNewSession);
                     }
                 }
-
-                if (handler != null)
-                {
-                    handler(response);
-                }
             }, true);
         }
 
-        private void startSession(AuthResponse response)
+        /// <summary>
+        /// Raised after the caller's handler, which closes what its flow showed while the session started.
+        /// </summary>
+        private void sessionStarted(AuthResponse response)
         {
-            setSession(response);
-
             if (OnSessionStart != null)
             {
                 OnSessionStart(response);

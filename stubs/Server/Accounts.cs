@@ -13,6 +13,14 @@ namespace StandIn
         public object ClientGame() { return new { game = Game, jackpotProgress = JackpotProgress, interstitialsProgress = InterstitialsProgress }; }
     }
 
+    /// <summary>A premium score on the leaderboard.</summary>
+    public sealed class Score
+    {
+        public long Account;
+        public string Code, Nickname, Emoticon, Terminal, Venue;
+        public int Points;
+    }
+
     public sealed class Account
     {
         public long Id;
@@ -67,6 +75,7 @@ namespace StandIn
     {
         readonly List<Account> accounts = new List<Account>();
         readonly Dictionary<string, Account> sessions = new Dictionary<string, Account>();
+        readonly List<Score> scores = new List<Score>();
         double jackpotTotal = 250000;
 
         public IReadOnlyList<Account> Accounts { get { lock (gate) return accounts.ToList(); } }
