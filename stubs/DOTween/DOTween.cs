@@ -56,7 +56,6 @@ namespace DG.Tweening
             }
         }
 
-        public void Kill() { killed = true; }
     }
 
     public class Tweener : Tween

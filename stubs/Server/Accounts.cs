@@ -63,12 +63,6 @@ namespace StandIn
                 canRedeemBonusCode = true
             };
         }
-
-        /// <summary>The balances as the client's UserUpdateInfo reads them.</summary>
-        public object Balances(double jackpot)
-        {
-            return new { tokens = Tokens, credits = Credits, rewardPoints = RewardPoints, jackpotAmount = jackpot };
-        }
     }
 
     public sealed partial class StandInServer

@@ -37,10 +37,6 @@ namespace StandIn
             if (string.IsNullOrEmpty(v)) throw new ApiError("Missing " + name);
             return v;
         }
-
-        public int Int(string name, int fallback = 0) { return int.TryParse(Str(name), out int v) ? v : fallback; }
-
-        public bool Bool(string name) { return bool.TryParse(Str(name), out bool v) && v; }
     }
 
     public sealed partial class StandInServer : IDisposable

@@ -57,8 +57,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && pressedFrame == Time.frameCount; }
 
-        public static bool GetMouseButtonUp(int button) { return GetMouseButtonDown(button); }
-
         internal static void Press(Vector3 position)
         {
             mousePosition = position;

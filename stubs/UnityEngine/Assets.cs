@@ -129,7 +129,6 @@ namespace UnityEngine
         public RenderMode renderMode { get; set; }
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
         public Camera worldCamera { get; set; }
     }
 
@@ -137,7 +136,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1f;
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 
     public sealed class Camera : Behaviour
@@ -172,24 +170,17 @@ namespace UnityEngine
     /// clip calls and after how long (its animation event); the Animator calls it on the components of its object.</summary>
     public class Animator : Behaviour
     {
-        List<KeyValuePair<string, KeyValuePair<float, string>>> events = new List<KeyValuePair<string, KeyValuePair<float, string>>>();
-
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        List<(string trigger, float seconds, string method)> events = new List<(string trigger, float seconds, string method)>();
 
         /// <summary>The builder's part: the clip that <paramref name="trigger"/> starts calls <paramref name="method"/>
         /// after <paramref name="seconds"/>.</summary>
-        public void AddEvent(string trigger, float seconds, string method)
-        {
-            events.Add(new KeyValuePair<string, KeyValuePair<float, string>>(trigger, new KeyValuePair<float, string>(seconds, method)));
-        }
+        public void AddEvent(string trigger, float seconds, string method) { events.Add((trigger, seconds, method)); }
 
         public void SetTrigger(string name)
         {
             foreach (var e in events)
-                if (e.Key == name)
-                    foreach (MonoBehaviour m in gameObject.GetComponents<MonoBehaviour>()) m.Invoke(e.Value.Value, e.Value.Key);
+                if (e.trigger == name)
+                    foreach (MonoBehaviour m in gameObject.GetComponents<MonoBehaviour>()) m.Invoke(e.method, e.seconds);
         }
-
-        internal override string Describe() { return null; }
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
-        public string tag { get; set; }
-
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }

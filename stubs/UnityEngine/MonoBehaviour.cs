@@ -47,8 +47,6 @@ namespace UnityEngine
 
         public void CancelInvoke(string methodName) { Player.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
 
-        public bool IsInvoking(string methodName) { return Player.invokes.Exists(i => i.target == this && i.method == methodName); }
-
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -83,14 +81,6 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !predicate(); } }
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-
-        public override bool keepWaiting { get { return predicate(); } }
-    }
 
     public sealed class Coroutine : YieldInstruction
     {

@@ -168,12 +168,6 @@ namespace UnityEngine
             c.destroyed = true;
         }
 
-        /// <summary>Sends OnApplicationPause to the active behaviours (the host app going to the background and back).</summary>
-        public static void Pause(bool paused)
-        {
-            foreach (Component c in Components()) Send(c, "OnApplicationPause", paused);
-        }
-
         static Component[] Components()
         {
             return GameObject.live.SelectMany(g => g.components).Where(c => c.enabledNotified && !c.destroyed).ToArray();
@@ -342,8 +336,6 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float unscaledTime { get { return time; } }
         public static float realtimeSinceStartup { get { return (float)real.Elapsed.TotalSeconds; } }
         public static int frameCount { get; private set; }
 

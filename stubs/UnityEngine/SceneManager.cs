@@ -5,15 +5,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-        static Scene active;
 
         /// <summary>The start registers what each scene holds.</summary>
         public static void Register(string name, Action builder) { builders[name] = builder; }
@@ -24,12 +18,6 @@ namespace UnityEngine.SceneManagement
             Player.sceneToLoad = sceneName;
         }
 
-        public static Scene GetActiveScene() { return active; }
-
-        internal static void Run(string name)
-        {
-            active = new Scene { name = name };
-            Player.Build(builders[name]);
-        }
+        internal static void Run(string name) { Player.Build(builders[name]); }
     }
 }

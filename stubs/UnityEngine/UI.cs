@@ -24,7 +24,6 @@ namespace UnityEngine.UI
 
         public virtual string text { get { return value; } set { this.value = value ?? ""; } }
         public int fontSize { get; set; } = 14;
-        public bool supportRichText { get; set; } = true;
 
         internal override string Describe() { return "\"" + value + "\""; }
     }
@@ -36,7 +35,6 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
         public Type type { get; set; }
         public float fillAmount { get; set; } = 1f;
-        public bool preserveAspect { get; set; }
 
         internal override string Describe() { return fillAmount < 1f ? string.Format("[fill {0:0}%]", fillAmount * 100f) : null; }
     }
@@ -59,8 +57,6 @@ namespace UnityEngine.UI
                     if (g.enabled && !g.interactable) return false;
             return true;
         }
-
-        public virtual void Select() { }
     }
 
     public class Button : Selectable
@@ -141,18 +137,6 @@ namespace UnityEngine.UI
                     allowSwitchOff = allow;
                 }
         }
-
-        public bool AnyTogglesOn() { return toggles.Any(t => t.isOn); }
-
-        public IEnumerable<Toggle> ActiveToggles() { return toggles.Where(t => t.isOn); }
-
-        public void SetAllTogglesOff()
-        {
-            bool allow = allowSwitchOff;
-            allowSwitchOff = true;
-            foreach (Toggle t in toggles.ToArray()) t.isOn = false;
-            allowSwitchOff = allow;
-        }
     }
 
     public class InputField : Selectable
@@ -175,7 +159,6 @@ namespace UnityEngine.UI
         public int characterLimit { get; set; }
         public bool isFocused { get; private set; }
         public Text textComponent { get; set; }
-        public Graphic placeholder { get; set; }
 
         /// <summary>Setting it (cut to the character limit) raises onValueChanged when it changes.</summary>
         public string text
@@ -193,8 +176,6 @@ namespace UnityEngine.UI
         }
 
         public void ActivateInputField() { isFocused = true; }
-
-        public void DeactivateInputField() { isFocused = false; }
 
         /// <summary>The user types <paramref name="typed"/> in the field and leaves it (the typed command `type`).</summary>
         internal void Type(string typed)
@@ -245,11 +226,6 @@ namespace UnityEngine.UI
 
         public void AddOptions(List<string> texts) { options.AddRange(texts.Select(t => new OptionData(t))); }
 
-        public void ClearOptions()
-        {
-            options.Clear();
-            selected = 0;
-        }
 
         public void RefreshShownValue() { }
 
@@ -262,14 +238,11 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public RectTransform content { get; set; }
-        public float verticalNormalizedPosition { get; set; } = 1f;
-        public float horizontalNormalizedPosition { get; set; }
     }
 
     public class LayoutElement : UIBehaviour
     {
         public float minWidth { get; set; } = -1f;
-        public float minHeight { get; set; } = -1f;
         public float preferredWidth { get; set; } = -1f;
         public float preferredHeight { get; set; } = -1f;
     }
@@ -282,8 +255,6 @@ namespace UnityEngine.UI
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-
-    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
     public class Shadow : UIBehaviour { }
 }
