@@ -42,7 +42,7 @@ namespace UnityEngine
         static readonly ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static readonly Stopwatch clock = Stopwatch.StartNew();
-        static int pending;
+        static int pending, generation;
         static float waitUntil, lastFrame;
         static bool inputEnded;
         internal static string sceneToLoad;
@@ -181,15 +181,23 @@ namespace UnityEngine
         public static void Await(System.Threading.Tasks.Task task, Action done)
         {
             Interlocked.Increment(ref pending);
+            int started = generation;
             task.ContinueWith(_ => posted.Enqueue(() =>
             {
                 Interlocked.Decrement(ref pending);
-                done();
+                if (started == generation) done();
             }));
         }
 
         /// <summary>Runs an action on the main thread in the next frame.</summary>
-        public static void Post(Action action) { posted.Enqueue(action); }
+        public static void Post(Action action)
+        {
+            int started = generation;
+            posted.Enqueue(() =>
+            {
+                if (started == generation) action();
+            });
+        }
 
         #endregion
 
@@ -307,7 +315,8 @@ namespace UnityEngine
         internal static void Wait(float seconds) { waitUntil = Time.time + seconds; }
 
         /// <summary>The host's part: the player quits and starts again in the same process (a restart in tests). Every
-        /// object goes, with what runs on them; registered scenes and resources stay, loaded ones are loaded again.</summary>
+        /// object goes, with what runs on them and the web answers still on their way; registered scenes and resources
+        /// stay, loaded ones are loaded again.</summary>
         public static void Reset()
         {
             foreach (GameObject go in GameObject.live.Where(g => g.transform.parent == null && !g.asset).ToArray()) DestroyNow(go);
@@ -316,8 +325,7 @@ namespace UnityEngine
             tickers.Clear();
             destroys.Clear();
             while (typed.TryDequeue(out _)) { }
-            while (posted.TryDequeue(out _)) { }
-            pending = 0;
+            generation++;
             sceneToLoad = null;
             waitUntil = 0f;
             Quitting = false;
