@@ -29,6 +29,8 @@ namespace StandIn
         public int Tokens, Credits, PremiumTokens, PremiumPoints;
         public float RewardPoints;
         public long DailyBonusAwardedAt;
+        public BlackjackRound Round;
+        public List<string> Shoe = new List<string>();
         public string FullName, Address, SecondaryAddress, City, State, Country, PhoneNumber, PostalCode;
         readonly Dictionary<int, GameProgress> progress = new Dictionary<int, GameProgress>();
 
@@ -39,6 +41,9 @@ namespace StandIn
         }
 
         public object PremiumPass(int game) { return new { id = Id, game, tokens = PremiumTokens, points = PremiumPoints }; }
+
+        /// <summary>The balances as a game answer's client (UserUpdateInfo, whole reward points) reads them.</summary>
+        public object Client() { return new { tokens = Tokens, credits = Credits, rewardPoints = (int)RewardPoints }; }
 
         /// <summary>The account as the client's User reads it.</summary>
         public object User()

@@ -64,6 +64,7 @@ namespace StandIn
             this.dataDir = dataDir;
             Route("/health/check", c => new { result = true });
             RoutePlatform();
+            RouteBlackjack();
         }
 
         void Listen(string url)
