@@ -9,6 +9,8 @@ using UnityEngine.UI;
 static class Prefabs
 {
     const string Game = "Games/blackjack/";
+    /// <summary>The length of the sweep-away and win clips.</summary>
+    const float ClipSeconds = 1f;
 
     public static void Register(Mode mode)
     {
@@ -66,6 +68,8 @@ static class Prefabs
             Resources.Register(Game + "Prefabs/UserBetView" + suffix, typeof(HandBetView));
             Resources.Register(Game + "Prefabs/DealerHandValueView" + suffix, typeof(HandValueView));
         }
+        Customize(Game + "Prefabs/TableRulesPopup", typeof(TableRulesPopup), go => Scenes.Child(go, "rulesText").AddComponent<Text>().text =
+            "Blackjack pays 3 to 2. Dealer stands on soft 17. Double down on 9, 10 or 11. One split a seat.");
         Resources.Register(Game + "Prefabs/UserHandValueView", typeof(HandValueView));
         Resources.Register(Game + "Prefabs/UserHandValueViewLandscpae", typeof(HandValueView));
     }
@@ -123,7 +127,15 @@ static class Prefabs
         Scenes.Set(sweep, "animator", Clips(sweepGo, "SweepAway"));
         GameObject wonGo = Scenes.Child(go, "Won");
         var won = wonGo.AddComponent<WonAnimator>();
-        Scenes.Set(won, "animator", Clips(wonGo, "Won", "DoubleWon"));
+        Animator wonClips = Clips(wonGo, "Won", "DoubleWon");
+        Scenes.Set(won, "animator", wonClips);
+        foreach (string banner in new[] { "wonBanner", "doubleDownWonBanner" })
+        {
+            var renderer = Scenes.Child(wonGo, banner, false).AddComponent<SpriteRenderer>();
+            renderer.sprite = UnityEngine.Sprite.Create(new Texture2D(1, 1) { name = banner == "wonBanner" ? "WON" : "DOUBLE WON" }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f));
+            Scenes.Set(won, banner, renderer);
+            wonClips.AddShown(banner == "wonBanner" ? "Won" : "DoubleWon", ClipSeconds, banner);
+        }
         Scenes.Set(animator, "sweepAwayAnimator", sweep);
         Scenes.Set(animator, "wonAnimator", won);
         return go;
@@ -132,7 +144,7 @@ static class Prefabs
     static Animator Clips(GameObject go, params string[] triggers)
     {
         var animator = go.AddComponent<Animator>();
-        foreach (string trigger in triggers) animator.AddEvent(trigger, 0.5f, "OnComplete");
+        foreach (string trigger in triggers) animator.AddEvent(trigger, ClipSeconds, "OnComplete");
         return animator;
     }
 }

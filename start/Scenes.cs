@@ -65,7 +65,6 @@ public static class Scenes
         var panel = Child(view.gameObject, "GameControlPanel").AddComponent<GameControlPanel>();
         Set(panel, "handButtons", new[] { HandButtons(panel, 1), HandButtons(panel, 2) });
         Player.LeaveEmpty(panel, "background");
-        Player.LeaveEmpty(view, "soundButton");
 
         var screen = Child(canvas, "GameController").AddComponent<GameController>();
         var jackpot = Child(canvas, "Jackpot").AddComponent<JackpotGameController>();

@@ -171,16 +171,36 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         List<(string trigger, float seconds, string method)> events = new List<(string trigger, float seconds, string method)>();
+        List<(string trigger, float seconds, string child)> shows = new List<(string trigger, float seconds, string child)>();
 
         /// <summary>The builder's part: the clip that <paramref name="trigger"/> starts calls <paramref name="method"/>
         /// after <paramref name="seconds"/>.</summary>
         public void AddEvent(string trigger, float seconds, string method) { events.Add((trigger, seconds, method)); }
+
+        /// <summary>The builder's part: the clip that <paramref name="trigger"/> starts shows the child named
+        /// <paramref name="child"/> for <paramref name="seconds"/>.</summary>
+        public void AddShown(string trigger, float seconds, string child) { shows.Add((trigger, seconds, child)); }
 
         public void SetTrigger(string name)
         {
             foreach (var e in events)
                 if (e.trigger == name)
                     foreach (MonoBehaviour m in gameObject.GetComponents<MonoBehaviour>()) m.Invoke(e.method, e.seconds);
+            foreach (var e in shows)
+                foreach (Transform t in transform.children)
+                    if (e.trigger == name && t.name == e.child)
+                    {
+                        GameObject shown = t.gameObject;
+                        float end = Time.time + e.seconds;
+                        shown.SetActive(true);
+                        Player.tickers.Add(() => Time.time < end || (shown != null && Hide(shown)));
+                    }
+        }
+
+        static bool Hide(GameObject shown)
+        {
+            shown.SetActive(false);
+            return false;
         }
     }
 }

@@ -36,7 +36,10 @@ namespace UnityEngine.UI
         public Type type { get; set; }
         public float fillAmount { get; set; } = 1f;
 
-        internal override string Describe() { return fillAmount < 1f ? string.Format("[fill {0:0}%]", fillAmount * 100f) : null; }
+        internal override string Describe()
+        {
+            return fillAmount < 1f ? string.Format("[fill {0:0}%]", fillAmount * 100f) : sprite != null ? "[sprite " + sprite.name + "]" : null;
+        }
     }
 
     public class Selectable : UIBehaviour
