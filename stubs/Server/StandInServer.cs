@@ -24,7 +24,7 @@ namespace StandIn
     /// <summary>One request: its path, its fields from the query, form or JSON body, and its access token.</summary>
     public sealed class Call
     {
-        public string Method, Path, Token;
+        public string Method, Path, Token, Device;
         public JObject Args = new JObject();
         public Dictionary<string, string> PathArgs = new Dictionary<string, string>();
         public string Body;
@@ -64,6 +64,8 @@ namespace StandIn
             this.dataDir = dataDir;
             Route("/health/check", c => new { result = true });
             RoutePlatform();
+            RouteFlo();
+            RoutePapi();
         }
 
         void Listen(string url)
@@ -111,8 +113,14 @@ namespace StandIn
         void Serve(HttpListenerContext context)
         {
             HttpListenerRequest request = context.Request;
+            if (request.IsWebSocketRequest && request.Url.AbsolutePath == CardReaderPath)
+            {
+                _ = CardReader(context);
+                return;
+            }
             int status = 200;
             string text;
+            byte[] image = null;
             try
             {
                 Call call = Parse(request);
@@ -126,7 +134,8 @@ namespace StandIn
                     if (!int.TryParse(g.Name, out _)) call.PathArgs[g.Name] = Uri.UnescapeDataString(g.Value);
                 object result;
                 lock (gate) result = route.Value(call);
-                text = result as string ?? JsonConvert.SerializeObject(result);
+                image = result as byte[];
+                text = image != null ? "" : result as string ?? JsonConvert.SerializeObject(result);
             }
             catch (ApiError e)
             {
@@ -137,9 +146,9 @@ namespace StandIn
                 status = 500;
                 text = JsonConvert.SerializeObject(new { error = new { message = e.Message } });
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            byte[] bytes = image ?? Encoding.UTF8.GetBytes(text);
             context.Response.StatusCode = status;
-            context.Response.ContentType = text.StartsWith("<") ? "text/xml" : "application/json";
+            context.Response.ContentType = image != null ? "image/png" : text.StartsWith("<") ? "text/xml" : "application/json";
             try
             {
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -150,7 +159,7 @@ namespace StandIn
 
         static Call Parse(HttpListenerRequest request)
         {
-            var call = new Call { Method = request.HttpMethod, Path = request.Url.AbsolutePath };
+            var call = new Call { Method = request.HttpMethod, Path = request.Url.AbsolutePath, Device = request.Headers["X_REST_UID"] };
             foreach (string key in request.QueryString.AllKeys.Where(k => k != null)) call.Args[key] = request.QueryString[key];
             using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) call.Body = reader.ReadToEnd();
             string type = request.ContentType ?? "";
