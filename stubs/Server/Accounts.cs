@@ -30,6 +30,7 @@ namespace StandIn
         public float RewardPoints;
         public long DailyBonusAwardedAt;
         public string FullName, Address, SecondaryAddress, City, State, Country, PhoneNumber, PostalCode;
+        public List<RewardClaimRecord> Claims = new List<RewardClaimRecord>();
         readonly Dictionary<int, GameProgress> progress = new Dictionary<int, GameProgress>();
 
         public GameProgress Progress(int game)

@@ -64,6 +64,7 @@ namespace StandIn
             this.dataDir = dataDir;
             Route("/health/check", c => new { result = true });
             RoutePlatform();
+            RouteRewards();
         }
 
         void Listen(string url)
@@ -113,6 +114,7 @@ namespace StandIn
             HttpListenerRequest request = context.Request;
             int status = 200;
             string text;
+            byte[] image = null;
             try
             {
                 Call call = Parse(request);
@@ -126,7 +128,8 @@ namespace StandIn
                     if (!int.TryParse(g.Name, out _)) call.PathArgs[g.Name] = Uri.UnescapeDataString(g.Value);
                 object result;
                 lock (gate) result = route.Value(call);
-                text = result as string ?? JsonConvert.SerializeObject(result);
+                image = result as byte[];
+                text = image != null ? "" : result as string ?? JsonConvert.SerializeObject(result);
             }
             catch (ApiError e)
             {
@@ -137,9 +140,9 @@ namespace StandIn
                 status = 500;
                 text = JsonConvert.SerializeObject(new { error = new { message = e.Message } });
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            byte[] bytes = image ?? Encoding.UTF8.GetBytes(text);
             context.Response.StatusCode = status;
-            context.Response.ContentType = text.StartsWith("<") ? "text/xml" : "application/json";
+            context.Response.ContentType = image != null ? "image/png" : text.StartsWith("<") ? "text/xml" : "application/json";
             try
             {
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
