@@ -31,7 +31,6 @@ static class Prefabs
             foreach (string popup in new[] { "CreateAccountPopup", "CreateAccountCompletePopup", "DailyBonusClaimedPopup", "EarnTokensPopup", "WonPrizesPopup" })
                 Variant(folder + popup, popup.Replace("Popup", variant + "Popup"));
         }
-        Resources.Register("Prefabs/PopupsLandscape/RewardCenterPopup", typeof(RewardCenterLandscapePopup));
         Variant("Prefabs/RewardCenter/RCClaimCompletePopup", mode == Mode.Airport ? "RCPrizeClaimCompleteAirportPopup" : "RCPrizeClaimCompleteStorePopup");
         Variant("Prefabs/RewardCenterLandscape/RCClaimCompletePopup", "RCPrizeClaimCompleteStoreLandscapePopup");
         Resources.Register("Prefabs/RewardCenterLandscape/RCAlertPopup", typeof(RCAlertStoreLandscapePopup));
@@ -68,6 +67,7 @@ static class Prefabs
         }
         Resources.Register(Game + "Prefabs/UserHandValueView", typeof(HandValueView));
         Resources.Register(Game + "Prefabs/UserHandValueViewLandscpae", typeof(HandValueView));
+        RewardsPrefabs.Register(mode);
     }
 
     /// <summary>A prefab of the convention whose content differs from the filled one: objects that wait hidden until the
