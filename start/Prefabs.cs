@@ -31,8 +31,6 @@ static class Prefabs
             foreach (string popup in new[] { "CreateAccountPopup", "CreateAccountCompletePopup", "DailyBonusClaimedPopup", "EarnTokensPopup", "WonPrizesPopup" })
                 Variant(folder + popup, popup.Replace("Popup", variant + "Popup"));
         }
-        Variant("Prefabs/RewardCenter/RCClaimCompletePopup", mode == Mode.Airport ? "RCPrizeClaimCompleteAirportPopup" : "RCPrizeClaimCompleteStorePopup");
-        Variant("Prefabs/RewardCenterLandscape/RCClaimCompletePopup", "RCPrizeClaimCompleteStoreLandscapePopup");
         Resources.Register("Prefabs/RewardCenterLandscape/RCAlertPopup", typeof(RCAlertStoreLandscapePopup));
         Resources.Register("Prefabs/RewardCenter/RCCategoryTab", () => new GameObject("RCCategoryTab", typeof(UITab), typeof(RCCategoryTab)));
         Resources.Register("Prefabs/RewardCenterLandscape/RCCategoryTab", () => new GameObject("RCCategoryTab", typeof(UITab), typeof(RCCategoryTabLandscape)));

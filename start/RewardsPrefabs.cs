@@ -27,7 +27,7 @@ static class RewardsPrefabs
         {
             Prefab(folder + "RCRewardClaimPopup", typeof(RCRewardClaimPopup), null, "-rewardInfoView");
             Prefab(folder + "RCPrizeDrawingRewardClaimPopup", typeof(RCPrizeDrawingRewardClaimPopup), null, "-rewardInfoView");
-            Prefab(folder + "RCMemberInfoPopup", typeof(RCMemberInfoPopup), null, "-rewardInfoView", "nameContainer", "addressContainer", "phoneContainer", "errorMessage");
+            Prefab(folder + "RCMemberInfoPopup", typeof(RCMemberInfoPopup), MemberInfo, "-rewardInfoView", "nameContainer", "addressContainer", "phoneContainer", "errorMessage");
             Prefab(folder + "RCMemberNameInfoPopup", typeof(RCMemberNameInfoPopup), null, "-rewardInfoView", "errorMessage");
             Prefab(folder + "RCNeedMoreTokensPopup", typeof(RCNeedTokensPopup), null, "foodOfferGameObject", "foodOrderButton");
             Prefab(folder + "RCCreateAccountPopup", typeof(RCCreateAccountPopup), null, "emailError", "passwordError", "passwordMatchError");
@@ -36,7 +36,34 @@ static class RewardsPrefabs
             Prefab(folder + "RCContactUsSendPopup", typeof(RCContactUsSendPopup), null, "emailError", "detailError");
             Prefab(folder + "RCPrizeClaimStatusPopup", typeof(RCPrizeClaimStatusPopup), null, "emptyClaimsMessage", "error");
         }
+        if (mode == Mode.Airport) Prefab(Portrait + "RCClaimCompletePopup", typeof(RCPrizeClaimCompleteAirportPopup), null, "-rewardInfoView", "appStorePanelContainer");
+        else Prefab(Portrait + "RCClaimCompletePopup", typeof(RCPrizeClaimCompleteStorePopup), null, "-rewardInfoView");
+        Prefab(Landscape + "RCClaimCompletePopup", typeof(RCPrizeClaimCompleteStoreLandscapePopup), go =>
+        {
+            var popup = go.GetComponent<RCPrizeClaimCompleteStoreLandscapePopup>();
+            GameObject info = Scenes.Child(go, "infoContentRoot");
+            Scenes.Set(popup, "infoContentRoot", info.transform);
+            Scenes.Set(popup, "prizeDrawingInfoView", Scenes.Child(info, "prizeDrawingInfoView").AddComponent<RCRewardInfoView>());
+            Scenes.Set(popup, "rewardDetailRoot", Scenes.Child(info, "rewardDetailRoot").transform);
+        }, "-rewardInfoView", "prizeDrawingInfoView", "prizeDrawingDateText", "descriptionObject", "shipToHomeDescriptionObject");
         Prefab(Landscape + "RCRewardItem", typeof(RCRewardItemLandscape), null, "clockObject");
+    }
+
+    /// <summary>The member info form: each container holds its fields.</summary>
+    static void MemberInfo(GameObject go)
+    {
+        var popup = go.GetComponent<RCMemberInfoPopup>();
+        foreach (string[] container in new[]
+        {
+            new[] { "nameContainer", "nameField" },
+            new[] { "addressContainer", "address1Field", "address2Field", "cityField", "stateField", "zipCodeField", "countryField" },
+            new[] { "phoneContainer", "phoneField" }
+        })
+        {
+            GameObject parent = Scenes.Child(go, container[0]);
+            Scenes.Set(popup, container[0], parent);
+            for (int i = 1; i < container.Length; i++) Scenes.Set(popup, container[i], Scenes.Child(parent, container[i]).AddComponent<InputField>());
+        }
     }
 
     /// <summary>A prefab carrying <paramref name="behaviour"/>: <paramref name="content"/> sets what the filled prefab
