@@ -31,9 +31,6 @@ static class Prefabs
             foreach (string popup in new[] { "CreateAccountPopup", "CreateAccountCompletePopup", "DailyBonusClaimedPopup", "EarnTokensPopup", "WonPrizesPopup" })
                 Variant(folder + popup, popup.Replace("Popup", variant + "Popup"));
         }
-        Resources.Register("Prefabs/PopupsLandscape/RewardCenterPopup", typeof(RewardCenterLandscapePopup));
-        Variant("Prefabs/RewardCenter/RCClaimCompletePopup", mode == Mode.Airport ? "RCPrizeClaimCompleteAirportPopup" : "RCPrizeClaimCompleteStorePopup");
-        Variant("Prefabs/RewardCenterLandscape/RCClaimCompletePopup", "RCPrizeClaimCompleteStoreLandscapePopup");
         Resources.Register("Prefabs/RewardCenterLandscape/RCAlertPopup", typeof(RCAlertStoreLandscapePopup));
         Resources.Register("Prefabs/RewardCenter/RCCategoryTab", () => new GameObject("RCCategoryTab", typeof(UITab), typeof(RCCategoryTab)));
         Resources.Register("Prefabs/RewardCenterLandscape/RCCategoryTab", () => new GameObject("RCCategoryTab", typeof(UITab), typeof(RCCategoryTabLandscape)));
@@ -68,6 +65,7 @@ static class Prefabs
         }
         Resources.Register(Game + "Prefabs/UserHandValueView", typeof(HandValueView));
         Resources.Register(Game + "Prefabs/UserHandValueViewLandscpae", typeof(HandValueView));
+        RewardsPrefabs.Register(mode);
     }
 
     /// <summary>A prefab of the convention whose content differs from the filled one: objects that wait hidden until the

@@ -32,6 +32,7 @@ namespace StandIn
         public BlackjackRound Round;
         public List<string> Shoe = new List<string>();
         public string FullName, Address, SecondaryAddress, City, State, Country, PhoneNumber, PostalCode;
+        public List<RewardClaimRecord> Claims = new List<RewardClaimRecord>();
         readonly Dictionary<int, GameProgress> progress = new Dictionary<int, GameProgress>();
 
         public GameProgress Progress(int game)

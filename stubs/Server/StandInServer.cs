@@ -67,6 +67,7 @@ namespace StandIn
             RouteBlackjack();
             RouteFlo();
             RoutePapi();
+            RouteRewards();
         }
 
         void Listen(string url)
