@@ -12,6 +12,7 @@ static class Prefabs
 
     public static void Register(Mode mode)
     {
+        PremiumPrefabs.Register(mode);
         Resources.Register("GALRORELConfiguration", () =>
         {
             var config = new GameObject("GALRORELConfiguration").AddComponent<ConfigurationData>();

@@ -76,6 +76,7 @@ public static class Scenes
         dimmer.AddComponent<Image>();
         jackpotPanel.dimmer = dimmer.AddComponent<TransitionAlpha>();
         Set(jackpot, "jackpotPanel", jackpotPanel);
+        PremiumPrefabs.Wheel(jackpot);
         screen.JackpotGameController = jackpot;
         screen.BlackJackGameController = controller;
         Set(screen, "jackpot", jackpot);
@@ -90,7 +91,7 @@ public static class Scenes
             Set(screen, "foodOrderPanel", Child(canvas, "FoodOrderPanel").AddComponent<FoodOrderPanel>());
         }
         else Player.LeaveEmpty(screen, "bottomMenu", "foodOrderPanel");
-        if (mode == Mode.Premium) Set(screen, "leaderboardPanel", Child(canvas, "LeaderboardPanel").AddComponent<LeaderboardPanel>());
+        if (mode == Mode.Premium) Set(screen, "leaderboardPanel", PremiumPrefabs.Leaderboard(canvas));
         else Player.LeaveEmpty(screen, "leaderboardPanel");
         Child(canvas, "GameSceneView").AddComponent<GameSceneView>();
 

@@ -53,7 +53,6 @@ namespace SyreRia
         private InGameNotificationService inGameNotifications;
         private NotificationService notifications;
         private PromoService promo;
-        private JackpotService jackpot;
 
         #region Properties
         public bool IsAirport
@@ -182,7 +181,6 @@ namespace SyreRia
             inGameNotifications = new InGameNotificationService();
             notifications = new NotificationService();
             promo = new PromoService();
-            jackpot = new JackpotService();
         }
 
         private void initializeServices()
@@ -190,7 +188,7 @@ namespace SyreRia
             IGalrorelService[] services = {
                 application, prefs, configuration, platform, analytics, connection, settings, session, account, games,
                 screens, flow, flo, assets, maintenance, inGameNotifications, notifications, foods, orders, rewards, ads,
-                appStore, iap, surveys, support, premiumPass, animations, promo, jackpot
+                appStore, iap, surveys, support, premiumPass, animations, promo
             };
 
             foreach (IGalrorelService service in services)

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using UnityEngine.UI;
 
 namespace SyreRia
 {
@@ -38,6 +39,8 @@ namespace SyreRia
 		private GameObject wheelView;
 		[SerializeField]
 		private Transform wheel;
+		[SerializeField]
+		private Text winText;
 		#endregion
 
 		private BaseGame game;
@@ -163,6 +166,7 @@ namespace SyreRia
 			isGameStarted = true;
 			jackpotPanel.SetGameActive (false);
 
+			winText.text = string.Empty;
 			wheelView.SetActive (true);
 			soundManager.PlayJackpotInSound ();
 			spinButton.SetEnabled (true);
@@ -217,6 +221,8 @@ namespace SyreRia
 				time += Time.deltaTime;
 			}
 			wheel.localEulerAngles = new Vector3 (0f, 0f, to % 360f);
+			winText.text = string.Format ("{0:n0}", response.WinAmount);
+			GALROREL.I.Account.SyncBalance ();
 
 			if (SpinEndEvent != null) {
 				SpinEndEvent (response.WinAmount);

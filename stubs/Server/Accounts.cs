@@ -27,6 +27,7 @@ namespace StandIn
         public string Email, PasswordHash;
         public bool Guest;
         public int Tokens, Credits, PremiumTokens, PremiumPoints;
+        public string PremiumNickname, PremiumEmoticon;
         public float RewardPoints;
         public long DailyBonusAwardedAt;
         public string FullName, Address, SecondaryAddress, City, State, Country, PhoneNumber, PostalCode;
@@ -38,7 +39,7 @@ namespace StandIn
             return p;
         }
 
-        public object PremiumPass(int game) { return new { id = Id, game, tokens = PremiumTokens, points = PremiumPoints }; }
+        public object PremiumPass(int game) { return new { id = Id, game, tokens = PremiumTokens, points = PremiumPoints, nickname = PremiumNickname, emoticon = PremiumEmoticon }; }
 
         /// <summary>The account as the client's User reads it.</summary>
         public object User()

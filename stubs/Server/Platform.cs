@@ -18,7 +18,6 @@ namespace StandIn
             Route("/client/games/game/code", c => new { game = Game(c.Required("code")), jackpotInfo = JackpotInfo() });
             Route("/client/game/info/{code}", c => GameInfo(c, false));
             Route("/client/game/info/{code}/full", c => GameInfo(c, true));
-            Route("/client/games/premium/pass/leaders", c => new { leaderboard = Leaders(c) });
         }
 
         /// <summary>A data file's JSON with {server} pointing at this server.</summary>
@@ -31,17 +30,6 @@ namespace StandIn
             JObject game = ((JArray)Data("games.json")).Cast<JObject>().FirstOrDefault(g => (string)g["code"] == code);
             if (game == null) throw new ApiError("Unknown game " + code);
             return game;
-        }
-
-        /// <summary>The premium scores submitted for the game, best first: all of them (GLOBAL), or those of the caller's
-        /// venue or terminal.</summary>
-        object[] Leaders(Call c)
-        {
-            string code = c.Required("code"), type = c.Str("type");
-            return scores.Where(s => s.Code == code && (type == "VENUE" ? s.Venue == c.Str("venueName") : type != "TERMINAL" || s.Terminal == c.Str("terminalName")))
-                .OrderByDescending(s => s.Points).Take(10)
-                .Select(s => (object)new { id = s.Account, nickname = s.Nickname, emoticon = s.Emoticon, terminalName = s.Terminal, venueName = s.Venue, score = s.Points })
-                .ToArray();
         }
 
         object GameInfo(Call c, bool full)

@@ -1,4 +1,5 @@
 // The stand-in servers on their own: dotnet run --project stubs/Server -- [--urls http://127.0.0.1:PORT] [--data DIR]
+// [--fail-once PATH]
 using System;
 using System.Threading;
 
@@ -11,6 +12,7 @@ namespace StandIn
             string url = Option(args, "--urls"), data = Option(args, "--data");
             using (StandInServer server = StandInServer.Start(url, data))
             {
+                if (Option(args, "--fail-once") != null) server.FailOnce(Option(args, "--fail-once"));
                 Console.WriteLine("Stand-in server listening on " + server.Url);
                 var quit = new ManualResetEvent(false);
                 Console.CancelKeyPress += (s, e) =>

@@ -64,6 +64,8 @@ namespace StandIn
             this.dataDir = dataDir;
             Route("/health/check", c => new { result = true });
             RoutePlatform();
+            RouteJackpot();
+            RoutePremium();
         }
 
         void Listen(string url)
@@ -125,7 +127,11 @@ namespace StandIn
                 foreach (Group g in route.Match.Groups)
                     if (!int.TryParse(g.Name, out _)) call.PathArgs[g.Name] = Uri.UnescapeDataString(g.Value);
                 object result;
-                lock (gate) result = route.Value(call);
+                lock (gate)
+                {
+                    if (failOnce.Remove(call.Path)) throw new ApiError("The server could not answer, try again.");
+                    result = route.Value(call);
+                }
                 text = result as string ?? JsonConvert.SerializeObject(result);
             }
             catch (ApiError e)
