@@ -27,6 +27,7 @@ namespace StandIn
         public string Email, PasswordHash;
         public bool Guest;
         public int Tokens, Credits, PremiumTokens, PremiumPoints;
+        public string PremiumNickname, PremiumEmoticon;
         public float RewardPoints;
         public long DailyBonusAwardedAt;
         public BlackjackRound Round;
@@ -41,7 +42,7 @@ namespace StandIn
             return p;
         }
 
-        public object PremiumPass(int game) { return new { id = Id, game, tokens = PremiumTokens, points = PremiumPoints }; }
+        public object PremiumPass(int game) { return new { id = Id, game, tokens = PremiumTokens, points = PremiumPoints, nickname = PremiumNickname, emoticon = PremiumEmoticon }; }
 
         /// <summary>The balances as a game answer's client (UserUpdateInfo, whole reward points) reads them.</summary>
         public object Client() { return new { tokens = Tokens, credits = Credits, rewardPoints = (int)RewardPoints }; }

@@ -68,6 +68,8 @@ namespace StandIn
             RouteFlo();
             RoutePapi();
             RouteRewards();
+            RouteJackpot();
+            RoutePremium();
         }
 
         void Listen(string url)
@@ -135,7 +137,11 @@ namespace StandIn
                 foreach (Group g in route.Match.Groups)
                     if (!int.TryParse(g.Name, out _)) call.PathArgs[g.Name] = Uri.UnescapeDataString(g.Value);
                 object result;
-                lock (gate) result = route.Value(call);
+                lock (gate)
+                {
+                    if (failOnce.Remove(call.Path)) throw new ApiError("The server could not answer, try again.");
+                    result = route.Value(call);
+                }
                 image = result as byte[];
                 text = image != null ? "" : result as string ?? JsonConvert.SerializeObject(result);
             }
