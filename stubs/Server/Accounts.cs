@@ -30,6 +30,9 @@ namespace StandIn
         public float RewardPoints;
         public long DailyBonusAwardedAt;
         public string FullName, Address, SecondaryAddress, City, State, Country, PhoneNumber, PostalCode;
+        public string BonusCode = Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
+        public bool BonusCodeUsed, BonusRedeemed;
+        public List<string> SurveysDone = new List<string>(), StoreInfoEmails = new List<string>();
         readonly Dictionary<int, GameProgress> progress = new Dictionary<int, GameProgress>();
 
         public GameProgress Progress(int game)
@@ -60,7 +63,8 @@ namespace StandIn
                 credits = Credits,
                 rewardPoints = RewardPoints,
                 dailyBonusAwardedAt = DailyBonusAwardedAt,
-                canRedeemBonusCode = true
+                canRedeemBonusCode = !BonusRedeemed,
+                bonusCode = new { code = BonusCode }
             };
         }
     }

@@ -30,6 +30,7 @@ namespace StandIn
         {
             JObject game = ((JArray)Data("games.json")).Cast<JObject>().FirstOrDefault(g => (string)g["code"] == code);
             if (game == null) throw new ApiError("Unknown game " + code);
+            if (SoftCurrency != null) game["softCurrency"] = SoftCurrency;
             return game;
         }
 
