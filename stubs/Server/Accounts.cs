@@ -34,6 +34,9 @@ namespace StandIn
         public List<string> Shoe = new List<string>();
         public string FullName, Address, SecondaryAddress, City, State, Country, PhoneNumber, PostalCode;
         public List<RewardClaimRecord> Claims = new List<RewardClaimRecord>();
+        public string BonusCode = Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
+        public bool BonusCodeUsed, BonusRedeemed;
+        public List<string> SurveysDone = new List<string>(), StoreInfoEmails = new List<string>();
         readonly Dictionary<int, GameProgress> progress = new Dictionary<int, GameProgress>();
 
         public GameProgress Progress(int game)
@@ -67,7 +70,8 @@ namespace StandIn
                 credits = Credits,
                 rewardPoints = RewardPoints,
                 dailyBonusAwardedAt = DailyBonusAwardedAt,
-                canRedeemBonusCode = true
+                canRedeemBonusCode = !BonusRedeemed,
+                bonusCode = new { code = BonusCode }
             };
         }
     }

@@ -70,6 +70,7 @@ namespace StandIn
             RouteRewards();
             RouteJackpot();
             RoutePremium();
+            RouteEarn();
         }
 
         void Listen(string url)
@@ -156,7 +157,7 @@ namespace StandIn
             }
             byte[] bytes = image ?? Encoding.UTF8.GetBytes(text);
             context.Response.StatusCode = status;
-            context.Response.ContentType = image != null ? "image/png" : text.StartsWith("<") ? "text/xml" : "application/json";
+            context.Response.ContentType = image != null ? "image/png" : text.StartsWith("<!") ? "text/html" : text.StartsWith("<") ? "text/xml" : "application/json";
             try
             {
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
