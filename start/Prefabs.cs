@@ -14,6 +14,7 @@ static class Prefabs
 
     public static void Register(Mode mode)
     {
+        PremiumPrefabs.Register(mode);
         Resources.Register("GALRORELConfiguration", () =>
         {
             var config = new GameObject("GALRORELConfiguration").AddComponent<ConfigurationData>();
@@ -33,9 +34,6 @@ static class Prefabs
             foreach (string popup in new[] { "CreateAccountPopup", "CreateAccountCompletePopup", "DailyBonusClaimedPopup", "EarnTokensPopup", "WonPrizesPopup" })
                 Variant(folder + popup, popup.Replace("Popup", variant + "Popup"));
         }
-        Resources.Register("Prefabs/PopupsLandscape/RewardCenterPopup", typeof(RewardCenterLandscapePopup));
-        Variant("Prefabs/RewardCenter/RCClaimCompletePopup", mode == Mode.Airport ? "RCPrizeClaimCompleteAirportPopup" : "RCPrizeClaimCompleteStorePopup");
-        Variant("Prefabs/RewardCenterLandscape/RCClaimCompletePopup", "RCPrizeClaimCompleteStoreLandscapePopup");
         Resources.Register("Prefabs/RewardCenterLandscape/RCAlertPopup", typeof(RCAlertStoreLandscapePopup));
         Resources.Register("Prefabs/RewardCenter/RCCategoryTab", () => new GameObject("RCCategoryTab", typeof(UITab), typeof(RCCategoryTab)));
         Resources.Register("Prefabs/RewardCenterLandscape/RCCategoryTab", () => new GameObject("RCCategoryTab", typeof(UITab), typeof(RCCategoryTabLandscape)));
@@ -72,6 +70,7 @@ static class Prefabs
             "Blackjack pays 3 to 2. Dealer stands on soft 17. Double down on 9, 10 or 11. One split a seat.");
         Resources.Register(Game + "Prefabs/UserHandValueView", typeof(HandValueView));
         Resources.Register(Game + "Prefabs/UserHandValueViewLandscpae", typeof(HandValueView));
+        RewardsPrefabs.Register(mode);
     }
 
     /// <summary>A prefab of the convention whose content differs from the filled one: objects that wait hidden until the
