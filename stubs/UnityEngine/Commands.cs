@@ -71,11 +71,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The first active object named <paramref name="name"/> (or ending in that path) carrying a T.</summary>
+        /// <summary>The first active object named <paramref name="name"/> (or ending in that path) carrying a T; with #N
+        /// at the end of the name, the Nth of them (the same prefab on two seats).</summary>
         static T Find<T>(string name) where T : Behaviour
         {
-            T found = GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(name))
-                .Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null && c.enabled);
+            int hash = name.LastIndexOf('#'), nth = 1;
+            string path = hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) ? name.Substring(0, hash) : name;
+            T found = GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(path))
+                .Select(g => g.GetComponent<T>()).Where(c => c != null && c.enabled).Skip(Math.Max(nth, 1) - 1).FirstOrDefault();
             if (found == null) Player.Out.WriteLine("no active " + typeof(T).Name + ": " + name);
             else Input.Press(found.transform.position);
             return found;
