@@ -21,6 +21,14 @@ public sealed class Client : IDisposable
         Player.Frame();
     }
 
+    /// <summary>Quits the program and starts it again, on the same server and data folder.</summary>
+    public void Restart()
+    {
+        Player.Reset();
+        Scenes.Load();
+        Player.Frame();
+    }
+
     /// <summary>Types a command and runs the frame that takes it.</summary>
     public void Do(string command)
     {
