@@ -8,6 +8,7 @@
 //   web MESSAGE               hands a uniwebview:// message to the open web view, as its page would
 //   wait SECONDS              lets the loop run before the next command
 //   quit
+// NAME is a GameObject name or the end of its path (A/B); NAME#N takes the N-th active match instead of the first.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -74,8 +75,10 @@ namespace UnityEngine
         /// <summary>The first active object named <paramref name="name"/> (or ending in that path) carrying a T.</summary>
         static T Find<T>(string name) where T : Behaviour
         {
-            T found = GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(name))
-                .Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null && c.enabled);
+            int hash = name.LastIndexOf('#'), n = 1;
+            string path = hash > 0 && int.TryParse(name.Substring(hash + 1), out n) ? name.Substring(0, hash) : name;
+            T found = GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(path))
+                .Select(g => g.GetComponent<T>()).Where(c => c != null && c.enabled).Skip(Math.Max(n, 1) - 1).FirstOrDefault();
             if (found == null) Player.Out.WriteLine("no active " + typeof(T).Name + ": " + name);
             else Input.Press(found.transform.position);
             return found;

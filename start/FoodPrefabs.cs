@@ -1,0 +1,65 @@
+// The start's prefabs of the food order panel: the parts that the filled prefab would not hold as the code expects
+// them (a button in its own container, labels the code colours). Every other food order path is the engine stand-in's
+// convention: the prefab carries the class named like the path's last part.
+using System;
+using SyreRia;
+using UnityEngine;
+using UnityEngine.UI;
+
+static class FoodPrefabs
+{
+    const string Pages = "Prefabs/FoodOrder/Pages/", Items = "Prefabs/FoodOrder/Items/";
+
+    public static void Register(Mode mode)
+    {
+        Prefab(Pages + "FOCheckPage", typeof(FOCheckPage), go =>
+        {
+            GameObject container = Scenes.Child(go, "addToTab");
+            Scenes.Set(go.GetComponent<FOCheckPage>(), "addToTabButton", Labelled(container, "addToTabButton", "Add to Tab"));
+        });
+        Prefab("Prefabs/FoodOrder/Views/FOCheckInfoView", typeof(FOCheckInfoView),
+            go => Scenes.Set(go.GetComponent<FOCheckInfoView>(), "closeYourTabButton", Labelled(go, "closeYourTabButton", "Close Your Tab")));
+        foreach (string folder in new[] { "Prefabs/Popups/", "Prefabs/PopupsLandscape/" })
+            foreach (string popup in new[] { "CreditCardTransactionPopup", "CanadianCreditCardTransactionPopup" })
+                Prefab(folder + popup, typeof(CreditCardTransactionPopup), go =>
+                {
+                    var transaction = go.GetComponent<CreditCardTransactionPopup>();
+                    Scenes.Set(transaction, "pending", Label(go, "pending", "Processing..."));
+                    Scenes.Set(transaction, "swipeSuggestion", Label(go, "swipeSuggestion", "Please swipe your card"));
+                });
+        Resources.Register(Items + "FOSuggestionTextItem", () =>
+        {
+            var go = new GameObject("FOSuggestionTextItem");
+            go.AddComponent<Text>().text = "You may also like";
+            return go;
+        });
+    }
+
+    static GameObject Label(GameObject parent, string name, string text)
+    {
+        GameObject go = Scenes.Child(parent, name);
+        go.AddComponent<Text>().text = text;
+        return go;
+    }
+
+    /// <summary>A button with its label.</summary>
+    static Button Labelled(GameObject parent, string name, string label)
+    {
+        GameObject go = Scenes.Child(parent, name);
+        Scenes.Child(go, "label").AddComponent<Text>().text = label;
+        return go.AddComponent<Button>();
+    }
+
+    /// <summary>A prefab carrying <paramref name="behaviour"/>, with <paramref name="content"/> set before the rest is
+    /// filled.</summary>
+    static void Prefab(string path, Type behaviour, Action<GameObject> content)
+    {
+        Resources.Register(path, () =>
+        {
+            var go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+            go.AddComponent(behaviour);
+            content(go);
+            return go;
+        });
+    }
+}
