@@ -17,6 +17,21 @@ static class FoodPrefabs
             GameObject container = Scenes.Child(go, "addToTab");
             Scenes.Set(go.GetComponent<FOCheckPage>(), "addToTabButton", Labelled(container, "addToTabButton", "Add to Tab"));
         });
+        Prefab(Pages + "FOOrderCompletePage", typeof(FOOrderCompletePage), go =>
+        {
+            var page = go.GetComponent<FOOrderCompletePage>();
+            foreach (string[] text in new[]
+            {
+                new[] { "keepPlaying", "Keep playing and enjoy your meal!" },
+                new[] { "tabStarted", "Your tab has been started." },
+                new[] { "pinCode", "Your PIN code is the last 4 digits of your card." },
+                new[] { "addressRequest", "Enter your e-mail address to receive your receipt." },
+                new[] { "addressRequestForTab", "Enter your e-mail address to receive your tab's receipt." },
+                new[] { "creditView", "Credits earned" }
+            })
+                Scenes.Set(page, text[0], Label(go, text[0], text[1]));
+            page.transform.Find("creditView").gameObject.SetActive(false);
+        });
         Prefab("Prefabs/FoodOrder/Views/FOCheckInfoView", typeof(FOCheckInfoView),
             go => Scenes.Set(go.GetComponent<FOCheckInfoView>(), "closeYourTabButton", Labelled(go, "closeYourTabButton", "Close Your Tab")));
         foreach (string folder in new[] { "Prefabs/Popups/", "Prefabs/PopupsLandscape/" })
