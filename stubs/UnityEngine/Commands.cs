@@ -8,6 +8,7 @@
 //   web MESSAGE               hands a uniwebview:// message to the open web view, as its page would
 //   wait SECONDS              lets the loop run before the next command
 //   quit
+// NAME is a GameObject name or the end of its path (A/B); NAME#N takes the N-th active match instead of the first.
 using System;
 using System.Globalization;
 using System.Linq;
