@@ -68,6 +68,7 @@ static class Prefabs
         }
         Resources.Register(Game + "Prefabs/UserHandValueView", typeof(HandValueView));
         Resources.Register(Game + "Prefabs/UserHandValueViewLandscpae", typeof(HandValueView));
+        AccountPrefabs.Register(mode);
     }
 
     /// <summary>A prefab of the convention whose content differs from the filled one: objects that wait hidden until the

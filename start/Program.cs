@@ -12,8 +12,8 @@ static class Program
     {
         Mode mode = (Mode)Enum.Parse(typeof(Mode), Option(args, "--mode") ?? "store", true);
         string server = Option(args, "--server");
-        StandInServer standIn = server == null ? StandInServer.Start() : null;
         Application.persistentDataPath = Option(args, "--data") ?? Path.Combine(Path.GetTempPath(), "galrorel-data");
+        StandInServer standIn = server == null ? StandInServer.Start(null, Application.persistentDataPath) : null;
         Scenes.Setup(mode, Array.IndexOf(args, "--landscape") >= 0, server ?? standIn.Url);
         Scenes.Load();
         Player.Realtime = true;

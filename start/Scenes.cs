@@ -24,6 +24,7 @@ public static class Scenes
         Screen.height = landscape ? 1080 : 1920;
         Config.LocalServerUrl = serverUrl;
         FloService.Terminals[TerminalName] = serverUrl + "/";
+        FloService.Terminals[TerminalName + " B"] = serverUrl + "/";
         SceneManager.Register(Initialize, BuildInitialize);
         foreach (string scene in new[] { "GameScenePortrait", "GameSceneLandscape", "GameSceneAirport", "GameScenePremium" })
             SceneManager.Register(scene, BuildGame);

@@ -7,18 +7,30 @@ using UnityEngine;
 /// loop with typed commands.</summary>
 public sealed class Client : IDisposable
 {
-    public readonly StandInServer Server;
+    public StandInServer Server;
     public readonly string Data;
 
     public Client(Mode mode = Mode.Store, bool landscape = false)
     {
-        Player.Reset();
-        Server = StandInServer.Start();
         Data = Path.Combine(Path.GetTempPath(), "galrorel-test-" + Guid.NewGuid().ToString("N"));
+        Start(mode, landscape);
+    }
+
+    void Start(Mode mode, bool landscape)
+    {
+        Player.Reset();
+        Server = StandInServer.Start(null, Data);
         Application.persistentDataPath = Data;
         Scenes.Setup(mode, landscape, Server.Url);
         Scenes.Load();
         Player.Frame();
+    }
+
+    /// <summary>Quits and starts again with the same data folder, as a second run of the start.</summary>
+    public void Restart(Mode mode = Mode.Store)
+    {
+        Server.Dispose();
+        Start(mode, false);
     }
 
     /// <summary>Types a command and runs the frame that takes it.</summary>

@@ -143,7 +143,7 @@ namespace SyreRia {
                         
                         GALROREL.I.Flo.LoadInfo((FloInfo info) => {
                             GALROREL.I.Settings.GetSettings((SettingsResponse settingsResponse) => {
-                                GALROREL.I.Games.LoadGame<BaseGame>(GALROREL.I.Games.CurrentGame.Code, (GameResponse<BaseGame> response) => {
+                                GALROREL.I.Games.LoadGame<Game>(GALROREL.I.Games.CurrentGame.Code, (GameResponse<Game> response) => {
                                     if(response.IsSuccess) {
                                         GALROREL.I.Games.CurrentGame = response.Game;
                                     } else {

@@ -30,11 +30,11 @@ namespace StandIn
         public float RewardPoints;
         public long DailyBonusAwardedAt;
         public string FullName, Address, SecondaryAddress, City, State, Country, PhoneNumber, PostalCode;
-        readonly Dictionary<int, GameProgress> progress = new Dictionary<int, GameProgress>();
+        public Dictionary<int, GameProgress> Games = new Dictionary<int, GameProgress>();
 
         public GameProgress Progress(int game)
         {
-            if (!progress.TryGetValue(game, out GameProgress p)) progress[game] = p = new GameProgress { Game = game };
+            if (!Games.TryGetValue(game, out GameProgress p)) Games[game] = p = new GameProgress { Game = game };
             return p;
         }
 
@@ -110,7 +110,7 @@ namespace StandIn
                 connectedAccount = account.User(),
                 accessToken = token ?? Open(account),
                 dailyBonusAwarded = false,
-                dailyBonusAvailable = !account.Guest && Now - account.DailyBonusAwardedAt >= Day
+                dailyBonusAvailable = DailyBonusDue(account)
             };
         }
 

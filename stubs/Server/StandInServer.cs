@@ -44,26 +44,28 @@ namespace StandIn
         readonly HttpListener listener = new HttpListener();
         readonly List<KeyValuePair<Regex, Func<Call, object>>> routes = new List<KeyValuePair<Regex, Func<Call, object>>>();
         readonly object gate = new object();
-        readonly string dataDir;
+        readonly string dataDir = DefaultDataDir;
 
         /// <summary>The base URL, e.g. http://127.0.0.1:5123</summary>
         public string Url { get; private set; }
 
         public static string DefaultDataDir { get { return Path.Combine(AppContext.BaseDirectory, "data"); } }
 
-        /// <summary>Starts listening on <paramref name="url"/> (a free port of 127.0.0.1 when null).</summary>
-        public static StandInServer Start(string url = null, string dataDir = null)
+        /// <summary>Starts listening on <paramref name="url"/> (a free port of 127.0.0.1 when null), its state kept in a
+        /// file in <paramref name="stateDir"/> when given.</summary>
+        public static StandInServer Start(string url = null, string stateDir = null)
         {
-            var server = new StandInServer(dataDir ?? DefaultDataDir);
+            var server = new StandInServer(stateDir);
             server.Listen(url);
             return server;
         }
 
-        StandInServer(string dataDir)
+        StandInServer(string stateDir)
         {
-            this.dataDir = dataDir;
             Route("/health/check", c => new { result = true });
             RoutePlatform();
+            RouteAccount();
+            LoadState(stateDir);
         }
 
         void Listen(string url)
@@ -125,7 +127,11 @@ namespace StandIn
                 foreach (Group g in route.Match.Groups)
                     if (!int.TryParse(g.Name, out _)) call.PathArgs[g.Name] = Uri.UnescapeDataString(g.Value);
                 object result;
-                lock (gate) result = route.Value(call);
+                lock (gate)
+                {
+                    result = route.Value(call);
+                    SaveState();
+                }
                 text = result as string ?? JsonConvert.SerializeObject(result);
             }
             catch (ApiError e)
