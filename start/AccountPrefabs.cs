@@ -18,6 +18,7 @@ static class AccountPrefabs
         { "PasswordMatchError", "The passwords do not match." },
         { "ToggleError", "Please agree to the Terms & Conditions." },
         { "DetailError", "Please tell us more (at least 10 characters)." },
+        { "PrizeDeliveryInfoText", "Prizes are shipped within 4 to 6 weeks of the claim." },
         { "AppStoreBonusPanel", null }
     };
 
@@ -48,7 +49,7 @@ static class AccountPrefabs
                     if (!Warnings.TryGetValue(f.Name, out string text)) continue;
                     object value = f.GetValue(component);
                     GameObject hidden = value as GameObject ?? ((Component)value).gameObject;
-                    if (text != null) hidden.AddComponent<Text>().text = text;
+                    if (text != null) (value as Text ?? hidden.AddComponent<Text>()).text = text;
                     hidden.SetActive(false);
                 }
             return go;

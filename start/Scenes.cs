@@ -128,7 +128,10 @@ public static class Scenes
 
     static void BuildMaintenance()
     {
-        Canvas("Canvas").AddComponent<MaintenanceView>();
+        var view = Canvas("Canvas").AddComponent<MaintenanceView>();
+        Text message = Child(view.gameObject, "messageText").AddComponent<Text>();
+        message.text = "The game is down for maintenance. It will be back shortly.";
+        Set(view, "messageText", message);
     }
 
     #endregion
