@@ -72,6 +72,7 @@ static class Prefabs
         Resources.Register(Game + "Prefabs/UserHandValueViewLandscpae", typeof(HandValueView));
         RewardsPrefabs.Register(mode);
         FoodPrefabs.Register(mode);
+        AccountPrefabs.Register(mode);
     }
 
     /// <summary>A prefab of the convention whose content differs from the filled one: objects that wait hidden until the

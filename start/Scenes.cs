@@ -24,6 +24,7 @@ public static class Scenes
         Screen.height = landscape ? 1080 : 1920;
         Config.LocalServerUrl = serverUrl;
         FloService.Terminals[TerminalName] = serverUrl + "/";
+        FloService.Terminals[TerminalName + " B"] = serverUrl + "/";
         SceneManager.Register(Initialize, BuildInitialize);
         foreach (string scene in new[] { "GameScenePortrait", "GameSceneLandscape", "GameSceneAirport", "GameScenePremium" })
             SceneManager.Register(scene, BuildGame);
@@ -127,7 +128,10 @@ public static class Scenes
 
     static void BuildMaintenance()
     {
-        Canvas("Canvas").AddComponent<MaintenanceView>();
+        var view = Canvas("Canvas").AddComponent<MaintenanceView>();
+        Text message = Child(view.gameObject, "messageText").AddComponent<Text>();
+        message.text = "The game is down for maintenance. It will be back shortly.";
+        Set(view, "messageText", message);
     }
 
     #endregion

@@ -37,11 +37,11 @@ namespace StandIn
         public string BonusCode = Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
         public bool BonusCodeUsed, BonusRedeemed;
         public List<string> SurveysDone = new List<string>(), StoreInfoEmails = new List<string>();
-        readonly Dictionary<int, GameProgress> progress = new Dictionary<int, GameProgress>();
+        public Dictionary<int, GameProgress> Games = new Dictionary<int, GameProgress>();
 
         public GameProgress Progress(int game)
         {
-            if (!progress.TryGetValue(game, out GameProgress p)) progress[game] = p = new GameProgress { Game = game };
+            if (!Games.TryGetValue(game, out GameProgress p)) Games[game] = p = new GameProgress { Game = game };
             return p;
         }
 
@@ -121,7 +121,7 @@ namespace StandIn
                 connectedAccount = account.User(),
                 accessToken = token ?? Open(account),
                 dailyBonusAwarded = false,
-                dailyBonusAvailable = !account.Guest && Now - account.DailyBonusAwardedAt >= Day
+                dailyBonusAvailable = DailyBonusDue(account)
             };
         }
 
