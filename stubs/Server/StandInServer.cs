@@ -64,6 +64,7 @@ namespace StandIn
             this.dataDir = dataDir;
             Route("/health/check", c => new { result = true });
             RoutePlatform();
+            RouteNotifications();
         }
 
         void Listen(string url)
@@ -139,7 +140,7 @@ namespace StandIn
             }
             byte[] bytes = Encoding.UTF8.GetBytes(text);
             context.Response.StatusCode = status;
-            context.Response.ContentType = text.StartsWith("<") ? "text/xml" : "application/json";
+            context.Response.ContentType = text.StartsWith("<!DOCTYPE html") ? "text/html" : text.StartsWith("<") ? "text/xml" : "application/json";
             try
             {
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
