@@ -110,6 +110,7 @@ namespace SyreRia
         public SupportService Support { get { return support; } }
         public PremiumPassService PremiumPass { get { return premiumPass; } }
         public AnimationService Animations { get { return animations; } }
+        public NotificationService Notifications { get { return notifications; } }
         #endregion
 
         #region Initialization

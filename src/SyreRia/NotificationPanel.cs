@@ -130,8 +130,9 @@ namespace SyreRia
 			{
 				yield return currentTooltip.AnimateOut();
 				
-				currentTooltip.gameObject.SetActive(false);
-				currentTooltip = null;
+				tooltip.gameObject.SetActive(false);
+				if(currentTooltip == tooltip)
+					currentTooltip = null;
 			}
 			
 			Resources.UnloadUnusedAssets();

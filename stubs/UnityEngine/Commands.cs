@@ -1,6 +1,7 @@
 // Part of the Unity engine stand-in: the typed commands, the user's input and the screen.
 //   show [NAME]               the active objects as an indented tree, with what their components show
-//   call Type.Method [args]   a public method of the first active component of that type
+//   call Type.Method [args]   a public method of the first active component of that type (or of a service of that
+//                             type that an active component's public property gives)
 //   click NAME                fires an active, interactable Button's onClick
 //   type NAME TEXT            types TEXT into an InputField and leaves it
 //   toggle NAME [on|off]      sets (or flips) a Toggle
@@ -112,8 +113,8 @@ namespace UnityEngine
                 return;
             }
             string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
-            Component target = GameObject.live.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-                .FirstOrDefault(c => !c.destroyed && Named(c.GetType(), typeName));
+            object target = GameObject.live.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
+                .FirstOrDefault(c => !c.destroyed && Named(c.GetType(), typeName)) ?? Service(typeName);
             if (target == null)
             {
                 Player.Out.WriteLine("no active component: " + typeName);
@@ -130,6 +131,15 @@ namespace UnityEngine
                 return;
             }
             Player.Out.WriteLine("no method " + method + " taking those arguments on " + typeName);
+        }
+
+        /// <summary>A service of that type that an active component hands out through a public property.</summary>
+        static object Service(string typeName)
+        {
+            return GameObject.live.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed)
+                .SelectMany(c => c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)
+                    .Where(p => p.GetIndexParameters().Length == 0 && Named(p.PropertyType, typeName)).Select(p => p.GetValue(c)))
+                .FirstOrDefault(v => v != null);
         }
 
         static bool Named(Type t, string name)
