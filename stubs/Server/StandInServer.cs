@@ -72,6 +72,7 @@ namespace StandIn
             RoutePremium();
             RouteEarn();
             RouteAccount();
+            RouteNotifications();
             LoadState(stateDir);
         }
 
