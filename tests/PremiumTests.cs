@@ -1,0 +1,137 @@
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
+using SyreRia;
+using UnityEngine;
+using Xunit;
+
+[Collection("Player")]
+public class PremiumTests
+{
+    // A premium guest at the table, the welcome leaderboard closed.
+    static Client premium()
+    {
+        var client = new Client(Mode.Premium);
+        client.WaitFor("tokensLabel \"1,000\"");
+        client.WaitFor("playButton [button]");
+        client.Do("click playButton");
+        return client;
+    }
+
+    // Another tablet's player: a guest who submits a score from its terminal and venue.
+    static void otherPlayer(Client client, string nickname, int score, string terminal, string venue)
+    {
+        using (var http = new HttpClient())
+        {
+            string token = (string)post(http, client, "/client/auth/guest", "")["accessToken"];
+            post(http, client, "/client/games/premium/pass/score/submit", "code=blackjack&emoticon=ScoreSubmitEmoticons_1&nickname=" + nickname
+                + "&score=" + score + "&terminalName=" + terminal + "&venueName=" + venue + "&accessToken=" + token);
+        }
+    }
+
+    static JObject post(HttpClient http, Client client, string path, string query)
+    {
+        return JObject.Parse(http.PostAsync(client.Server.Url + path + "?" + query, null).Result.Content.ReadAsStringAsync().Result);
+    }
+
+    // What the typed command prints while the code runs.
+    static string printed(System.Action run)
+    {
+        TextWriter screen = Player.Out;
+        var shown = new StringWriter();
+        Player.Out = shown;
+        run();
+        Player.Out = screen;
+        return shown.ToString();
+    }
+
+    [Fact]
+    public void C1_TheWelcomeRetriesAGuestSessionThatFailedOnceThenShowsTheTableTheTopBarAndTheLeaderboard()
+    {
+        using (var client = new Client(Mode.Premium))
+        {
+            client.Server.FailOnce("/client/auth/guest");
+            string shown = client.WaitFor("locationText \"Global\"");
+            Assert.Contains("tokensLabel \"1,000\"", shown);
+            Assert.Contains("leaderboardButton [button]", shown);
+            Assert.Contains("moreGamesButton [button]", shown);
+            Assert.Contains("UserBetView(Clone)", shown);
+            Assert.True(client.Server.Accounts.Single().Guest);
+        }
+    }
+
+    [Fact]
+    public void C2_TheLeaderboardShowsTheGlobalTerminalAndVenueBoards()
+    {
+        using (var client = premium())
+        {
+            FloInfo here = GALROREL.I.Flo.Info;
+            otherPlayer(client, "BOB", 900, "ELSEWHERE", "ELSEWHERE");
+            otherPlayer(client, "ANN", 500, here.TerminalName, "ELSEWHERE");
+            otherPlayer(client, "JOE", 700, here.TerminalName, here.VenueName);
+
+            client.Do("click leaderboardButton");
+            string shown = client.WaitFor("nameText \"BOB\"");
+            Assert.Contains("locationText \"Global\"", shown);
+            Assert.Matches("BOB(.|\\n)*900(.|\\n)*JOE(.|\\n)*700(.|\\n)*ANN(.|\\n)*500", shown);
+
+            client.Do("call LeaderboardPanel.ScrollLeaderboardAreaView true");
+            shown = client.Show("LeaderboardPanel");
+            Assert.Contains("locationText \"This Airport\"", shown);
+            Assert.Matches("JOE(.|\\n)*ANN", shown);
+            Assert.DoesNotContain("BOB", shown);
+
+            client.Do("call LeaderboardPanel.ScrollLeaderboardAreaView true");
+            shown = client.Show("LeaderboardPanel");
+            Assert.Contains("locationText \"This Venue\"", shown);
+            Assert.Contains("JOE", shown);
+            Assert.DoesNotContain("ANN", shown);
+
+            client.Do("click playButton");
+            Assert.DoesNotContain("locationText", client.Show("LeaderboardPanel"));
+        }
+    }
+
+    [Fact]
+    public void C5_SwitchGameListsTheVenuesGamesAndOpensTheChosenOne()
+    {
+        using (var client = premium())
+        {
+            client.Do("click moreGamesButton");
+            string shown = client.WaitFor("GameSwitchItem(Clone)");
+            Assert.Equal(3, shown.Split('\n').Count(l => l.Contains("GameSwitchItem(Clone)")));
+
+            client.Do("click GameSwitchItem(Clone)/button");
+            string opened = printed(() =>
+            {
+                client.Do("call PlatformService.HandleGuidedModeExit {\"result\":\"Success\"}");
+                Player.RunFor(1f);
+            });
+            Assert.Contains("OpenURL slots://classic?accessToken=", opened);
+        }
+    }
+
+    [Fact]
+    public void C6_LeavingThePremiumGameAsksFirstThenOpensTheMainMenu()
+    {
+        using (var client = premium())
+        {
+            client.Do("click homeButton");
+            Assert.Contains("PremiumGameLeaveConfirmPopup(Clone)", client.WaitFor("PremiumGameLeaveConfirmPopup(Clone)"));
+            client.Do("call PremiumGameLeaveConfirmPopup.OnCloseButtonClicked");
+            Player.RunFor(1f);
+            Assert.DoesNotContain("PremiumGameLeaveConfirmPopup", client.Show());
+
+            client.Do("click homeButton");
+            client.WaitFor("PremiumGameLeaveConfirmPopup(Clone)");
+            client.Do("call PremiumGameLeaveConfirmPopup.OnMainMenuButtonClicked");
+            string opened = printed(() =>
+            {
+                client.Do("call PlatformService.HandleGuidedModeExit {\"result\":\"Success\"}");
+                Player.RunFor(1f);
+            });
+            Assert.Contains("OpenURL galrorel://app/", opened);
+        }
+    }
+}
