@@ -94,6 +94,34 @@ public class PremiumTests
     }
 
     [Fact]
+    public void C4_StartOverCancelledLeavesAllAsItWasAResetGivesTheInitialTokensAndClearsTheGame()
+    {
+        using (var client = premium())
+        {
+            client.Server.Accounts.Single().PremiumTokens = 250;
+            client.Do("click UserBetView(Clone)/upBetButton");
+            client.Do("click startOverButton");
+            Assert.Contains("Would you like to reset your session and get 1,000 Tokens?", client.WaitFor("ConfirmPopup(Clone)"));
+
+            client.Do("call ConfirmPopup.OnCancelButtonClicked");
+            Player.RunFor(1f);
+            string shown = client.Show();
+            Assert.DoesNotContain("ConfirmPopup", shown);
+            Assert.Contains("betAmountText \"10\"", shown);
+            Assert.Equal(250, client.Server.Accounts.Single().PremiumTokens);
+
+            client.Do("click startOverButton");
+            client.WaitFor("ConfirmPopup(Clone)");
+            client.Do("call ConfirmPopup.OnOkButtonClicked");
+            Assert.True(Player.RunUntil(() => client.Server.Accounts.Single().PremiumTokens == 1000, 10f));
+            Player.RunFor(1f);
+            shown = client.Show();
+            Assert.DoesNotContain("betAmountText \"10\"", shown);
+            Assert.Contains("tokensLabel \"1,000\"", shown);
+        }
+    }
+
+    [Fact]
     public void C5_SwitchGameListsTheVenuesGamesAndOpensTheChosenOne()
     {
         using (var client = premium())
