@@ -26,7 +26,8 @@ namespace StandIn
             int amount = (int)wheel[index]["amount"];
             account.Tokens += amount;
             progress.JackpotProgress = 0;
-            return new { index, winAmount = amount, client = account.User(), clientGame = progress.ClientGame(), jackpotInfo = JackpotInfo() };
+            var client = new { tokens = account.Tokens, credits = account.Credits, rewardPoints = (int)account.RewardPoints };
+            return new { index, winAmount = amount, client, clientGame = progress.ClientGame(), jackpotInfo = JackpotInfo() };
         }
     }
 }
