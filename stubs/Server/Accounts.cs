@@ -30,7 +30,13 @@ namespace StandIn
         public string PremiumNickname, PremiumEmoticon;
         public float RewardPoints;
         public long DailyBonusAwardedAt;
+        public BlackjackRound Round;
+        public List<string> Shoe = new List<string>();
         public string FullName, Address, SecondaryAddress, City, State, Country, PhoneNumber, PostalCode;
+        public List<RewardClaimRecord> Claims = new List<RewardClaimRecord>();
+        public string BonusCode = Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
+        public bool BonusCodeUsed, BonusRedeemed;
+        public List<string> SurveysDone = new List<string>(), StoreInfoEmails = new List<string>();
         readonly Dictionary<int, GameProgress> progress = new Dictionary<int, GameProgress>();
 
         public GameProgress Progress(int game)
@@ -40,6 +46,9 @@ namespace StandIn
         }
 
         public object PremiumPass(int game) { return new { id = Id, game, tokens = PremiumTokens, points = PremiumPoints, nickname = PremiumNickname, emoticon = PremiumEmoticon }; }
+
+        /// <summary>The balances as a game answer's client (UserUpdateInfo, whole reward points) reads them.</summary>
+        public object Client() { return new { tokens = Tokens, credits = Credits, rewardPoints = (int)RewardPoints }; }
 
         /// <summary>The account as the client's User reads it.</summary>
         public object User()
@@ -61,7 +70,8 @@ namespace StandIn
                 credits = Credits,
                 rewardPoints = RewardPoints,
                 dailyBonusAwardedAt = DailyBonusAwardedAt,
-                canRedeemBonusCode = true
+                canRedeemBonusCode = !BonusRedeemed,
+                bonusCode = new { code = BonusCode }
             };
         }
     }
