@@ -31,6 +31,7 @@ static class Prefabs
             foreach (string popup in new[] { "CreateAccountPopup", "CreateAccountCompletePopup", "DailyBonusClaimedPopup", "EarnTokensPopup", "WonPrizesPopup" })
                 Variant(folder + popup, popup.Replace("Popup", variant + "Popup"));
         }
+        AirportPrefabs.Register(mode);
         Resources.Register("Prefabs/PopupsLandscape/RewardCenterPopup", typeof(RewardCenterLandscapePopup));
         Variant("Prefabs/RewardCenter/RCClaimCompletePopup", mode == Mode.Airport ? "RCPrizeClaimCompleteAirportPopup" : "RCPrizeClaimCompleteStorePopup");
         Variant("Prefabs/RewardCenterLandscape/RCClaimCompletePopup", "RCPrizeClaimCompleteStoreLandscapePopup");

@@ -86,7 +86,7 @@ public static class Scenes
         Set(screen, "popupsContainer", popups);
         if (mode == Mode.Airport)
         {
-            Set(screen, "bottomMenu", Child(canvas, "BottomMenu").AddComponent<BottomMenu>());
+            Set(screen, "bottomMenu", AirportPrefabs.BottomMenu(canvas));
             Set(screen, "foodOrderPanel", Child(canvas, "FoodOrderPanel").AddComponent<FoodOrderPanel>());
         }
         else Player.LeaveEmpty(screen, "bottomMenu", "foodOrderPanel");

@@ -28,6 +28,7 @@ namespace StandIn
         public JObject Args = new JObject();
         public Dictionary<string, string> PathArgs = new Dictionary<string, string>();
         public string Body;
+        public System.Collections.Specialized.NameValueCollection Headers;
 
         public string Str(string name) { return (string)Args[name] ?? (PathArgs.TryGetValue(name, out string v) ? v : null); }
 
@@ -64,6 +65,7 @@ namespace StandIn
             this.dataDir = dataDir;
             Route("/health/check", c => new { result = true });
             RoutePlatform();
+            RouteAirport();
         }
 
         void Listen(string url)
@@ -150,7 +152,7 @@ namespace StandIn
 
         static Call Parse(HttpListenerRequest request)
         {
-            var call = new Call { Method = request.HttpMethod, Path = request.Url.AbsolutePath };
+            var call = new Call { Method = request.HttpMethod, Path = request.Url.AbsolutePath, Headers = request.Headers };
             foreach (string key in request.QueryString.AllKeys.Where(k => k != null)) call.Args[key] = request.QueryString[key];
             using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) call.Body = reader.ReadToEnd();
             string type = request.ContentType ?? "";
