@@ -12,6 +12,7 @@ static class Prefabs
 
     public static void Register(Mode mode)
     {
+        PremiumPrefabs.Register(mode);
         Resources.Register("GALRORELConfiguration", () =>
         {
             var config = new GameObject("GALRORELConfiguration").AddComponent<ConfigurationData>();
@@ -32,9 +33,6 @@ static class Prefabs
                 Variant(folder + popup, popup.Replace("Popup", variant + "Popup"));
         }
         AirportPrefabs.Register(mode);
-        Resources.Register("Prefabs/PopupsLandscape/RewardCenterPopup", typeof(RewardCenterLandscapePopup));
-        Variant("Prefabs/RewardCenter/RCClaimCompletePopup", mode == Mode.Airport ? "RCPrizeClaimCompleteAirportPopup" : "RCPrizeClaimCompleteStorePopup");
-        Variant("Prefabs/RewardCenterLandscape/RCClaimCompletePopup", "RCPrizeClaimCompleteStoreLandscapePopup");
         Resources.Register("Prefabs/RewardCenterLandscape/RCAlertPopup", typeof(RCAlertStoreLandscapePopup));
         Resources.Register("Prefabs/RewardCenter/RCCategoryTab", () => new GameObject("RCCategoryTab", typeof(UITab), typeof(RCCategoryTab)));
         Resources.Register("Prefabs/RewardCenterLandscape/RCCategoryTab", () => new GameObject("RCCategoryTab", typeof(UITab), typeof(RCCategoryTabLandscape)));
@@ -69,6 +67,7 @@ static class Prefabs
         }
         Resources.Register(Game + "Prefabs/UserHandValueView", typeof(HandValueView));
         Resources.Register(Game + "Prefabs/UserHandValueViewLandscpae", typeof(HandValueView));
+        RewardsPrefabs.Register(mode);
     }
 
     /// <summary>A prefab of the convention whose content differs from the filled one: objects that wait hidden until the

@@ -15,7 +15,7 @@ namespace StandIn
         void RouteAirport()
         {
             Route("/galrorel-web-service/services/refData/getFlights/{flight}", c => new { success = true, data = Flight(c.Required("flight")) });
-            Route("/papi/order/callServer", c => CallServer(c.Headers["X_REST_UID"] ?? ""));
+            Route("/papi/order/callServer", c => CallServer(c.Device ?? ""));
         }
 
         /// <summary>The flight with today's boarding and departure times (unix seconds) and its status at this time.</summary>
