@@ -1,6 +1,7 @@
 // The start's airport pieces: the bottom bar of the airport game scene (navigation buttons, the check badge, the flight
 // status and assistance items that the nav bar animator alternates, the assistance panel) with its buttons wired to the
-// BottomMenu handlers as the scene's inspector does, and the terminal map popup's size (a tap outside closes it).
+// BottomMenu handlers as the scene's inspector does, and the terminal map popup's size: the screen above the bar (a tap
+// outside it, on the bar, closes it).
 using SyreRia;
 using UnityEngine;
 using UnityEngine.Events;
@@ -8,13 +9,15 @@ using UnityEngine.UI;
 
 static class AirportPrefabs
 {
+    const float BarHeight = 120f;
+
     public static void Register(Mode mode)
     {
         foreach (string folder in new[] { "Prefabs/Popups/", "Prefabs/PopupsLandscape/" })
             Resources.Register(folder + "TerminalMapPopup", () =>
             {
                 GameObject go = Resources.Prefab(folder + "TerminalMapPopup", typeof(TerminalMapPopup));
-                ((RectTransform)go.transform).sizeDelta = new Vector2(800f, 800f);
+                ((RectTransform)go.transform).sizeDelta = new Vector2(Screen.width, Screen.height - 2f * BarHeight);
                 return go;
             });
     }
@@ -23,7 +26,7 @@ static class AirportPrefabs
     public static BottomMenu BottomMenu(GameObject canvas)
     {
         GameObject bar = Scenes.Child(canvas, "BottomMenu");
-        Place(bar, 0f, 60f - Screen.height / 2f, Screen.width, 120f);
+        Place(bar, 0f, (BarHeight - Screen.height) / 2f, Screen.width, BarHeight);
         var menu = bar.AddComponent<BottomMenu>();
         Button(bar, "homeButton", menu.OnHomeButtonClicked);
         Button(bar, "internetButton", menu.OnInternetButtonClicked);
@@ -41,7 +44,7 @@ static class AirportPrefabs
         Scenes.Set(menu, "FlightStatusView", status);
         Scenes.Set(status, "Button", Button(status.gameObject, "chooseFlightButton", menu.OnFlightButtonClicked).GetComponent<Button>());
         GameObject assistance = Button(animator.gameObject, "assistanceButton", menu.OnAssistanceButtonClicked);
-        Place(assistance, Screen.width / 2f - 100f, 0f, 200f, 120f);
+        Place(assistance, Screen.width / 2f - 100f, 0f, 200f, BarHeight);
         animator.assistanceButton = assistance.AddComponent<CanvasGroup>();
         Scenes.Set(menu, "assistanceButton", assistance.transform);
 
