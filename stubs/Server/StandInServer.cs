@@ -73,6 +73,7 @@ namespace StandIn
             RouteEarn();
             RouteAccount();
             RouteNotifications();
+            RouteAirport();
             LoadState(stateDir);
         }
 
