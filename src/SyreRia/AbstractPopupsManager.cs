@@ -780,7 +780,7 @@ namespace SyreRia
 
         public void Hide(AbstractPopup popup)
         {
-            if (currentPopup == popup)
+            if (currentPopup == popup && currentPopupState != PopupState.Closing)
             {
                 Hide(true);
             }

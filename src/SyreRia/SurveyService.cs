@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,7 +18,10 @@ namespace SyreRia
 
         private const string RewardSource = "survey";
 
+        private const string TapResearchPlacement = "earn-tokens";
+
         private string postalCode;
+        private TRPlacement tapResearchPlacement;
 
         /// <summary>
         /// The postal code the user gave for the Survata surveys, kept for the session.
@@ -29,15 +33,16 @@ namespace SyreRia
         }
 
         /// <summary>
-        /// TapResearch surveys come from its SDK, which this build does not hold.
+        /// Whether the TapResearch SDK has a survey on offer for the session's user.
         /// </summary>
         public bool IsTapResearchAvailable
         {
-            get { return false; }
+            get { return tapResearchPlacement != null && tapResearchPlacement.IsSurveyWallAvailable; }
         }
 
         public override void Initialize()
         {
+            GALROREL.I.Session.OnSessionStart += onSessionStarted;
             GALROREL.I.Session.OnSessionComplete += onSessionClosed;
         }
 
@@ -54,13 +59,42 @@ namespace SyreRia
             }, true);
         }
 
+        /// <summary>
+        /// Shows the TapResearch survey wall; the handler hears whether a survey was finished, and its reward: the tokens
+        /// it paid within the settings' maximum, and the same share of the maximum reward points.
+        /// </summary>
         public void ShowTapResearchSurvey(TapResearchSurveyDelegate handler)
         {
-            Debug.Log("SurveyService: no TapResearch survey to show");
-            if (handler != null)
+            if (!IsTapResearchAvailable)
             {
-                handler(false, 0, 0);
+                GALROREL.I.Popups.HideSpinnerPopup();
+                if (handler != null)
+                {
+                    handler(false, 0, 0);
+                }
+                return;
             }
+
+            AdSettings settings = GALROREL.I.Settings.Settings.Ads;
+            int tokens = 0;
+            int rewardPoints = 0;
+            Action<TRReward> onReward = (TRReward reward) => {
+                tokens = Mathf.Clamp(reward.RewardAmount, 0, settings.TapResearchMaxTokens);
+                rewardPoints = settings.TapResearchMaxTokens > 0 ? settings.TapResearchMaxRewardPoints * tokens / settings.TapResearchMaxTokens : 0;
+            };
+            Action<TRPlacement> onDismissed = null;
+            onDismissed = (TRPlacement placement) => {
+                TapResearch.OnReceiveReward -= onReward;
+                TapResearch.OnSurveyWallDismissed -= onDismissed;
+                GALROREL.I.Popups.HideSpinnerPopup();
+                if (handler != null)
+                {
+                    handler(tokens > 0, tokens, rewardPoints);
+                }
+            };
+            TapResearch.OnReceiveReward += onReward;
+            TapResearch.OnSurveyWallDismissed += onDismissed;
+            tapResearchPlacement.ShowSurveyWall();
         }
 
         public void ProcessSurvataSurveyComplete(SurvataSurveyCompleteDelegate handler)
@@ -168,9 +202,18 @@ namespace SyreRia
             GALROREL.I.Analytics.RPGained(rewardPoints, RewardSource);
         }
 
+        private void onSessionStarted(AuthResponse response)
+        {
+            TapResearch.SetUniqueUserIdentifier(GALROREL.I.Session.ConnectedAccount.Id.ToString());
+            TapResearch.InitPlacement(TapResearchPlacement, (TRPlacement placement) => {
+                tapResearchPlacement = placement;
+            });
+        }
+
         private void onSessionClosed()
         {
             postalCode = null;
+            tapResearchPlacement = null;
         }
     }
 }
