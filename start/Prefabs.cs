@@ -68,11 +68,12 @@ static class Prefabs
         }
         Resources.Register(Game + "Prefabs/UserHandValueView", typeof(HandValueView));
         Resources.Register(Game + "Prefabs/UserHandValueViewLandscpae", typeof(HandValueView));
+        EarnPrefabs.Register(mode);
     }
 
     /// <summary>A prefab of the convention whose content differs from the filled one: objects that wait hidden until the
     /// code shows them, texts that are the prefab's own.</summary>
-    static void Customize(string path, Type behaviour, Action<GameObject> content)
+    internal static void Customize(string path, Type behaviour, Action<GameObject> content)
     {
         Resources.Register(path, () =>
         {
