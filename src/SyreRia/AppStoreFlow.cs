@@ -98,8 +98,10 @@ namespace SyreRia
                 switch (result)
                 {
                     case AppStoreBonusClaimedPopup.Result.Close:
+                        setResult(Result.Success);
                         break;
                     case AppStoreBonusClaimedPopup.Result.Continue:
+                        setResult(Result.Success);
                         break;
                 }
             });

@@ -30,7 +30,7 @@ namespace StandIn
         public float RewardPoints;
         public long DailyBonusAwardedAt;
         public string FullName, Address, SecondaryAddress, City, State, Country, PhoneNumber, PostalCode;
-        public string BonusCode = Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
+        public string BonusCode { get { return "BJ" + (Id * 7919 % 100000).ToString("D5"); } }
         public bool BonusCodeUsed, BonusRedeemed;
         public List<string> SurveysDone = new List<string>(), StoreInfoEmails = new List<string>();
         readonly Dictionary<int, GameProgress> progress = new Dictionary<int, GameProgress>();
