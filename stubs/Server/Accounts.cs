@@ -27,9 +27,13 @@ namespace StandIn
         public string Email, PasswordHash;
         public bool Guest;
         public int Tokens, Credits, PremiumTokens, PremiumPoints;
+        public string PremiumNickname, PremiumEmoticon;
         public float RewardPoints;
         public long DailyBonusAwardedAt;
+        public BlackjackRound Round;
+        public List<string> Shoe = new List<string>();
         public string FullName, Address, SecondaryAddress, City, State, Country, PhoneNumber, PostalCode;
+        public List<RewardClaimRecord> Claims = new List<RewardClaimRecord>();
         public string BonusCode { get { return "BJ" + (Id * 7919 % 100000).ToString("D5"); } }
         public bool BonusCodeUsed, BonusRedeemed;
         public List<string> SurveysDone = new List<string>(), StoreInfoEmails = new List<string>();
@@ -41,7 +45,10 @@ namespace StandIn
             return p;
         }
 
-        public object PremiumPass(int game) { return new { id = Id, game, tokens = PremiumTokens, points = PremiumPoints }; }
+        public object PremiumPass(int game) { return new { id = Id, game, tokens = PremiumTokens, points = PremiumPoints, nickname = PremiumNickname, emoticon = PremiumEmoticon }; }
+
+        /// <summary>The balances as a game answer's client (UserUpdateInfo, whole reward points) reads them.</summary>
+        public object Client() { return new { tokens = Tokens, credits = Credits, rewardPoints = (int)RewardPoints }; }
 
         /// <summary>The account as the client's User reads it.</summary>
         public object User()
