@@ -34,7 +34,7 @@ namespace StandIn
         public List<string> Shoe = new List<string>();
         public string FullName, Address, SecondaryAddress, City, State, Country, PhoneNumber, PostalCode;
         public List<RewardClaimRecord> Claims = new List<RewardClaimRecord>();
-        public string BonusCode = Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
+        public string BonusCode { get { return "BJ" + (Id * 7919 % 100000).ToString("D5"); } }
         public bool BonusCodeUsed, BonusRedeemed;
         public List<string> SurveysDone = new List<string>(), StoreInfoEmails = new List<string>();
         public Dictionary<int, GameProgress> Games = new Dictionary<int, GameProgress>();
