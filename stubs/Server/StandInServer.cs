@@ -97,6 +97,7 @@ namespace StandIn
         {
             if (listener.IsListening) listener.Stop();
             listener.Close();
+            lock (gate) SaveState();
         }
 
         /// <summary>Adds a handler for a path; {name} parts are path arguments.</summary>
