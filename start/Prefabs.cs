@@ -67,7 +67,7 @@ static class Prefabs
             Resources.Register(Game + "Prefabs/DealerHandValueView" + suffix, typeof(HandValueView));
         }
         Customize(Game + "Prefabs/TableRulesPopup", typeof(TableRulesPopup), go => Scenes.Child(go, "rulesText").AddComponent<Text>().text =
-            "Blackjack pays 3 to 2. Dealer stands on soft 17. Double down on 9, 10 or 11. One split a seat.");
+            "Blackjack pays 3 to 2. Dealer stands on soft 17. Double down on any two cards. One split a seat.");
         Resources.Register(Game + "Prefabs/UserHandValueView", typeof(HandValueView));
         Resources.Register(Game + "Prefabs/UserHandValueViewLandscpae", typeof(HandValueView));
         RewardsPrefabs.Register(mode);

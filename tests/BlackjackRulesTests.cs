@@ -135,6 +135,7 @@ public class BlackjackRulesTests
             Assert.Equal(1020, table.Account.Tokens);
 
             table.Start("1,0", "H10", "S10", "H2", "S7");
+            table.Act("HIT", 0, 0, "C2");
             Assert.Equal("This hand can't be doubled.", (string)table.Act("DOUBLE_DOWN")["error"]["message"]);
             table.Act("STAND");
             Assert.Equal(1010, table.Account.Tokens);
