@@ -66,7 +66,6 @@ public static class Scenes
         var panel = Child(view.gameObject, "GameControlPanel").AddComponent<GameControlPanel>();
         Set(panel, "handButtons", new[] { HandButtons(panel, 1), HandButtons(panel, 2) });
         Player.LeaveEmpty(panel, "background");
-        Player.LeaveEmpty(view, "soundButton");
 
         var screen = Child(canvas, "GameController").AddComponent<GameController>();
         var jackpot = Child(canvas, "Jackpot").AddComponent<JackpotGameController>();
@@ -77,6 +76,7 @@ public static class Scenes
         dimmer.AddComponent<Image>();
         jackpotPanel.dimmer = dimmer.AddComponent<TransitionAlpha>();
         Set(jackpot, "jackpotPanel", jackpotPanel);
+        PremiumPrefabs.Wheel(jackpot);
         screen.JackpotGameController = jackpot;
         screen.BlackJackGameController = controller;
         Set(screen, "jackpot", jackpot);
@@ -87,11 +87,11 @@ public static class Scenes
         Set(screen, "popupsContainer", popups);
         if (mode == Mode.Airport)
         {
-            Set(screen, "bottomMenu", Child(canvas, "BottomMenu").AddComponent<BottomMenu>());
+            Set(screen, "bottomMenu", AirportPrefabs.BottomMenu(canvas));
             Set(screen, "foodOrderPanel", Child(canvas, "FoodOrderPanel").AddComponent<FoodOrderPanel>());
         }
         else Player.LeaveEmpty(screen, "bottomMenu", "foodOrderPanel");
-        if (mode == Mode.Premium) Set(screen, "leaderboardPanel", Child(canvas, "LeaderboardPanel").AddComponent<LeaderboardPanel>());
+        if (mode == Mode.Premium) Set(screen, "leaderboardPanel", PremiumPrefabs.Leaderboard(canvas));
         else Player.LeaveEmpty(screen, "leaderboardPanel");
         Child(canvas, "GameSceneView").AddComponent<GameSceneView>();
 

@@ -53,7 +53,6 @@ namespace SyreRia
         private InGameNotificationService inGameNotifications;
         private NotificationService notifications;
         private PromoService promo;
-        private JackpotService jackpot;
 
         #region Properties
         public bool IsAirport
@@ -110,6 +109,7 @@ namespace SyreRia
         public SupportService Support { get { return support; } }
         public PremiumPassService PremiumPass { get { return premiumPass; } }
         public AnimationService Animations { get { return animations; } }
+        public NotificationService Notifications { get { return notifications; } }
         #endregion
 
         #region Initialization
@@ -182,7 +182,6 @@ namespace SyreRia
             inGameNotifications = new InGameNotificationService();
             notifications = new NotificationService();
             promo = new PromoService();
-            jackpot = new JackpotService();
         }
 
         private void initializeServices()
@@ -190,7 +189,7 @@ namespace SyreRia
             IGalrorelService[] services = {
                 application, prefs, configuration, platform, analytics, connection, settings, session, account, games,
                 screens, flow, flo, assets, maintenance, inGameNotifications, notifications, foods, orders, rewards, ads,
-                appStore, iap, surveys, support, premiumPass, animations, promo, jackpot
+                appStore, iap, surveys, support, premiumPass, animations, promo
             };
 
             foreach (IGalrorelService service in services)

@@ -1,6 +1,7 @@
 // Part of the Unity engine stand-in: the typed commands, the user's input and the screen.
 //   show [NAME]               the active objects as an indented tree, with what their components show
-//   call Type.Method [args]   a public method of the first active component of that type
+//   call Type.Method [args]   a public method of the first active component of that type (or of a service of that
+//                             type that an active component's public property gives)
 //   click NAME                fires an active, interactable Button's onClick
 //   type NAME TEXT            types TEXT into an InputField and leaves it
 //   toggle NAME [on|off]      sets (or flips) a Toggle
@@ -8,6 +9,7 @@
 //   web MESSAGE               hands a uniwebview:// message to the open web view, as its page would
 //   wait SECONDS              lets the loop run before the next command
 //   quit
+// NAME is a GameObject name or the end of its path (A/B); NAME#N takes the N-th active match instead of the first.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -71,11 +73,14 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The first active object named <paramref name="name"/> (or ending in that path) carrying a T.</summary>
+        /// <summary>The first active object named <paramref name="name"/> (or ending in that path) carrying a T; with #N
+        /// at the end of the name, the Nth of them (the same prefab on two seats).</summary>
         static T Find<T>(string name) where T : Behaviour
         {
-            T found = GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(name))
-                .Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null && c.enabled);
+            int hash = name.LastIndexOf('#'), nth = 1;
+            string path = hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) ? name.Substring(0, hash) : name;
+            T found = GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(path))
+                .Select(g => g.GetComponent<T>()).Where(c => c != null && c.enabled).Skip(Math.Max(nth, 1) - 1).FirstOrDefault();
             if (found == null) Player.Out.WriteLine("no active " + typeof(T).Name + ": " + name);
             else Input.Press(found.transform.position);
             return found;
@@ -112,8 +117,8 @@ namespace UnityEngine
                 return;
             }
             string typeName = words[0].Substring(0, dot), method = words[0].Substring(dot + 1);
-            Component target = GameObject.live.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-                .FirstOrDefault(c => !c.destroyed && Named(c.GetType(), typeName));
+            object target = GameObject.live.Where(g => g.activeInHierarchy).SelectMany(g => g.components)
+                .FirstOrDefault(c => !c.destroyed && Named(c.GetType(), typeName)) ?? Service(typeName);
             if (target == null)
             {
                 Player.Out.WriteLine("no active component: " + typeName);
@@ -130,6 +135,15 @@ namespace UnityEngine
                 return;
             }
             Player.Out.WriteLine("no method " + method + " taking those arguments on " + typeName);
+        }
+
+        /// <summary>A service of that type that an active component hands out through a public property.</summary>
+        static object Service(string typeName)
+        {
+            return GameObject.live.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => !c.destroyed)
+                .SelectMany(c => c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public)
+                    .Where(p => p.GetIndexParameters().Length == 0 && Named(p.PropertyType, typeName)).Select(p => p.GetValue(c)))
+                .FirstOrDefault(v => v != null);
         }
 
         static bool Named(Type t, string name)
