@@ -52,17 +52,19 @@ public class AccountTests
     }
 
     [Fact]
-    public void A3_ARestartFindsTheCachedGuestSessionOnTheServer()
+    public void A3_ARestartFindsTheCachedGuestSessionAndItsBalance()
     {
         using (var client = new Client())
         {
             PlayAsGuest(client);
-            client.Do("click UserBetView(Clone)/upBetButton");
+            client.Do("click upBetButton");
+            client.Do("click dealButton");
+            client.WaitFor("tokensLabel \"990\"");
             long id = client.Server.Accounts.Single().Id;
 
             client.Restart();
             string shown = client.WaitFor("UserBetView(Clone)");
-            Assert.Contains("tokensLabel \"1,000\"", shown);
+            Assert.Contains("tokensLabel \"990\"", shown);
             Assert.DoesNotContain("WelcomePopup", shown);
             Assert.Equal(id, client.Server.Accounts.Single().Id);
         }
