@@ -12,6 +12,8 @@ public class GameService : AbstractGamesService
     public delegate void ClientActionDelegate(BlackJackActionResponse response);
 
     private const string GAME_CODE = "blackjack";
+    // The premium pass game's code (BaseGame.CodeClear takes it off).
+    private const string PREMIUM_SUFFIX = "-pp";
 
     private long resultId;
 
@@ -22,7 +24,7 @@ public class GameService : AbstractGamesService
 
     public override string DefaultGameCode
     {
-        get { return base.DefaultGameCode ?? GAME_CODE; }
+        get { return base.DefaultGameCode ?? (GALROREL.I.IsPremium ? GAME_CODE + PREMIUM_SUFFIX : GAME_CODE); }
     }
 
     /// <summary>

@@ -25,7 +25,7 @@ public class PremiumTests
         using (var http = new HttpClient())
         {
             string token = (string)post(http, client, "/client/auth/guest", "")["accessToken"];
-            post(http, client, "/client/games/premium/pass/score/submit", "code=blackjack&emoticon=ScoreSubmitEmoticons_1&nickname=" + nickname
+            post(http, client, "/client/games/premium/pass/score/submit", "code=blackjack-pp&emoticon=ScoreSubmitEmoticons_1&nickname=" + nickname
                 + "&score=" + score + "&terminalName=" + terminal + "&venueName=" + venue + "&accessToken=" + token);
         }
     }

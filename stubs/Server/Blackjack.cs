@@ -22,7 +22,7 @@ namespace StandIn
     {
         public long Id;
         public int Game;
-        public bool Finished;
+        public bool Finished, Premium;
         public List<string> Dealer = new List<string>();
         public List<List<BlackjackHand>> Seats = new List<List<BlackjackHand>>();
     }
@@ -56,9 +56,10 @@ namespace StandIn
             int[] ladder = config["betAmounts"].ToObject<int[]>();
             int[] bets = c.Required("bets").Split(',').Select(b => int.TryParse(b, out int v) ? v : -1).ToArray();
             if (bets.Any(b => !ladder.Contains(b)) || bets.All(b => b == 0)) throw new ApiError("Invalid bets.");
-            Stake(account, bets.Sum() * (int)config["baseBet"]);
+            bool premium = ((string)game["code"]).EndsWith("-pp");
+            Stake(account, bets.Sum() * (int)config["baseBet"], premium);
 
-            var round = new BlackjackRound { Id = (account.Round?.Id ?? 0) + 1, Game = (int)game["id"] };
+            var round = new BlackjackRound { Id = (account.Round?.Id ?? 0) + 1, Game = (int)game["id"], Premium = premium };
             account.Round = round;
             GameProgress progress = account.Progress(round.Game);
             progress.JackpotProgress += bets.Sum();
@@ -105,7 +106,7 @@ namespace StandIn
                     if (hand.Cards.Count != 2 || (hand.SplitCounter > 0 && !(bool)config["doubleAfterSplit"])
                         || value < (int)config["doubleStartMin"] || value > (int)config["doubleStartMax"])
                         throw new ApiError("This hand can't be doubled.");
-                    Stake(account, stake);
+                    Stake(account, stake, round.Premium);
                     hand.Bet *= 2;
                     hand.DoubledDown = hand.Done = true;
                     hand.Cards.Add(Draw(account));
@@ -114,7 +115,7 @@ namespace StandIn
                     List<BlackjackHand> seat = round.Seats[seatIndex];
                     if (hand.Cards.Count != 2 || CardValue(hand.Cards[0]) != CardValue(hand.Cards[1]) || hand.SplitCounter >= MaxSplitCount)
                         throw new ApiError("This hand can't be split.");
-                    Stake(account, stake);
+                    Stake(account, stake, round.Premium);
                     var second = new BlackjackHand { Bet = hand.Bet, SplitCounter = hand.SplitCounter + 1 };
                     second.Cards.Add(hand.Cards[1]);
                     hand.Cards.RemoveAt(1);
@@ -134,10 +135,12 @@ namespace StandIn
             return RoundAnswer(account, round, new { type, seatIndex, handIndex });
         }
 
-        void Stake(Account account, int tokens)
+        /// <summary>The stake taken from the tokens, or from the premium pass's in a premium game (a code ending in -pp).</summary>
+        void Stake(Account account, int tokens, bool premium)
         {
-            if (account.Tokens < tokens) throw new ApiError("Not enough tokens.");
-            account.Tokens -= tokens;
+            if ((premium ? account.PremiumTokens : account.Tokens) < tokens) throw new ApiError("Not enough tokens.");
+            if (premium) account.PremiumTokens -= tokens;
+            else account.Tokens -= tokens;
         }
 
         static List<string> Shuffled(int decks)
@@ -219,6 +222,12 @@ namespace StandIn
                 if (win == null) continue;
                 hand.TokensWon = (int)Math.Round((double)config[win]["tokens"] * hand.Bet * baseBet);
                 hand.RewardPointsWon = (int)Math.Round((double)config[win]["rewardPoints"] * hand.Bet);
+                if (round.Premium)
+                {
+                    account.PremiumTokens += hand.TokensWon;
+                    account.PremiumPoints += hand.RewardPointsWon;
+                    continue;
+                }
                 account.Tokens += hand.TokensWon;
                 account.RewardPoints += hand.RewardPointsWon;
             }

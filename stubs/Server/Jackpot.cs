@@ -13,7 +13,8 @@ namespace StandIn
             Route("/client/jackpot/{gameId}/spin", c => Spin(Authorized(c), int.Parse(c.Required("gameId"))));
         }
 
-        /// <summary>A slice of the settings' wheel drawn at random: its amount credited, the game's progress set back.
+        /// <summary>A slice of the settings' wheel drawn at random: its amount credited (to the premium pass in a premium
+        /// game), the game's progress set back.
         /// Refused before the progress reaches the game's jackpotThreshold.</summary>
         object Spin(Account account, int gameId)
         {
@@ -24,10 +25,10 @@ namespace StandIn
             JArray wheel = (JArray)Settings()["settings"]["jackpot"]["wheel"];
             int index = Random.Shared.Next(wheel.Count);
             int amount = (int)wheel[index]["amount"];
-            account.Tokens += amount;
+            if (((string)game["code"]).EndsWith("-pp")) account.PremiumTokens += amount;
+            else account.Tokens += amount;
             progress.JackpotProgress = 0;
-            var client = new { tokens = account.Tokens, credits = account.Credits, rewardPoints = (int)account.RewardPoints };
-            return new { index, winAmount = amount, client, clientGame = progress.ClientGame(), jackpotInfo = JackpotInfo() };
+            return new { index, winAmount = amount, client = account.Client(), clientGame = progress.ClientGame(), jackpotInfo = JackpotInfo() };
         }
     }
 }
