@@ -24,6 +24,7 @@ public static class Scenes
         Screen.height = landscape ? 1080 : 1920;
         Config.LocalServerUrl = serverUrl;
         FloService.Terminals[TerminalName] = serverUrl + "/";
+        FloService.Terminals[TerminalName + " B"] = serverUrl + "/";
         SceneManager.Register(Initialize, BuildInitialize);
         foreach (string scene in new[] { "GameScenePortrait", "GameSceneLandscape", "GameSceneAirport", "GameScenePremium" })
             SceneManager.Register(scene, BuildGame);
@@ -65,7 +66,6 @@ public static class Scenes
         var panel = Child(view.gameObject, "GameControlPanel").AddComponent<GameControlPanel>();
         Set(panel, "handButtons", new[] { HandButtons(panel, 1), HandButtons(panel, 2) });
         Player.LeaveEmpty(panel, "background");
-        Player.LeaveEmpty(view, "soundButton");
 
         var screen = Child(canvas, "GameController").AddComponent<GameController>();
         var jackpot = Child(canvas, "Jackpot").AddComponent<JackpotGameController>();
@@ -87,7 +87,7 @@ public static class Scenes
         Set(screen, "popupsContainer", popups);
         if (mode == Mode.Airport)
         {
-            Set(screen, "bottomMenu", Child(canvas, "BottomMenu").AddComponent<BottomMenu>());
+            Set(screen, "bottomMenu", AirportPrefabs.BottomMenu(canvas));
             Set(screen, "foodOrderPanel", Child(canvas, "FoodOrderPanel").AddComponent<FoodOrderPanel>());
         }
         else Player.LeaveEmpty(screen, "bottomMenu", "foodOrderPanel");
@@ -128,7 +128,10 @@ public static class Scenes
 
     static void BuildMaintenance()
     {
-        Canvas("Canvas").AddComponent<MaintenanceView>();
+        var view = Canvas("Canvas").AddComponent<MaintenanceView>();
+        Text message = Child(view.gameObject, "messageText").AddComponent<Text>();
+        message.text = "The game is down for maintenance. It will be back shortly.";
+        Set(view, "messageText", message);
     }
 
     #endregion
