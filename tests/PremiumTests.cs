@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
+using StandIn;
 using SyreRia;
 using UnityEngine;
 using Xunit;
@@ -114,6 +115,45 @@ public class PremiumTests
             Assert.Equal("TERMINAL:1 VENUE:0", placing(500));
             Assert.Equal("GLOBAL:29 TERMINAL:0 VENUE:0", placing(501));
             Assert.Equal("GLOBAL:0 TERMINAL:0 VENUE:0", placing(1001));
+        }
+    }
+
+    // A round won at the first seat with a bet of five units (five points): 20 against the dealer's 17.
+    static void winARound(Client client)
+    {
+        client.Server.StackShoe("SK", "H10", "DQ", "C7");
+        for (int i = 0; i < 3; i++) client.Do("click upBetButton");
+        client.Do("click dealButton");
+        // A guest who has won is offered the registration at the next deal.
+        if (client.Show("PopupsContainer").Contains("WonPrizesPopup")) client.Do("click closeButton");
+        client.WaitFor("standButton [button]");
+        client.Do("click HandButtons1/standButton");
+    }
+
+    [Fact]
+    public void C3_AfterARoundTheInitialsAreTypedAndTheScoreSubmittedThenABetterScoreGoesOnTheLeaderboard()
+    {
+        using (var client = premium())
+        {
+            winARound(client);
+            string shown = client.WaitFor("You reached #1 on the");
+            Assert.Contains("venueName \"Global leaderboard!\"", shown);
+            Assert.Contains("scoreText \"5\"", shown);
+            client.Do("type nameInputField abc");
+            client.Do("click submitButton");
+            shown = client.WaitFor("nameText \"ABC\"");
+            Assert.Contains("scoreText \"5\"", shown);
+            Assert.Contains("playButton [button]", shown);
+            client.Do("click playButton");
+
+            winARound(client);
+            shown = client.WaitFor("scoreText \"10\"");
+            Assert.Contains("nameText \"ABC\"", shown);
+            Assert.DoesNotContain("You reached", shown);
+            Assert.Contains("tokensLabel \"1,100\"", shown);
+            Account account = client.Server.Accounts.Single();
+            Assert.Equal("ABC", account.PremiumNickname);
+            Assert.Equal(10, account.PremiumPoints);
         }
     }
 
