@@ -26,6 +26,53 @@ public class JackpotWheelTests
         return answer;
     }
 
+    // A round lost on both seats at ten units each (twenty games to the jackpot): 12 and 12 against the dealer's 20.
+    static void loseARound(Client client)
+    {
+        client.Server.StackShoe("H10", "S10", "D10", "H2", "S2", "DQ");
+        for (int i = 0; i < 4; i++)
+        {
+            client.Do("click upBetButton");
+            client.Do("click upBetButton#2");
+        }
+        client.Do("click dealButton");
+        client.WaitFor("standButton [button]");
+        client.Do("click HandButtons1/standButton");
+        client.WaitFor("HandButtons2/standButton [button]");
+        client.Do("click HandButtons2/standButton");
+        client.WaitFor("upBetButton [button]");
+    }
+
+    [Fact]
+    public void B11_TheJackpotCountsTheGamesLeftOffersTheSpinAtTheThresholdCreditsThePrizeAndStartsAgain()
+    {
+        using (var client = airport())
+        {
+            loseARound(client);
+            Assert.Contains("progressText \"Play 30 More!\"", client.Show("JackpotPanel"));
+            loseARound(client);
+            Assert.Contains("progressText \"Play 10 More!\"", client.Show("JackpotPanel"));
+            loseARound(client);
+            string shown = client.WaitFor("Spin For Jackpot!");
+            Assert.Contains("tokensLabel \"400\"", shown);
+            Assert.DoesNotContain("dealButton", shown);
+            Assert.Contains("jackpotStartButton [button]", shown);
+
+            client.Do("call JackpotPanel.OnGameStartButtonClicked");
+            client.Do("click spinButton/button");
+            Player.RunFor(6f);
+            int won = client.Server.Accounts.Single().Tokens - 400;
+            Assert.Contains(GALROREL.I.Settings.Settings.Jackpot.Wheel.Select(w => (int)w.Amount), a => a == won);
+            shown = client.Show("GameCanvas");
+            Assert.Contains(string.Format("winText \"{0:n0}\"", won), shown);
+            Assert.Contains(string.Format("tokensLabel \"{0:n0}\"", 400 + won), shown);
+
+            shown = client.WaitFor("Play 50 More Games To Spin!");
+            Assert.DoesNotContain("wheelView", shown);
+            Assert.Contains("jackpotStartButton [button disabled]", shown);
+        }
+    }
+
     [Fact]
     public void ASpinIsRefusedBeforeTheThresholdThenCreditsTheWheelsSliceAndSetsTheProgressBack()
     {
