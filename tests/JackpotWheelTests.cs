@@ -53,10 +53,12 @@ public class JackpotWheelTests
             loseARound(client);
             Assert.Contains("progressText \"Play 10 More!\"", client.Show("JackpotPanel"));
             loseARound(client);
-            string shown = client.WaitFor("Spin For Jackpot!");
-            Assert.Contains("tokensLabel \"400\"", shown);
-            Assert.DoesNotContain("dealButton", shown);
+            string shown = client.Show();
+            Assert.Contains("progressText \"Jackpot Spin Ready!\"", shown);
             Assert.Contains("jackpotStartButton [button]", shown);
+            Assert.Contains("messageBubble", shown);
+            Assert.DoesNotContain("dealButton", shown);
+            Assert.Contains("tokensLabel \"400\"", shown);
 
             client.Do("call JackpotPanel.OnGameStartButtonClicked");
             client.Do("click spinButton/button");
