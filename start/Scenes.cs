@@ -90,7 +90,12 @@ public static class Scenes
             Set(screen, "bottomMenu", Child(canvas, "BottomMenu").AddComponent<BottomMenu>());
             Set(screen, "foodOrderPanel", Child(canvas, "FoodOrderPanel").AddComponent<FoodOrderPanel>());
         }
-        else Player.LeaveEmpty(screen, "bottomMenu", "foodOrderPanel");
+        else
+        {
+            // The store scene holds the airport's bottom menu hidden (the ads lock it with the top bar).
+            Set(screen, "bottomMenu", Child(canvas, "BottomMenu", false).AddComponent<BottomMenu>());
+            Player.LeaveEmpty(screen, "foodOrderPanel");
+        }
         if (mode == Mode.Premium) Set(screen, "leaderboardPanel", PremiumPrefabs.Leaderboard(canvas));
         else Player.LeaveEmpty(screen, "leaderboardPanel");
         Child(canvas, "GameSceneView").AddComponent<GameSceneView>();
