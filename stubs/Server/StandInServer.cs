@@ -44,24 +44,24 @@ namespace StandIn
         readonly HttpListener listener = new HttpListener();
         readonly List<KeyValuePair<Regex, Func<Call, object>>> routes = new List<KeyValuePair<Regex, Func<Call, object>>>();
         readonly object gate = new object();
-        readonly string dataDir;
+        readonly string dataDir = DefaultDataDir;
 
         /// <summary>The base URL, e.g. http://127.0.0.1:5123</summary>
         public string Url { get; private set; }
 
         public static string DefaultDataDir { get { return Path.Combine(AppContext.BaseDirectory, "data"); } }
 
-        /// <summary>Starts listening on <paramref name="url"/> (a free port of 127.0.0.1 when null).</summary>
-        public static StandInServer Start(string url = null, string dataDir = null)
+        /// <summary>Starts listening on <paramref name="url"/> (a free port of 127.0.0.1 when null), its state kept in a
+        /// file in <paramref name="stateDir"/> when given.</summary>
+        public static StandInServer Start(string url = null, string stateDir = null)
         {
-            var server = new StandInServer(dataDir ?? DefaultDataDir);
+            var server = new StandInServer(stateDir);
             server.Listen(url);
             return server;
         }
 
-        StandInServer(string dataDir)
+        StandInServer(string stateDir)
         {
-            this.dataDir = dataDir;
             Route("/health/check", c => new { result = true });
             RoutePlatform();
             RouteBlackjack();
@@ -71,6 +71,10 @@ namespace StandIn
             RouteJackpot();
             RoutePremium();
             RouteEarn();
+            RouteAccount();
+            RouteNotifications();
+            RouteAirport();
+            LoadState(stateDir);
         }
 
         void Listen(string url)
@@ -93,6 +97,7 @@ namespace StandIn
         {
             if (listener.IsListening) listener.Stop();
             listener.Close();
+            lock (gate) SaveState();
         }
 
         /// <summary>Adds a handler for a path; {name} parts are path arguments.</summary>
@@ -142,6 +147,7 @@ namespace StandIn
                 {
                     if (failOnce.Remove(call.Path)) throw new ApiError("The server could not answer, try again.");
                     result = route.Value(call);
+                    SaveState();
                 }
                 image = result as byte[];
                 text = image != null ? "" : result as string ?? JsonConvert.SerializeObject(result);
