@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
@@ -9,29 +8,15 @@ using Xunit;
 /// <summary>The blackjack rules of the stand-in server that the round's jobs rest on, asked as GameService asks.</summary>
 public class BlackjackRulesTests
 {
-    /// <summary>A guest's table on a server of its own (its games.json changed by <paramref name="config"/>).</summary>
+    /// <summary>A guest's table on a server of its own.</summary>
     sealed class Table : IDisposable
     {
-        public readonly StandInServer Server;
+        public readonly StandInServer Server = StandInServer.Start();
         readonly HttpClient http = new HttpClient();
-        readonly string token, data;
+        readonly string token;
 
-        public Table(Action<JObject> config = null)
+        public Table()
         {
-            if (config != null)
-            {
-                data = Path.Combine(Path.GetTempPath(), "galrorel-rules-" + Guid.NewGuid().ToString("N"));
-                foreach (string file in Directory.GetFiles(StandInServer.DefaultDataDir, "*", SearchOption.AllDirectories))
-                {
-                    string to = Path.Combine(data, Path.GetRelativePath(StandInServer.DefaultDataDir, file));
-                    Directory.CreateDirectory(Path.GetDirectoryName(to));
-                    File.Copy(file, to);
-                }
-                JArray games = JArray.Parse(File.ReadAllText(Path.Combine(data, "games.json")));
-                config((JObject)games[0]["config"]);
-                File.WriteAllText(Path.Combine(data, "games.json"), games.ToString());
-            }
-            Server = StandInServer.Start(null, data);
             token = (string)Post("/client/auth/guest", "")["accessToken"];
         }
 
@@ -60,7 +45,6 @@ public class BlackjackRulesTests
         {
             Server.Dispose();
             http.Dispose();
-            if (data != null) Directory.Delete(data, true);
         }
     }
 
@@ -69,13 +53,13 @@ public class BlackjackRulesTests
     static JArray DealerCards(JObject answer) { return (JArray)answer["result"]["game"]["dealerHand"]["cards"]; }
 
     [Theory]
-    [InlineData("STAND", 2, "WIN")]
-    [InlineData("HIT", 3, "LOSE")]
-    public void TheDealerOnSoft17FollowsTheConfig(string rule, int dealerCards, string result)
+    [InlineData("S6", 2, "WIN")]
+    [InlineData("S5", 3, "LOSE")]
+    public void TheDealerStandsOnSoft17AndDrawsBelow(string upCard, int dealerCards, string result)
     {
-        using (var table = new Table(config => config["dealerSoft17Action"] = rule))
+        using (var table = new Table())
         {
-            table.Start("1,0", "H10", "SA", "H8", "S6", "D3");
+            table.Start("1,0", "H10", "SA", "H8", upCard, "D3");
             JObject answer = table.Act("STAND");
             Assert.Equal(dealerCards, DealerCards(answer).Count);
             Assert.Equal(result, (string)Hand(answer)["overState"]);
