@@ -56,7 +56,9 @@ public class AccountTests
     {
         using (var client = new Client())
         {
+            client.Server.StackShoe("H5", "CK", "D6", "S7");
             PlayAsGuest(client);
+            client.WaitFor("UserBetView(Clone)");
             client.Do("click upBetButton");
             client.Do("click dealButton");
             client.WaitFor("tokensLabel \"990\"");
