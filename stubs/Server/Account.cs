@@ -27,7 +27,7 @@ namespace StandIn
     public sealed partial class StandInServer
     {
         readonly List<SupportMessage> messages = new List<SupportMessage>();
-        string stateFile, savedState;
+        string stateDir, stateFile, savedState;
 
         public IReadOnlyList<SupportMessage> Messages { get { lock (gate) return messages.ToList(); } }
 
@@ -101,6 +101,7 @@ namespace StandIn
         void LoadState(string dir)
         {
             if (dir == null) return;
+            stateDir = dir;
             stateFile = Path.Combine(dir, "server-state.json");
             if (!File.Exists(stateFile)) return;
             State state = JsonConvert.DeserializeObject<State>(savedState = File.ReadAllText(stateFile));

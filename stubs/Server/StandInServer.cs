@@ -107,7 +107,12 @@ namespace StandIn
             routes.Add(new KeyValuePair<Regex, Func<Call, object>>(new Regex(regex), handler));
         }
 
-        public JToken Data(string file) { return JToken.Parse(File.ReadAllText(Path.Combine(dataDir, file))); }
+        /// <summary>A data file: the --data folder's own copy when it holds one, else the shipped one.</summary>
+        public JToken Data(string file)
+        {
+            string own = stateDir == null ? null : Path.Combine(stateDir, file);
+            return JToken.Parse(File.ReadAllText(own != null && File.Exists(own) ? own : Path.Combine(dataDir, file)));
+        }
 
         async Task Accept()
         {
