@@ -24,6 +24,7 @@ public static class Scenes
         Screen.height = landscape ? 1080 : 1920;
         Config.LocalServerUrl = serverUrl;
         FloService.Terminals[TerminalName] = serverUrl + "/";
+        FloService.Terminals[TerminalName + " B"] = serverUrl + "/";
         SceneManager.Register(Initialize, BuildInitialize);
         foreach (string scene in new[] { "GameScenePortrait", "GameSceneLandscape", "GameSceneAirport", "GameScenePremium" })
             SceneManager.Register(scene, BuildGame);
@@ -65,7 +66,6 @@ public static class Scenes
         var panel = Child(view.gameObject, "GameControlPanel").AddComponent<GameControlPanel>();
         Set(panel, "handButtons", new[] { HandButtons(panel, 1), HandButtons(panel, 2) });
         Player.LeaveEmpty(panel, "background");
-        Player.LeaveEmpty(view, "soundButton");
 
         var screen = Child(canvas, "GameController").AddComponent<GameController>();
         var jackpot = Child(canvas, "Jackpot").AddComponent<JackpotGameController>();
@@ -76,6 +76,7 @@ public static class Scenes
         dimmer.AddComponent<Image>();
         jackpotPanel.dimmer = dimmer.AddComponent<TransitionAlpha>();
         Set(jackpot, "jackpotPanel", jackpotPanel);
+        PremiumPrefabs.Wheel(jackpot);
         screen.JackpotGameController = jackpot;
         screen.BlackJackGameController = controller;
         Set(screen, "jackpot", jackpot);
@@ -86,11 +87,16 @@ public static class Scenes
         Set(screen, "popupsContainer", popups);
         if (mode == Mode.Airport)
         {
-            Set(screen, "bottomMenu", Child(canvas, "BottomMenu").AddComponent<BottomMenu>());
+            Set(screen, "bottomMenu", AirportPrefabs.BottomMenu(canvas));
             Set(screen, "foodOrderPanel", Child(canvas, "FoodOrderPanel").AddComponent<FoodOrderPanel>());
         }
-        else Player.LeaveEmpty(screen, "bottomMenu", "foodOrderPanel");
-        if (mode == Mode.Premium) Set(screen, "leaderboardPanel", Child(canvas, "LeaderboardPanel").AddComponent<LeaderboardPanel>());
+        else
+        {
+            // The store scene holds the airport's bottom menu hidden (the ads lock it with the top bar).
+            Set(screen, "bottomMenu", Child(canvas, "BottomMenu", false).AddComponent<BottomMenu>());
+            Player.LeaveEmpty(screen, "foodOrderPanel");
+        }
+        if (mode == Mode.Premium) Set(screen, "leaderboardPanel", PremiumPrefabs.Leaderboard(canvas));
         else Player.LeaveEmpty(screen, "leaderboardPanel");
         Child(canvas, "GameSceneView").AddComponent<GameSceneView>();
 
@@ -127,7 +133,10 @@ public static class Scenes
 
     static void BuildMaintenance()
     {
-        Canvas("Canvas").AddComponent<MaintenanceView>();
+        var view = Canvas("Canvas").AddComponent<MaintenanceView>();
+        Text message = Child(view.gameObject, "messageText").AddComponent<Text>();
+        message.text = "The game is down for maintenance. It will be back shortly.";
+        Set(view, "messageText", message);
     }
 
     #endregion

@@ -27,18 +27,28 @@ namespace StandIn
         public string Email, PasswordHash;
         public bool Guest;
         public int Tokens, Credits, PremiumTokens, PremiumPoints;
+        public string PremiumNickname, PremiumEmoticon;
         public float RewardPoints;
         public long DailyBonusAwardedAt;
+        public BlackjackRound Round;
+        public List<string> Shoe = new List<string>();
         public string FullName, Address, SecondaryAddress, City, State, Country, PhoneNumber, PostalCode;
-        readonly Dictionary<int, GameProgress> progress = new Dictionary<int, GameProgress>();
+        public List<RewardClaimRecord> Claims = new List<RewardClaimRecord>();
+        public string BonusCode { get { return "BJ" + (Id * 7919 % 100000).ToString("D5"); } }
+        public bool BonusCodeUsed, BonusRedeemed;
+        public List<string> SurveysDone = new List<string>(), StoreInfoEmails = new List<string>();
+        public Dictionary<int, GameProgress> Games = new Dictionary<int, GameProgress>();
 
         public GameProgress Progress(int game)
         {
-            if (!progress.TryGetValue(game, out GameProgress p)) progress[game] = p = new GameProgress { Game = game };
+            if (!Games.TryGetValue(game, out GameProgress p)) Games[game] = p = new GameProgress { Game = game };
             return p;
         }
 
-        public object PremiumPass(int game) { return new { id = Id, game, tokens = PremiumTokens, points = PremiumPoints }; }
+        public object PremiumPass(int game) { return new { id = Id, game, tokens = PremiumTokens, points = PremiumPoints, nickname = PremiumNickname, emoticon = PremiumEmoticon }; }
+
+        /// <summary>The balances as a game answer's client (UserUpdateInfo, whole reward points) reads them.</summary>
+        public object Client() { return new { tokens = Tokens, credits = Credits, rewardPoints = (int)RewardPoints }; }
 
         /// <summary>The account as the client's User reads it.</summary>
         public object User()
@@ -60,7 +70,8 @@ namespace StandIn
                 credits = Credits,
                 rewardPoints = RewardPoints,
                 dailyBonusAwardedAt = DailyBonusAwardedAt,
-                canRedeemBonusCode = true
+                canRedeemBonusCode = !BonusRedeemed,
+                bonusCode = new { code = BonusCode }
             };
         }
     }
@@ -110,7 +121,7 @@ namespace StandIn
                 connectedAccount = account.User(),
                 accessToken = token ?? Open(account),
                 dailyBonusAwarded = false,
-                dailyBonusAvailable = !account.Guest && Now - account.DailyBonusAwardedAt >= Day
+                dailyBonusAvailable = DailyBonusDue(account)
             };
         }
 

@@ -24,7 +24,7 @@ namespace StandIn
     /// <summary>One request: its path, its fields from the query, form or JSON body, and its access token.</summary>
     public sealed class Call
     {
-        public string Method, Path, Token;
+        public string Method, Path, Token, Device;
         public JObject Args = new JObject();
         public Dictionary<string, string> PathArgs = new Dictionary<string, string>();
         public string Body;
@@ -44,27 +44,37 @@ namespace StandIn
         readonly HttpListener listener = new HttpListener();
         readonly List<KeyValuePair<Regex, Func<Call, object>>> routes = new List<KeyValuePair<Regex, Func<Call, object>>>();
         readonly object gate = new object();
-        readonly string dataDir;
+        readonly string dataDir = DefaultDataDir;
 
         /// <summary>The base URL, e.g. http://127.0.0.1:5123</summary>
         public string Url { get; private set; }
 
         public static string DefaultDataDir { get { return Path.Combine(AppContext.BaseDirectory, "data"); } }
 
-        /// <summary>Starts listening on <paramref name="url"/> (a free port of 127.0.0.1 when null).</summary>
-        public static StandInServer Start(string url = null, string dataDir = null)
+        /// <summary>Starts listening on <paramref name="url"/> (a free port of 127.0.0.1 when null), its state kept in a
+        /// file in <paramref name="stateDir"/> when given.</summary>
+        public static StandInServer Start(string url = null, string stateDir = null)
         {
-            var server = new StandInServer(dataDir ?? DefaultDataDir);
+            var server = new StandInServer(stateDir);
             server.Listen(url);
             return server;
         }
 
-        StandInServer(string dataDir)
+        StandInServer(string stateDir)
         {
-            this.dataDir = dataDir;
             Route("/health/check", c => new { result = true });
             RoutePlatform();
+            RouteBlackjack();
+            RouteFlo();
+            RoutePapi();
+            RouteRewards();
+            RouteJackpot();
+            RoutePremium();
+            RouteEarn();
+            RouteAccount();
             RouteNotifications();
+            RouteAirport();
+            LoadState(stateDir);
         }
 
         void Listen(string url)
@@ -87,6 +97,7 @@ namespace StandIn
         {
             if (listener.IsListening) listener.Stop();
             listener.Close();
+            lock (gate) SaveState();
         }
 
         /// <summary>Adds a handler for a path; {name} parts are path arguments.</summary>
@@ -112,8 +123,14 @@ namespace StandIn
         void Serve(HttpListenerContext context)
         {
             HttpListenerRequest request = context.Request;
+            if (request.IsWebSocketRequest && request.Url.AbsolutePath == CardReaderPath)
+            {
+                _ = CardReader(context);
+                return;
+            }
             int status = 200;
             string text;
+            byte[] image = null;
             try
             {
                 Call call = Parse(request);
@@ -126,8 +143,14 @@ namespace StandIn
                 foreach (Group g in route.Match.Groups)
                     if (!int.TryParse(g.Name, out _)) call.PathArgs[g.Name] = Uri.UnescapeDataString(g.Value);
                 object result;
-                lock (gate) result = route.Value(call);
-                text = result as string ?? JsonConvert.SerializeObject(result);
+                lock (gate)
+                {
+                    if (failOnce.Remove(call.Path)) throw new ApiError("The server could not answer, try again.");
+                    result = route.Value(call);
+                    SaveState();
+                }
+                image = result as byte[];
+                text = image != null ? "" : result as string ?? JsonConvert.SerializeObject(result);
             }
             catch (ApiError e)
             {
@@ -138,9 +161,9 @@ namespace StandIn
                 status = 500;
                 text = JsonConvert.SerializeObject(new { error = new { message = e.Message } });
             }
-            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            byte[] bytes = image ?? Encoding.UTF8.GetBytes(text);
             context.Response.StatusCode = status;
-            context.Response.ContentType = text.StartsWith("<!DOCTYPE html") ? "text/html" : text.StartsWith("<") ? "text/xml" : "application/json";
+            context.Response.ContentType = image != null ? "image/png" : text.StartsWith("<!") ? "text/html" : text.StartsWith("<") ? "text/xml" : "application/json";
             try
             {
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
@@ -151,7 +174,7 @@ namespace StandIn
 
         static Call Parse(HttpListenerRequest request)
         {
-            var call = new Call { Method = request.HttpMethod, Path = request.Url.AbsolutePath };
+            var call = new Call { Method = request.HttpMethod, Path = request.Url.AbsolutePath, Device = request.Headers["X_REST_UID"] };
             foreach (string key in request.QueryString.AllKeys.Where(k => k != null)) call.Args[key] = request.QueryString[key];
             using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) call.Body = reader.ReadToEnd();
             string type = request.ContentType ?? "";
