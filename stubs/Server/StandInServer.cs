@@ -44,7 +44,7 @@ namespace StandIn
         readonly HttpListener listener = new HttpListener();
         readonly List<KeyValuePair<Regex, Func<Call, object>>> routes = new List<KeyValuePair<Regex, Func<Call, object>>>();
         readonly object gate = new object();
-        readonly string dataDir = DefaultDataDir;
+        readonly string dataDir = DefaultDataDir, stateDir;
 
         /// <summary>The base URL, e.g. http://127.0.0.1:5123</summary>
         public string Url { get; private set; }
@@ -62,6 +62,7 @@ namespace StandIn
 
         StandInServer(string stateDir)
         {
+            this.stateDir = stateDir;
             Route("/health/check", c => new { result = true });
             RoutePlatform();
             RouteBlackjack();
@@ -106,7 +107,12 @@ namespace StandIn
             routes.Add(new KeyValuePair<Regex, Func<Call, object>>(new Regex(regex), handler));
         }
 
-        public JToken Data(string file) { return JToken.Parse(File.ReadAllText(Path.Combine(dataDir, file))); }
+        /// <summary>A data file: the state folder's own copy when it has one (a run's settings), else the shipped one.</summary>
+        public JToken Data(string file)
+        {
+            string own = stateDir == null ? null : Path.Combine(stateDir, file);
+            return JToken.Parse(File.ReadAllText(own != null && File.Exists(own) ? own : Path.Combine(dataDir, file)));
+        }
 
         async Task Accept()
         {
