@@ -2,6 +2,7 @@
 // them (a button in its own container, labels the code colours). Every other food order path is the engine stand-in's
 // convention: the prefab carries the class named like the path's last part.
 using System;
+using System.Collections.Generic;
 using SyreRia;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,6 +36,9 @@ static class FoodPrefabs
         Prefab("Prefabs/FoodOrder/Views/FOCheckInfoView", typeof(FOCheckInfoView),
             go => Scenes.Set(go.GetComponent<FOCheckInfoView>(), "closeYourTabButton", Labelled(go, "closeYourTabButton", "Close Your Tab")));
         foreach (string folder in new[] { "Prefabs/Popups/", "Prefabs/PopupsLandscape/" })
+        {
+            Prefab(folder + "EnterPinPopup", typeof(EnterPinPopup), go => PinPad(go.GetComponent<EnterPinPopup>()));
+            Prefab(folder + "SetPinPopup", typeof(SetPinPopup), go => PinPad(go.GetComponent<SetPinPopup>()));
             foreach (string popup in new[] { "CreditCardTransactionPopup", "CanadianCreditCardTransactionPopup" })
                 Prefab(folder + popup, typeof(CreditCardTransactionPopup), go =>
                 {
@@ -42,12 +46,23 @@ static class FoodPrefabs
                     Scenes.Set(transaction, "pending", Label(go, "pending", "Processing..."));
                     Scenes.Set(transaction, "swipeSuggestion", Label(go, "swipeSuggestion", "Please swipe your card"));
                 });
+        }
         Resources.Register(Items + "FOSuggestionTextItem", () =>
         {
             var go = new GameObject("FOSuggestionTextItem");
             go.AddComponent<Text>().text = "You may also like";
             return go;
         });
+    }
+
+    /// <summary>The popup's PIN pad with its four circles, one for each digit typed.</summary>
+    static void PinPad(Component popup)
+    {
+        GameObject pad = Scenes.Child(popup.gameObject, "fONumPadView");
+        var circles = new List<FONumPadCircleItem>();
+        for (int i = 1; i <= 4; i++) circles.Add(Scenes.Child(pad, "circle" + i).AddComponent<FONumPadCircleItem>());
+        Scenes.Set(pad.AddComponent<FONumPadView>(), "circles", circles);
+        Scenes.Set(popup, "fONumPadView", pad.GetComponent<FONumPadView>());
     }
 
     static GameObject Label(GameObject parent, string name, string text)

@@ -1,5 +1,6 @@
 using System.Linq;
 using StandIn;
+using UnityEngine;
 using Xunit;
 
 [Collection("Player")]
@@ -9,25 +10,30 @@ public class FoodTests
     static Client Start(string device = "TAB-01")
     {
         var client = new Client(Mode.Airport);
-        client.WaitFor("WelcomePopup(Clone)");
         client.Do("call PlatformService.HandlePlatformOpenUrl {\"deviceSerial\":\"" + device + "\"}");
+        Wait(client, "WelcomePopup(Clone)");
         client.Do("toggle AgreeToggle on");
         client.Do("call WelcomePopup.OnPlayButtonClicked");
         return client;
     }
 
+    /// <summary>What the screen shows once it shows <paramref name="text"/>: the player's clock waits for the server
+    /// (and the card reader's swipe) only a little each frame, so a busy machine needs a long timeout.</summary>
+    static string Wait(Client client, string text) { return client.WaitFor(text, 600f); }
+
     /// <summary>A classic burger (its default option) from the carousel, then the check page with the server's totals.</summary>
-    static string ToCheck(Client client)
+    static string ToCheck(Client client, string subtotal = "$12.50")
     {
-        client.WaitFor("FOPromoPage(Clone)");
+        Player.RunFor(1f);
+        Wait(client, "FOPromoPage(Clone)");
         client.Do("click expandButton");
-        client.WaitFor("slider");
+        Wait(client, "priceText \"$12.50\"");
         client.Do("click slider/addButton");
-        client.WaitFor("FOFoodItemRadioOptions(Clone)");
+        Wait(client, "FOFoodItemRadioOptions(Clone)");
         client.Do("click addToCheckButton");
-        client.WaitFor("FOSuggestionsPage(Clone)");
+        Wait(client, "FOSuggestionsPage(Clone)");
         client.Do("click checkButton");
-        return client.WaitFor("subtotalText \"$12.50\"");
+        return Wait(client, "subtotalText \"" + subtotal + "\"");
     }
 
     [Fact]
@@ -38,16 +44,106 @@ public class FoodTests
             ToCheck(client);
             client.Server.ApproveCards(false);
             client.Do("click placeOrderButton");
-            string shown = client.WaitFor("FOOrderCompletePage(Clone)", 120f);
+            string shown = Wait(client, "FOOrderCompletePage(Clone)");
             Assert.Contains("Enter your e-mail address to receive your receipt.", shown);
             client.Do("type emailInputField guest@example.com");
             client.Do("click sendButton");
-            shown = client.WaitFor("tokensLabel \"1,500\"");
-            Assert.Contains("FOPromoPage(Clone)", shown);
-            Assert.Equal(1500, client.Server.Accounts.Single().Tokens);
+            Wait(client, "FOPromoPage(Clone)");
+            Assert.True(Player.RunUntil(() => client.Server.Accounts.Single().Tokens == 1500, 600f));
+            Wait(client, "tokensLabel \"1,500\"");
             Check check = client.Server.Checks.Single(c => c.Paid);
             Assert.False(check.Tab);
             Assert.Contains(new System.Collections.Generic.KeyValuePair<string, string>("guest@example.com", check.Number.ToString()), client.Server.Receipts);
+        }
+    }
+
+    /// <summary>Pays the check page's order by an approved card and opens a tab on the reader; the tab the server holds.</summary>
+    static Check OpenTab(Client client)
+    {
+        client.Server.ApproveCards(true);
+        client.Do("click placeOrderButton");
+        Wait(client, "FOOrderCompletePage(Clone)");
+        client.Do("click skipButton");
+        Wait(client, "FOPromoPage(Clone)");
+        return client.Server.Checks.Single(c => c.Tab);
+    }
+
+    static void TypePin(Client client, string pin)
+    {
+        foreach (char digit in pin) client.Do("click fONumPadView/button" + digit);
+    }
+
+    [Fact]
+    public void F12_TheHolderOpensATabOnTheReaderWithTheCardsPinAndTheTip()
+    {
+        using (Client client = Start())
+        {
+            ToCheck(client);
+            client.Server.ApproveCards(true);
+            client.Do("click placeOrderButton");
+            string shown = Wait(client, "FOOrderCompletePage(Clone)");
+            Assert.Contains("Your tab has been started.", shown);
+            Assert.Contains("Your PIN code is the last 4 digits of your card.", shown);
+            client.Do("type emailInputField guest@example.com");
+            client.Do("click sendButton");
+            shown = Wait(client, "FOPromoPage(Clone)");
+            Assert.Contains("checkBadge\n      countText \"1\"", shown);
+            Check tab = client.Server.Checks.Single(c => c.Paid);
+            Assert.True(tab.Tab);
+            Assert.Equal("4242", tab.Pin);
+            Assert.Equal(2.25f, tab.Tip);
+        }
+    }
+
+    [Fact]
+    public void F13_AddingToTheTabTakesTheCardsPinAndTheFourthWrongPinClosesTheTab()
+    {
+        using (Client client = Start())
+        {
+            ToCheck(client);
+            Check tab = OpenTab(client);
+            string shown = ToCheck(client, "$25.00");
+            Assert.Contains("FOItemsInYourTabTextItem(Clone)", shown);
+            Assert.Contains("FOTabCheckFoodItem(Clone)", shown);
+            client.Do("click addToTabButton");
+            Wait(client, "EnterPinPopup(Clone)");
+            for (int i = 0; i < 3; i++) TypePin(client, "1111");
+            Assert.Contains("Sorry, wrong pin code.", client.Show("EnterPinPopup(Clone)"));
+            TypePin(client, "4242");
+            shown = Wait(client, "TabCompletePopup(Clone)");
+            Assert.Equal(2, tab.Lines.Count);
+            client.Do("click yesButton");
+            Wait(client, "FOPromoPage(Clone)");
+            Assert.True(Player.RunUntil(() => client.Server.Accounts.Single().Tokens == 2000, 600f));
+
+            ToCheck(client, "$37.50");
+            client.Do("click addToTabButton");
+            Wait(client, "EnterPinPopup(Clone)");
+            for (int i = 0; i < 4; i++) TypePin(client, "1111");
+            shown = Wait(client, "For security reasons we closed the tab.");
+            Assert.True(tab.Closed);
+            Assert.Equal(2, tab.Lines.Count);
+        }
+    }
+
+    [Fact]
+    public void F14_F16_TheTipOfTheTabChangesWithThePinAndTheTabCloses()
+    {
+        using (Client client = Start())
+        {
+            ToCheck(client);
+            Check tab = OpenTab(client);
+            client.Do("call BottomMenu.OnCheckButtonClicked");
+            Assert.Contains("closeYourTabButton", Wait(client, "gratuityText \"$2.25\""));
+            client.Do("call VerticalScrollSnap.SnapTo 20");
+            Wait(client, "EnterPinPopup(Clone)");
+            TypePin(client, "4242");
+            Assert.True(Player.RunUntil(() => tab.Tip == 2.5f, 600f));
+            Assert.Contains("gratuityText \"$2.50\"", client.Show("FOCheckInfoView(Clone)"));
+
+            client.Do("click closeYourTabButton");
+            Assert.True(Player.RunUntil(() => tab.Closed, 600f));
+            Assert.True(Player.RunUntil(() => !client.Show("BottomMenu").Contains("checkBadge"), 600f));
         }
     }
 }
