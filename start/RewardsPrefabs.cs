@@ -25,6 +25,7 @@ static class RewardsPrefabs
         }, skillQuestion);
         foreach (string folder in new[] { Portrait, Landscape })
         {
+            Prefab(folder + "RCRewardInfoView", typeof(RCRewardInfoView), InfoView);
             Prefab(folder + "RCRewardClaimPopup", typeof(RCRewardClaimPopup), null, "-rewardInfoView");
             Prefab(folder + "RCPrizeDrawingRewardClaimPopup", typeof(RCPrizeDrawingRewardClaimPopup), null, "-rewardInfoView");
             Prefab(folder + "RCMemberInfoPopup", typeof(RCMemberInfoPopup), MemberInfo, "-rewardInfoView", "nameContainer", "addressContainer", "phoneContainer", "errorMessage");
@@ -43,10 +44,24 @@ static class RewardsPrefabs
             var popup = go.GetComponent<RCPrizeClaimCompleteStoreLandscapePopup>();
             GameObject info = Scenes.Child(go, "infoContentRoot");
             Scenes.Set(popup, "infoContentRoot", info.transform);
-            Scenes.Set(popup, "prizeDrawingInfoView", Scenes.Child(info, "prizeDrawingInfoView").AddComponent<RCRewardInfoView>());
+            GameObject drawing = Scenes.Child(info, "prizeDrawingInfoView");
+            Scenes.Set(popup, "prizeDrawingInfoView", drawing.AddComponent<RCRewardInfoView>());
+            InfoView(drawing);
             Scenes.Set(popup, "rewardDetailRoot", Scenes.Child(info, "rewardDetailRoot").transform);
         }, "-rewardInfoView", "prizeDrawingInfoView", "prizeDrawingDateText", "descriptionObject", "shipToHomeDescriptionObject");
         Prefab(Landscape + "RCRewardItem", typeof(RCRewardItemLandscape), null, "clockObject");
+    }
+
+    /// <summary>A reward's view: the name and the about text sized by their layout elements.</summary>
+    static void InfoView(GameObject go)
+    {
+        var view = go.GetComponent<RCRewardInfoView>();
+        GameObject name = Scenes.Child(go, "nameText");
+        Scenes.Set(view, "nameText", name.AddComponent<Text>());
+        name.AddComponent<LayoutElement>();
+        GameObject about = Scenes.Child(go, "aboutGameObject");
+        Scenes.Set(view, "aboutGameObject", about);
+        about.AddComponent<LayoutElement>();
     }
 
     /// <summary>The member info form: each container holds its fields.</summary>
