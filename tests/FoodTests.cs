@@ -37,6 +37,106 @@ public class FoodTests
     }
 
     [Fact]
+    public void F1_F2_TheVenuesDeviceGetsThePromoStripAndAnUnknownDeviceTheUnavailablePage()
+    {
+        using (Client client = Start())
+        {
+            string shown = Wait(client, "FOPromoPage(Clone)");
+            Assert.Contains("Order food and earn 500 Tokens and 10 Reward Points!", shown);
+            string[] tiles = shown.Split('\n').Where(l => l.Contains("titleText")).Select(l => l.Trim()).ToArray();
+            Assert.Equal(new[] { "titleText \"Burgers\"", "titleText \"Salads\"", "titleText \"Desserts\"", "titleText \"Beverages\"" }, tiles);
+        }
+        using (Client client = Start("TAB-99"))
+        {
+            string shown = Wait(client, "FOUnavailablePage(Clone)");
+            Assert.DoesNotContain("FOPromoPage", shown);
+        }
+    }
+
+    [Fact]
+    public void F3_F4_F5_F6_TheMenuItsCategoriesSubCategoriesFoodsDrinksAndTheEnlargedFood()
+    {
+        using (Client client = Start())
+        {
+            Wait(client, "FOPromoPage(Clone)");
+            client.Do("call BottomMenu.OnDrinksButtonClicked");
+            Assert.Contains("titleText \"Beverages\"", Wait(client, "FOFoodCategoryPage(Clone)"));
+            client.Do("click expandButton");
+            string shown = Wait(client, "priceText \"$12.50\"");
+            Assert.Contains("slider\n          titleText \"Classic Burger\"", shown);
+            client.Do("click FOFoodLargeCategoryItem(Clone)/clickButton");
+            shown = Wait(client, "titleText \"Veggie Burger\"");
+            Assert.Contains("titleText \"Sides\"", shown);
+            Assert.Contains("descriptionText \"Half a pound of beef, lettuce, tomato and pickles on a to...\"", shown);
+            client.Do("click FOFoodSubCategoryItem(Clone)/clickButton");
+            Wait(client, "titleText \"Onion Rings\"");
+            client.Do("click FOFoodItem(Clone)/detailsButton#4");
+            shown = Wait(client, "FOFoodEnlargedDetailPage(Clone)");
+            Assert.Contains("titleText \"Fries\"", shown);
+            Assert.Contains("totalFoodsCount \"2\"", shown);
+        }
+    }
+
+    [Fact]
+    public void F7_F8_F9_OptionsKeepTheirRulesAndPriceTheSameOrderMergesUpToFiveAndSuggestionsFollow()
+    {
+        using (Client client = Start())
+        {
+            Wait(client, "FOPromoPage(Clone)");
+            client.Do("click expandButton");
+            Wait(client, "priceText \"$12.50\"");
+            client.Do("click slider/addButton");
+            Wait(client, "FOFoodItemRadioOptions(Clone)");
+            foreach (int option in new[] { 4, 5, 6, 1 }) client.Do("toggle FOFoodItemOptionToggle(Clone)/toggle#" + option + " on");
+            string shown = client.Show("FOFoodDetailPage(Clone)");
+            Assert.Contains("priceText \"$16.00\"", shown);
+            bool[] toggles = shown.Split('\n').Where(l => l.Contains("[toggle")).Select(l => l.Contains("[toggle on]")).ToArray();
+            Assert.Equal(new[] { true, false, false, false, true, true }, toggles);
+            client.Do("click addToCheckButton");
+            Wait(client, "Classic Burger has been added to your check.");
+            Wait(client, "titleText \"Bottled Water\"");
+            Assert.Equal(new[] { "Chocolate Cake", "Cola", "Bottled Water" },
+                client.Show("FOSuggestionsPage(Clone)").Split('\n').Where(l => l.Contains("titleText")).Select(l => l.Split('"')[1]));
+
+            for (int i = 0; i < 2; i++)
+            {
+                client.Do("click continueButton");
+                Wait(client, "priceText \"$12.50\"");
+                client.Do("click slider/addButton");
+                Wait(client, "FOFoodItemRadioOptions(Clone)");
+                client.Do("click addToCheckButton");
+                Wait(client, "FOSuggestionsPage(Clone)");
+            }
+            Assert.Contains("countText \"3\"", client.Show("BottomMenu/checkBadge"));
+            client.Do("click checkButton");
+            Wait(client, "subtotalText \"$41.00\"");
+            Assert.Contains("descriptionText \"Medium\"\n      priceText \"$25.00\"\n      countText \"2\"", client.Show("FOCheckItemsView(Clone)"));
+            for (int i = 0; i < 4; i++) client.Do("click FOCheckFoodItem(Clone)/addButton#2");
+            shown = Wait(client, "You're allowed to order up to a maximum of 5 of each item");
+            Assert.Contains("countText \"5\"", shown);
+            Assert.Contains("countText \"6\"", client.Show("BottomMenu/checkBadge"));
+        }
+    }
+
+    [Fact]
+    public void F10_F11_TheCheckHasTheServersTotalsAndTheGratuityAndADeclinedCardKeepsTheOrder()
+    {
+        using (Client client = Start())
+        {
+            ToCheck(client);
+            Assert.Contains("taxText \"$1.00\"\n  gratuityText \"$2.25\"\n  totalText \"$15.75\"", client.Show("FOCheckInfoView(Clone)"));
+            client.Do("call VerticalScrollSnap.SnapTo 20");
+            client.Do("toggle carryOutToggle on");
+            Assert.Contains("totalText \"$16.00\"", client.Show("FOCheckInfoView(Clone)"));
+            client.Do("click placeOrderButton");
+            Assert.Contains("Please swipe your card", Wait(client, "swipeSuggestion"));
+            Wait(client, "Transaction is cancelled. Declined (12)");
+            Assert.DoesNotContain(client.Server.Checks, c => c.Paid);
+            Assert.Contains("countText \"1\"", client.Show("BottomMenu/checkBadge"));
+        }
+    }
+
+    [Fact]
     public void F11_F17_AnApprovedCardCompletesTheOrderAwardsTheTokensAndSendsTheReceipt()
     {
         using (Client client = Start())
