@@ -44,28 +44,38 @@ namespace StandIn
         readonly HttpListener listener = new HttpListener();
         readonly List<KeyValuePair<Regex, Func<Call, object>>> routes = new List<KeyValuePair<Regex, Func<Call, object>>>();
         readonly object gate = new object();
-        readonly string dataDir;
+        readonly string dataDir = DefaultDataDir, stateDir;
 
         /// <summary>The base URL, e.g. http://127.0.0.1:5123</summary>
         public string Url { get; private set; }
 
         public static string DefaultDataDir { get { return Path.Combine(AppContext.BaseDirectory, "data"); } }
 
-        /// <summary>Starts listening on <paramref name="url"/> (a free port of 127.0.0.1 when null).</summary>
-        public static StandInServer Start(string url = null, string dataDir = null)
+        /// <summary>Starts listening on <paramref name="url"/> (a free port of 127.0.0.1 when null), its state kept in a
+        /// file in <paramref name="stateDir"/> when given.</summary>
+        public static StandInServer Start(string url = null, string stateDir = null)
         {
-            var server = new StandInServer(dataDir ?? DefaultDataDir);
+            var server = new StandInServer(stateDir);
             server.Listen(url);
             return server;
         }
 
-        StandInServer(string dataDir)
+        StandInServer(string stateDir)
         {
-            this.dataDir = dataDir;
+            this.stateDir = stateDir;
             Route("/health/check", c => new { result = true });
             RoutePlatform();
+            RouteBlackjack();
             RouteFlo();
             RoutePapi();
+            RouteRewards();
+            RouteJackpot();
+            RoutePremium();
+            RouteEarn();
+            RouteAccount();
+            RouteNotifications();
+            RouteAirport();
+            LoadState(stateDir);
         }
 
         void Listen(string url)
@@ -88,6 +98,7 @@ namespace StandIn
         {
             if (listener.IsListening) listener.Stop();
             listener.Close();
+            lock (gate) SaveState();
         }
 
         /// <summary>Adds a handler for a path; {name} parts are path arguments.</summary>
@@ -97,7 +108,12 @@ namespace StandIn
             routes.Add(new KeyValuePair<Regex, Func<Call, object>>(new Regex(regex), handler));
         }
 
-        public JToken Data(string file) { return JToken.Parse(File.ReadAllText(Path.Combine(dataDir, file))); }
+        /// <summary>A data file: the state folder's own copy when it has one (a run's settings), else the shipped one.</summary>
+        public JToken Data(string file)
+        {
+            string own = stateDir == null ? null : Path.Combine(stateDir, file);
+            return JToken.Parse(File.ReadAllText(own != null && File.Exists(own) ? own : Path.Combine(dataDir, file)));
+        }
 
         async Task Accept()
         {
@@ -133,7 +149,12 @@ namespace StandIn
                 foreach (Group g in route.Match.Groups)
                     if (!int.TryParse(g.Name, out _)) call.PathArgs[g.Name] = Uri.UnescapeDataString(g.Value);
                 object result;
-                lock (gate) result = route.Value(call);
+                lock (gate)
+                {
+                    if (failOnce.Remove(call.Path)) throw new ApiError("The server could not answer, try again.");
+                    result = route.Value(call);
+                    SaveState();
+                }
                 image = result as byte[];
                 text = image != null ? "" : result as string ?? JsonConvert.SerializeObject(result);
             }
@@ -148,7 +169,7 @@ namespace StandIn
             }
             byte[] bytes = image ?? Encoding.UTF8.GetBytes(text);
             context.Response.StatusCode = status;
-            context.Response.ContentType = image != null ? "image/png" : text.StartsWith("<") ? "text/xml" : "application/json";
+            context.Response.ContentType = image != null ? "image/png" : text.StartsWith("<!") ? "text/html" : text.StartsWith("<") ? "text/xml" : "application/json";
             try
             {
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);

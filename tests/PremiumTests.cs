@@ -1,0 +1,229 @@
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
+using StandIn;
+using SyreRia;
+using UnityEngine;
+using Xunit;
+
+[Collection("Player")]
+public class PremiumTests
+{
+    // A premium guest at the table, the welcome leaderboard closed.
+    static Client premium()
+    {
+        var client = new Client(Mode.Premium);
+        client.WaitFor("tokensLabel \"1,000\"");
+        client.WaitFor("playButton [button]");
+        client.Do("click playButton");
+        return client;
+    }
+
+    // Another tablet's player: a guest who submits a score from its terminal and venue.
+    static void otherPlayer(Client client, string nickname, int score, string terminal, string venue)
+    {
+        using (var http = new HttpClient())
+        {
+            string token = (string)post(http, client, "/client/auth/guest", "")["accessToken"];
+            post(http, client, "/client/games/premium/pass/score/submit", "code=blackjack-pp&emoticon=ScoreSubmitEmoticons_1&nickname=" + nickname
+                + "&score=" + score + "&terminalName=" + terminal + "&venueName=" + venue + "&accessToken=" + token);
+        }
+    }
+
+    static JObject post(HttpClient http, Client client, string path, string query)
+    {
+        return JObject.Parse(http.PostAsync(client.Server.Url + path + "?" + query, null).Result.Content.ReadAsStringAsync().Result);
+    }
+
+    // What the typed command prints while the code runs.
+    static string printed(System.Action run)
+    {
+        TextWriter screen = Player.Out;
+        var shown = new StringWriter();
+        Player.Out = shown;
+        run();
+        Player.Out = screen;
+        return shown.ToString();
+    }
+
+    [Fact]
+    public void C1_TheWelcomeRetriesAGuestSessionThatFailedOnceThenShowsTheTableTheTopBarAndTheLeaderboard()
+    {
+        using (var client = new Client(Mode.Premium))
+        {
+            client.Server.FailOnce("/client/auth/guest");
+            string shown = client.WaitFor("locationText \"Global\"");
+            Assert.Contains("tokensLabel \"1,000\"", shown);
+            Assert.Contains("leaderboardButton [button]", shown);
+            Assert.Contains("moreGamesButton [button]", shown);
+            Assert.Contains("UserBetView(Clone)", shown);
+            Assert.True(client.Server.Accounts.Single().Guest);
+        }
+    }
+
+    [Fact]
+    public void C2_TheLeaderboardShowsTheGlobalTerminalAndVenueBoards()
+    {
+        using (var client = premium())
+        {
+            FloInfo here = GALROREL.I.Flo.Info;
+            otherPlayer(client, "BOB", 900, "ELSEWHERE", "ELSEWHERE");
+            otherPlayer(client, "ANN", 500, here.TerminalName, "ELSEWHERE");
+            otherPlayer(client, "JOE", 700, here.TerminalName, here.VenueName);
+
+            client.Do("click leaderboardButton");
+            string shown = client.WaitFor("nameText \"BOB\"");
+            Assert.Contains("locationText \"Global\"", shown);
+            Assert.Matches("BOB(.|\\n)*900(.|\\n)*JOE(.|\\n)*700(.|\\n)*ANN(.|\\n)*500", shown);
+
+            client.Do("call LeaderboardPanel.ScrollLeaderboardAreaView true");
+            shown = client.Show("LeaderboardPanel");
+            Assert.Contains("locationText \"This Airport\"", shown);
+            Assert.Matches("JOE(.|\\n)*ANN", shown);
+            Assert.DoesNotContain("BOB", shown);
+
+            client.Do("call LeaderboardPanel.ScrollLeaderboardAreaView true");
+            shown = client.Show("LeaderboardPanel");
+            Assert.Contains("locationText \"This Venue\"", shown);
+            Assert.Contains("JOE", shown);
+            Assert.DoesNotContain("ANN", shown);
+
+            client.Do("click playButton");
+            Assert.DoesNotContain("locationText", client.Show("LeaderboardPanel"));
+        }
+    }
+
+    // Where the server places a score: (type, position) of each board it places on, as the check answers.
+    static string placing(int score)
+    {
+        LeaderboardEntranceResponse answer = null;
+        GALROREL.I.PremiumPass.CheckScore(score, r => answer = r);
+        Player.RunUntil(() => answer != null);
+        return string.Join(" ", answer.Entrances.Select(e => e.Type + ":" + e.Position));
+    }
+
+    [Fact]
+    public void AScorePlacesBelowEqualScoresOnTheBoardsOfTheCallersTerminalAndVenueAndNotPastTheirThirtyRows()
+    {
+        using (var client = premium())
+        {
+            FloInfo here = GALROREL.I.Flo.Info;
+            otherPlayer(client, "ANN", 500, here.TerminalName, "ELSEWHERE");
+            for (int i = 0; i < 29; i++) otherPlayer(client, "P" + i, 1000, "ELSEWHERE", "ELSEWHERE");
+
+            Assert.Equal("TERMINAL:1 VENUE:0", placing(500));
+            Assert.Equal("GLOBAL:29 TERMINAL:0 VENUE:0", placing(501));
+            Assert.Equal("GLOBAL:0 TERMINAL:0 VENUE:0", placing(1001));
+        }
+    }
+
+    // A round won at the first seat with a bet of five units (five points): 20 against the dealer's 17.
+    static void winARound(Client client)
+    {
+        client.Server.StackShoe("SK", "H10", "DQ", "C7");
+        for (int i = 0; i < 3; i++) client.Do("click upBetButton");
+        client.Do("click dealButton");
+        // A guest who has won is offered the registration at the next deal.
+        if (client.Show("PopupsContainer").Contains("WonPrizesPopup")) client.Do("click closeButton");
+        client.WaitFor("standButton [button]");
+        client.Do("click HandButtons1/standButton");
+    }
+
+    [Fact]
+    public void C3_AfterARoundTheInitialsAreTypedAndTheScoreSubmittedThenABetterScoreGoesOnTheLeaderboard()
+    {
+        using (var client = premium())
+        {
+            winARound(client);
+            string shown = client.WaitFor("You reached #1 on the");
+            Assert.Contains("venueName \"Global leaderboard!\"", shown);
+            Assert.Contains("scoreText \"5\"", shown);
+            client.Do("type nameInputField abc");
+            client.Do("click submitButton");
+            shown = client.WaitFor("nameText \"ABC\"");
+            Assert.Contains("scoreText \"5\"", shown);
+            Assert.Contains("playButton [button]", shown);
+            client.Do("click playButton");
+
+            winARound(client);
+            shown = client.WaitFor("scoreText \"10\"");
+            Assert.Contains("nameText \"ABC\"", shown);
+            Assert.DoesNotContain("You reached", shown);
+            Assert.Contains("tokensLabel \"1,100\"", shown);
+            Account account = client.Server.Accounts.Single();
+            Assert.Equal("ABC", account.PremiumNickname);
+            Assert.Equal(10, account.PremiumPoints);
+        }
+    }
+
+    [Fact]
+    public void C4_StartOverCancelledLeavesAllAsItWasAResetGivesTheInitialTokensAndClearsTheGame()
+    {
+        using (var client = premium())
+        {
+            client.Server.Accounts.Single().PremiumTokens = 250;
+            client.Do("click UserBetView(Clone)/upBetButton");
+            client.Do("click startOverButton");
+            Assert.Contains("Would you like to reset your session and get 1,000 Tokens?", client.WaitFor("ConfirmPopup(Clone)"));
+
+            client.Do("call ConfirmPopup.OnCancelButtonClicked");
+            Player.RunFor(1f);
+            string shown = client.Show();
+            Assert.DoesNotContain("ConfirmPopup", shown);
+            Assert.Contains("betAmountText \"10\"", shown);
+            Assert.Equal(250, client.Server.Accounts.Single().PremiumTokens);
+
+            client.Do("click startOverButton");
+            client.WaitFor("ConfirmPopup(Clone)");
+            client.Do("call ConfirmPopup.OnOkButtonClicked");
+            Assert.True(Player.RunUntil(() => client.Server.Accounts.Single().PremiumTokens == 1000, 10f));
+            Player.RunFor(1f);
+            shown = client.Show();
+            Assert.DoesNotContain("betAmountText \"10\"", shown);
+            Assert.Contains("tokensLabel \"1,000\"", shown);
+        }
+    }
+
+    [Fact]
+    public void C5_SwitchGameListsTheVenuesGamesAndOpensTheChosenOne()
+    {
+        using (var client = premium())
+        {
+            client.Do("click moreGamesButton");
+            string shown = client.WaitFor("GameSwitchItem(Clone)");
+            Assert.Equal(3, shown.Split('\n').Count(l => l.Contains("GameSwitchItem(Clone)")));
+
+            client.Do("click GameSwitchItem(Clone)/button");
+            string opened = printed(() =>
+            {
+                client.Do("call PlatformService.HandleGuidedModeExit {\"result\":\"Success\"}");
+                Player.RunFor(1f);
+            });
+            Assert.Contains("OpenURL slots://classic?accessToken=", opened);
+        }
+    }
+
+    [Fact]
+    public void C6_LeavingThePremiumGameAsksFirstThenOpensTheMainMenu()
+    {
+        using (var client = premium())
+        {
+            client.Do("click homeButton");
+            Assert.Contains("PremiumGameLeaveConfirmPopup(Clone)", client.WaitFor("PremiumGameLeaveConfirmPopup(Clone)"));
+            client.Do("call PremiumGameLeaveConfirmPopup.OnCloseButtonClicked");
+            Player.RunFor(1f);
+            Assert.DoesNotContain("PremiumGameLeaveConfirmPopup", client.Show());
+
+            client.Do("click homeButton");
+            client.WaitFor("PremiumGameLeaveConfirmPopup(Clone)");
+            client.Do("call PremiumGameLeaveConfirmPopup.OnMainMenuButtonClicked");
+            string opened = printed(() =>
+            {
+                client.Do("call PlatformService.HandleGuidedModeExit {\"result\":\"Success\"}");
+                Player.RunFor(1f);
+            });
+            Assert.Contains("OpenURL galrorel://app/", opened);
+        }
+    }
+}
