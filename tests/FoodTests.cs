@@ -1,5 +1,6 @@
 using System.Linq;
 using StandIn;
+using SyreRia;
 using UnityEngine;
 using Xunit;
 
@@ -244,6 +245,45 @@ public class FoodTests
             client.Do("click closeYourTabButton");
             Assert.True(Player.RunUntil(() => tab.Closed, 600f));
             Assert.True(Player.RunUntil(() => !client.Show("BottomMenu").Contains("checkBadge"), 600f));
+        }
+    }
+
+    [Fact]
+    public void F15_TheTabTheServerHoldsForTheDeviceIsLoadedWhenASessionStarts()
+    {
+        using (Client client = Start())
+        {
+            ToCheck(client);
+            OpenTab(client);
+            Player.Reset();
+            Scenes.Load();
+            Wait(client, "FOPromoPage(Clone)");
+            Assert.True(Player.RunUntil(() => client.Show("BottomMenu/checkBadge").Contains("countText \"1\""), 600f));
+            client.Do("call BottomMenu.OnCheckButtonClicked");
+            string shown = Wait(client, "subtotalText \"$12.50\"");
+            Assert.Contains("FOTabCheckFoodItem(Clone)", shown);
+            Assert.Contains("closeYourTabButton", shown);
+        }
+    }
+
+    [Fact]
+    public void D12_AnOnSitePrizeIsAvailableOrderedAtTheVenueAndRedeemed()
+    {
+        using (Client client = Start())
+        {
+            Wait(client, "FOPromoPage(Clone)");
+            Account member = client.Server.Accounts.Single();
+            member.Guest = false;
+            member.RewardPoints = 100;
+            bool? available = null;
+            GALROREL.I.Flo.CheckOnSitePrizeAvailable(107, a => available = a);
+            Assert.True(Player.RunUntil(() => available != null, 600f) && available.Value);
+
+            GALROREL.I.Rewards.ClaimReward(107);
+            Assert.True(Player.RunUntil(() => member.Claims.Any(k => k.PaymentStatus == "PAID"), 600f));
+            Check order = client.Server.Checks.Single();
+            Assert.Equal("102", (string)order.Lines.Single()["menu_item_id"]);
+            Assert.True(Player.RunUntil(() => order.Closed, 600f));
         }
     }
 }

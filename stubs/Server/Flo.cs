@@ -15,8 +15,6 @@ namespace StandIn
         /// <summary>The receipts the e-mail form was asked to send: the address and the check.</summary>
         public readonly List<KeyValuePair<string, string>> Receipts = new List<KeyValuePair<string, string>>();
 
-        static readonly byte[] MenuImage = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAQAAAC1HAwCAAAAC0lEQVR42mNkYAAAAAYAAjCB0C8AAAAASUVORK5CYII=");
-
         void RouteFlo()
         {
             Route("/restaurant/plist/uid/{serial}/file/theme.plist", c => Plist());
@@ -35,7 +33,7 @@ namespace StandIn
                 Receipts.Add(new KeyValuePair<string, string>(c.Required("email"), c.Str("checkId")));
                 return new { success = true };
             });
-            Route("/images/{folder}/{file}", c => MenuImage);
+            Route("/images/{folder}/{file}", c => BlankImage);
         }
 
         JObject Menu() { return (JObject)Data("menu.json"); }

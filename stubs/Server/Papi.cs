@@ -1,6 +1,6 @@
 // Part of the stand-in servers: the venue's point of sale ("PAPI"): checks priced from data/menu.json (subtotal, tax),
 // the device's open tab (keyed by the X_REST_UID header), its items, tip and PIN, the venue's own open checks (prizes),
-// and the platform's award for a paid food order.
+// and the platform's award for a paid food order and redeem of an on-site prize.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -37,6 +37,7 @@ namespace StandIn
             Route("/papi/settip", c => SetTab(c, tab => tab.Tip = (float)c.Args["tip_amount"]));
             Route("/papi/setpin", c => SetTab(c, tab => tab.Pin = c.Required("pin_code")));
             Route("/client/account/food/buy", c => FoodBuy(Authorized(c)));
+            Route("/client/reward/orders/{claimId}/redeem", c => new { result = Redeem(Authorized(c), c) });
         }
 
         static string Money(float amount) { return amount.ToString("0.00", CultureInfo.InvariantCulture); }
@@ -151,6 +152,17 @@ namespace StandIn
                     items = tab.Lines
                 }
             };
+        }
+
+        /// <summary>An on-site prize served: its claim is paid once the venue holds an open check for the prize's item.</summary>
+        bool Redeem(Account account, Call c)
+        {
+            RewardClaimRecord claim = account.Claims.FirstOrDefault(k => k.Id.ToString() == c.Str("claimId")) ?? throw new ApiError("No such claim");
+            string item = (string)MenuItem((string)FindReward(claim.Reward)["galrorelItemId"])?["id"];
+            if (!checks.Any(k => !k.Tab && k.Name == c.Str("checkId") && k.Lines.Any(l => (string)l["menu_item_id"] == item)))
+                throw new ApiError("The venue has no order of this prize");
+            claim.PaymentStatus = "PAID";
+            return true;
         }
 
         /// <summary>The settings' tokens, credits and reward points for a food order paid by card.</summary>
