@@ -44,7 +44,7 @@ namespace StandIn
         readonly HttpListener listener = new HttpListener();
         readonly List<KeyValuePair<Regex, Func<Call, object>>> routes = new List<KeyValuePair<Regex, Func<Call, object>>>();
         readonly object gate = new object();
-        readonly string dataDir = DefaultDataDir;
+        readonly string dataDir = DefaultDataDir, stateDir;
 
         /// <summary>The base URL, e.g. http://127.0.0.1:5123</summary>
         public string Url { get; private set; }
@@ -62,6 +62,7 @@ namespace StandIn
 
         StandInServer(string stateDir)
         {
+            this.stateDir = stateDir;
             Route("/health/check", c => new { result = true });
             RoutePlatform();
             RouteBlackjack();
@@ -107,7 +108,7 @@ namespace StandIn
             routes.Add(new KeyValuePair<Regex, Func<Call, object>>(new Regex(regex), handler));
         }
 
-        /// <summary>A data file: the --data folder's own copy when it holds one, else the shipped one.</summary>
+        /// <summary>A data file: the state folder's own copy when it has one (a run's settings), else the shipped one.</summary>
         public JToken Data(string file)
         {
             string own = stateDir == null ? null : Path.Combine(stateDir, file);
