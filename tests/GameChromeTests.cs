@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -78,12 +79,23 @@ public class GameChromeTests
         }
     }
 
+    /// <summary>Bets on the first seat and deals a natural against the dealer's 16: a blackjack win (25 tokens and 2
+    /// reward points on a bet of 10).</summary>
+    static void Win(Client client)
+    {
+        client.Server.StackShoe("SA", "H10", "SK", "H6", "C10");
+        client.Do("click UserBetView(Clone)/upBetButton");
+        client.Do("click dealButton");
+        client.WaitFor("dealButton [button]");
+    }
+
     [Fact]
     public void A16_NotificationsRotateOnTheGameScreenAndEachOpensItsTarget()
     {
         using (var client = new Client())
         {
             PlayAsGuest(client);
+            client.Server.Accounts.Single().Claims.Add(new RewardClaimRecord { Id = 1, Reward = 101, VenueId = "0", Terminal = "Gate 12" });
             Player.RunFor(10.5f);
             Assert.Contains("infoText \"Create an account to keep your winnings\"", client.Show("Notifications(Clone)"));
             client.Do("click blueTooltip/viewButton");
@@ -96,7 +108,14 @@ public class GameChromeTests
             client.WaitFor("EarnTokensPopup(Clone)");
             client.Do("call EarnTokensPopup.OnCloseButtonClicked");
 
-            // A reward-point threshold crossed: the green notice, leading to the rewards center.
+            // The slot after the static ones: a prize claimed at the venue, leading to the rewards center.
+            Player.RunFor(30.5f);
+            Assert.Contains("infoText \"A guest at Gate 12 claimed a $10 Coffee Gift Card\"", client.Show("Notifications(Clone)"));
+            client.Do("click greenTooltip/viewButton");
+            client.WaitFor("RewardCenterPopup(Clone)");
+            client.Do("click RewardCenterPopup(Clone)/closeButton");
+
+            // Reward points crossing a threshold, as a won round's animation adds them.
             Player.RunFor(1f);
             client.Do("call GameController.AddRewardPoints 5");
             Assert.Contains("infoText \"You have 5 reward points: claim a reward!\"", client.Show("Notifications(Clone)"));
@@ -191,6 +210,11 @@ public class GameChromeTests
         using (var client = new Client())
         {
             PlayAsGuest(client);
+            Win(client);
+            string shown = client.WaitFor("tokensLabel \"1,015\"");
+            Assert.Contains("rewardPointsLabel \"2\"", shown);
+            Assert.Equal(1015, client.Server.Accounts.Single().Tokens);
+
             client.Do("click getMoreButton");
             Assert.Contains("EarnTokensPopup(Clone)", client.WaitFor("EarnTokensPopup(Clone)"));
             client.Do("call EarnTokensPopup.OnCloseButtonClicked");

@@ -1,47 +1,24 @@
 // Part of the stand-in servers: the in-game notifications (the prizes guests claimed) and the official rules page that
 // the terms popup's web view loads.
-using System.Collections.Generic;
 using System.Linq;
 
 namespace StandIn
 {
-    /// <summary>A prize a guest claimed, where they sat: what the in-game notifications tell the other guests.</summary>
-    public sealed class PrizeWinner
-    {
-        public long Id;
-        public string Prize, Image, VenueId, VenueName, Terminal;
-    }
-
     public sealed partial class StandInServer
     {
-        readonly List<PrizeWinner> prizeWinners = new List<PrizeWinner>();
-
         void RouteNotifications()
         {
             Route("/client/notifications", c => new { notifications = PrizeWinners(c) });
             Route("/legal/official-rules", c => RulesPage);
         }
 
-        /// <summary>Records a claimed prize, with the venue and terminal the claim came from.</summary>
-        public void AddPrizeWinner(Call c, string prize, string image)
-        {
-            prizeWinners.Add(new PrizeWinner
-            {
-                Id = prizeWinners.Count + 1,
-                Prize = prize,
-                Image = image,
-                VenueId = c.Str("venueId"),
-                VenueName = c.Str("venueName"),
-                Terminal = c.Str("terminalName")
-            });
-        }
-
-        /// <summary>The latest ten prizes claimed at the caller's venue, newest first.</summary>
+        /// <summary>The latest ten prizes claimed at the caller's venue (drawing entries are no win), newest first.</summary>
         object[] PrizeWinners(Call c)
         {
             string venue = c.Str("venueId");
-            return prizeWinners.Where(w => venue == null || w.VenueId == venue).Reverse().Take(10)
-                .Select(w => (object)new { id = w.Id, prizeName = w.Prize, prizeImage = w.Image, venueId = w.VenueId, venueName = w.VenueName, terminalName = w.Terminal })
+            return accounts.SelectMany(a => a.Claims).Where(w => w.Entries == 0 && (venue == null || w.VenueId == venue))
+                .OrderByDescending(w => w.Id).Take(10)
+                .Select(w => (object)new { id = w.Id, prizeName = (string)FindReward(w.Reward)["name"], prizeImage = Image(w.Reward + "-thumb"), venueId = w.VenueId, venueName = w.VenueName, terminalName = w.Terminal })
                 .ToArray();
         }
 

@@ -11,7 +11,7 @@ namespace StandIn
     public sealed class RewardClaimRecord
     {
         public long Id, CreatedAt;
-        public string Code, PaymentStatus;
+        public string Code, PaymentStatus, VenueId, VenueName, Terminal;
         public int Reward, Entries;
         public float Cost;
     }
@@ -125,7 +125,10 @@ namespace StandIn
                 Reward = (int)reward["id"],
                 Entries = entries,
                 Cost = cost,
-                CreatedAt = Now
+                CreatedAt = Now,
+                VenueId = c.Str("venueId"),
+                VenueName = c.Str("venueName"),
+                Terminal = c.Str("terminalName")
             };
             account.Claims.Add(claim);
             return new { client = account.User(), claim = new { id = claim.Id }, order = Order(claim), galrorelItemId = (string)reward["galrorelItemId"] };
