@@ -108,14 +108,14 @@ public class FoodTests
                 client.Do("click addToCheckButton");
                 Wait(client, "FOSuggestionsPage(Clone)");
             }
-            Assert.Contains("countText \"3\"", client.Show("BottomMenu/checkBadge"));
+            Assert.Contains("countText \"3\"", client.Show("checkBadge"));
             client.Do("click checkButton");
             Wait(client, "subtotalText \"$41.00\"");
             Assert.Contains("descriptionText \"Medium\"\n      priceText \"$25.00\"\n      countText \"2\"", client.Show("FOCheckItemsView(Clone)"));
             for (int i = 0; i < 4; i++) client.Do("click FOCheckFoodItem(Clone)/addButton#2");
             shown = Wait(client, "You're allowed to order up to a maximum of 5 of each item");
             Assert.Contains("countText \"5\"", shown);
-            Assert.Contains("countText \"6\"", client.Show("BottomMenu/checkBadge"));
+            Assert.Contains("countText \"6\"", client.Show("checkBadge"));
         }
     }
 
@@ -133,7 +133,7 @@ public class FoodTests
             Assert.Contains("Please swipe your card", Wait(client, "swipeSuggestion"));
             Wait(client, "Transaction is cancelled. Declined (12)");
             Assert.DoesNotContain(client.Server.Checks, c => c.Paid);
-            Assert.Contains("countText \"1\"", client.Show("BottomMenu/checkBadge"));
+            Assert.Contains("countText \"1\"", client.Show("checkBadge"));
         }
     }
 
@@ -188,7 +188,7 @@ public class FoodTests
             client.Do("type emailInputField guest@example.com");
             client.Do("click sendButton");
             shown = Wait(client, "FOPromoPage(Clone)");
-            Assert.Contains("checkBadge\n      countText \"1\"", shown);
+            Assert.Contains("countText \"1\"", client.Show("checkBadge"));
             Check tab = client.Server.Checks.Single(c => c.Paid);
             Assert.True(tab.Tab);
             Assert.Equal("4242", tab.Pin);
@@ -258,7 +258,7 @@ public class FoodTests
             Player.Reset();
             Scenes.Load();
             Wait(client, "FOPromoPage(Clone)");
-            Assert.True(Player.RunUntil(() => client.Show("BottomMenu/checkBadge").Contains("countText \"1\""), 600f));
+            Assert.True(Player.RunUntil(() => client.Show("checkBadge").Contains("countText \"1\""), 600f));
             client.Do("call BottomMenu.OnCheckButtonClicked");
             string shown = Wait(client, "subtotalText \"$12.50\"");
             Assert.Contains("FOTabCheckFoodItem(Clone)", shown);
