@@ -19,7 +19,7 @@ namespace StandIn
         {
             Route("/restaurant/plist/uid/{serial}/file/theme.plist", c => Plist());
             Route(RefData + "/getCurrentMenu/{serial}", c => CurrentMenu(c.Str("serial")));
-            Route(RefData + "/getTopLevelCategories/{menuId}", c => new { data = Categories(c.Str("menuId") == (string)Menu()["menu"]["id"] ? null : "none", null) });
+            Route(RefData + "/getTopLevelCategories/{menuId}", c => new { data = c.Str("menuId") == (string)Menu()["menu"]["id"] ? Categories(null, null) : new JObject[0] });
             Route(RefData + "/getTopLevelCategoriesByVenue/{venue}", c => new { data = Categories(c.Str("venue"), null) });
             Route(RefData + "/getSubCategories/{categoryId}/{serial}", c => new { categories = Categories(null, c.Str("categoryId")) });
             Route(RefData + "/getMenuItemsByCategory/{categoryId}/{serial}/{venue}", c => Foods(MenuItems().Where(i => (string)i["categoryId"] == c.Str("categoryId"))));
