@@ -15,13 +15,11 @@ namespace StandIn
         /// <summary>The receipts the e-mail form was asked to send: the address and the check.</summary>
         public readonly List<KeyValuePair<string, string>> Receipts = new List<KeyValuePair<string, string>>();
 
-        static readonly byte[] MenuImage = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAQAAAC1HAwCAAAAC0lEQVR42mNkYAAAAAYAAjCB0C8AAAAASUVORK5CYII=");
-
         void RouteFlo()
         {
             Route("/restaurant/plist/uid/{serial}/file/theme.plist", c => Plist());
             Route(RefData + "/getCurrentMenu/{serial}", c => CurrentMenu(c.Str("serial")));
-            Route(RefData + "/getTopLevelCategories/{menuId}", c => new { data = Categories(c.Str("menuId") == (string)Menu()["menu"]["id"] ? null : "none", null) });
+            Route(RefData + "/getTopLevelCategories/{menuId}", c => new { data = c.Str("menuId") == (string)Menu()["menu"]["id"] ? Categories(null, null) : new JObject[0] });
             Route(RefData + "/getTopLevelCategoriesByVenue/{venue}", c => new { data = Categories(c.Str("venue"), null) });
             Route(RefData + "/getSubCategories/{categoryId}/{serial}", c => new { categories = Categories(null, c.Str("categoryId")) });
             Route(RefData + "/getMenuItemsByCategory/{categoryId}/{serial}/{venue}", c => Foods(MenuItems().Where(i => (string)i["categoryId"] == c.Str("categoryId"))));
@@ -35,7 +33,7 @@ namespace StandIn
                 Receipts.Add(new KeyValuePair<string, string>(c.Required("email"), c.Str("checkId")));
                 return new { success = true };
             });
-            Route("/images/{folder}/{file}", c => MenuImage);
+            Route("/images/{folder}/{file}", c => BlankImage);
         }
 
         JObject Menu() { return (JObject)Data("menu.json"); }
