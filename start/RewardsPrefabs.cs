@@ -25,13 +25,14 @@ static class RewardsPrefabs
         }, skillQuestion);
         foreach (string folder in new[] { Portrait, Landscape })
         {
-            Prefab(folder + "RCRewardInfoView", typeof(RCRewardInfoView), InfoView);
+            Prefab(folder + "RCRewardInfoView", typeof(RCRewardInfoView), go => InfoView(go));
             Prefab(folder + "RCRewardClaimPopup", typeof(RCRewardClaimPopup), null, "-rewardInfoView");
             Prefab(folder + "RCPrizeDrawingRewardClaimPopup", typeof(RCPrizeDrawingRewardClaimPopup), null, "-rewardInfoView");
             Prefab(folder + "RCMemberInfoPopup", typeof(RCMemberInfoPopup), MemberInfo, "-rewardInfoView", "nameContainer", "addressContainer", "phoneContainer", "errorMessage");
             Prefab(folder + "RCMemberNameInfoPopup", typeof(RCMemberNameInfoPopup), null, "-rewardInfoView", "errorMessage");
             Prefab(folder + "RCNeedMoreTokensPopup", typeof(RCNeedTokensPopup), null, "foodOfferGameObject", "foodOrderButton");
-            Prefab(folder + "RCCreateAccountPopup", typeof(RCCreateAccountPopup), null, "emailError", "passwordError", "passwordMatchError");
+            Prefab(folder + "RCCreateAccountPopup", typeof(RCCreateAccountPopup), go =>
+                Scenes.Set(go.GetComponent<RCCreateAccountPopup>(), "rewardInfoView", InfoView(Scenes.Child(go, "rewardInfoView").AddComponent<RCRewardInfoView>().gameObject)), "emailError", "passwordError", "passwordMatchError");
             Prefab(folder + "RCLoginPopup", typeof(RCLoginPopup), null, "emailError");
             Prefab(folder + "RCForgotPasswordPopup", typeof(RCForgotPasswordPopup), null, "EmailError");
             Prefab(folder + "RCContactUsSendPopup", typeof(RCContactUsSendPopup), null, "emailError", "detailError");
@@ -44,16 +45,14 @@ static class RewardsPrefabs
             var popup = go.GetComponent<RCPrizeClaimCompleteStoreLandscapePopup>();
             GameObject info = Scenes.Child(go, "infoContentRoot");
             Scenes.Set(popup, "infoContentRoot", info.transform);
-            GameObject drawing = Scenes.Child(info, "prizeDrawingInfoView");
-            Scenes.Set(popup, "prizeDrawingInfoView", drawing.AddComponent<RCRewardInfoView>());
-            InfoView(drawing);
+            Scenes.Set(popup, "prizeDrawingInfoView", InfoView(Scenes.Child(info, "prizeDrawingInfoView").AddComponent<RCRewardInfoView>().gameObject));
             Scenes.Set(popup, "rewardDetailRoot", Scenes.Child(info, "rewardDetailRoot").transform);
         }, "-rewardInfoView", "prizeDrawingInfoView", "prizeDrawingDateText", "descriptionObject", "shipToHomeDescriptionObject");
         Prefab(Landscape + "RCRewardItem", typeof(RCRewardItemLandscape), null, "clockObject");
     }
 
     /// <summary>A reward's view: the name and the about text sized by their layout elements.</summary>
-    static void InfoView(GameObject go)
+    static RCRewardInfoView InfoView(GameObject go)
     {
         var view = go.GetComponent<RCRewardInfoView>();
         GameObject name = Scenes.Child(go, "nameText");
@@ -62,6 +61,7 @@ static class RewardsPrefabs
         GameObject about = Scenes.Child(go, "aboutGameObject");
         Scenes.Set(view, "aboutGameObject", about);
         about.AddComponent<LayoutElement>();
+        return view;
     }
 
     /// <summary>The member info form: each container holds its fields.</summary>
