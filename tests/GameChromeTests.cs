@@ -96,21 +96,19 @@ public class GameChromeTests
         {
             PlayAsGuest(client);
             client.Server.Accounts.Single().Claims.Add(new RewardClaimRecord { Id = 1, Reward = 101, VenueId = "0", Terminal = "Gate 12" });
-            Player.RunFor(10.5f);
-            Assert.Contains("infoText \"Create an account to keep your winnings\"", client.Show("Notifications(Clone)"));
+            Assert.Contains("infoText \"Create an account to keep your winnings\"", client.WaitFor("Create an account to keep", 12f));
             client.Do("click blueTooltip/viewButton");
             client.WaitFor("CreateAccountPopup(Clone)");
             client.Do("call CreateAccountStorePopup.OnCloseButtonClicked");
 
-            Player.RunFor(10.5f);
-            Assert.Contains("infoText \"Earn more tokens\"", client.Show("Notifications(Clone)"));
+            Assert.Contains("infoText \"Earn more tokens\"", client.WaitFor("Earn more tokens", 12f));
             client.Do("click blueTooltip/viewButton");
             client.WaitFor("EarnTokensPopup(Clone)");
             client.Do("call EarnTokensPopup.OnCloseButtonClicked");
 
             // The slot after the static ones: a prize claimed at the venue, leading to the rewards center.
-            Player.RunFor(30.5f);
-            Assert.Contains("infoText \"A guest at Gate 12 claimed a $10 Coffee Gift Card\"", client.Show("Notifications(Clone)"));
+            Player.RunFor(25f);
+            Assert.Contains("infoText \"A guest at Gate 12 claimed a $10 Coffee Gift Card\"", client.WaitFor("A guest at Gate 12", 10f));
             client.Do("click greenTooltip/viewButton");
             client.WaitFor("RewardCenterPopup(Clone)");
             client.Do("click RewardCenterPopup(Clone)/closeButton");
@@ -211,8 +209,8 @@ public class GameChromeTests
         {
             PlayAsGuest(client);
             Win(client);
-            string shown = client.WaitFor("tokensLabel \"1,015\"");
-            Assert.Contains("rewardPointsLabel \"2\"", shown);
+            client.WaitFor("tokensLabel \"1,015\"");
+            Assert.Contains("rewardPointsLabel \"2\"", client.WaitFor("rewardPointsLabel \"2\""));
             Assert.Equal(1015, client.Server.Accounts.Single().Tokens);
 
             client.Do("click getMoreButton");
