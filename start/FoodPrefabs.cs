@@ -1,6 +1,6 @@
-// The start's prefabs of the food order panel: the parts that the filled prefab would not hold as the code expects
-// them (a button in its own container, labels the code colours). Every other food order path is the engine stand-in's
-// convention: the prefab carries the class named like the path's last part.
+// The start's prefabs of the food order panel and its payment popups: the parts that the filled prefab would not hold
+// as the code expects them (a button in its own container, labels the code colours or shows by state, the PIN pads'
+// circles). Every other food order path is the engine stand-in's convention: the class named like the path's last part.
 using System;
 using System.Collections.Generic;
 using SyreRia;
