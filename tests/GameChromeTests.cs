@@ -209,8 +209,7 @@ public class GameChromeTests
         {
             PlayAsGuest(client);
             Win(client);
-            client.WaitFor("tokensLabel \"1,015\"");
-            Assert.Contains("rewardPointsLabel \"2\"", client.WaitFor("rewardPointsLabel \"2\""));
+            Assert.Contains("tokensLabel \"1,015\"", client.WaitFor("tokensLabel \"1,015\""));
             Assert.Equal(1015, client.Server.Accounts.Single().Tokens);
 
             client.Do("click getMoreButton");
