@@ -42,8 +42,8 @@ public class FoodTests
     {
         using (Client client = Start())
         {
-            string shown = Wait(client, "FOPromoPage(Clone)");
-            Assert.Contains("Order food and earn 500 Tokens and 10 Reward Points!", shown);
+            string shown = Wait(client, "Order food and earn 500 Tokens and 10 Reward Points!");
+            Assert.Contains("FOPromoPage(Clone)", shown);
             string[] tiles = shown.Split('\n').Where(l => l.Contains("titleText")).Select(l => l.Trim()).ToArray();
             Assert.Equal(new[] { "titleText \"Burgers\"", "titleText \"Salads\"", "titleText \"Desserts\"", "titleText \"Beverages\"" }, tiles);
         }

@@ -60,8 +60,8 @@ public class RewardsTests
         using (var client = Guest(0))
         {
             client.Do("click getRewardsButton");
-            string shown = client.WaitFor("RCCategoryItem(Clone)");
-            Assert.Contains("nameText \"Weekend Getaway Drawing\"", shown);
+            string shown = client.WaitFor("nameText \"Weekend Getaway Drawing\"");
+            Assert.Contains("RCCategoryItem(Clone)", shown);
             Assert.Contains("categoryText \"Food & Beverage\"", shown);
             client.Do("click getRewardsButton");
             client.WaitFor("getMoreButton");
