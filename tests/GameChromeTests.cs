@@ -84,6 +84,7 @@ public class GameChromeTests
     static void Win(Client client)
     {
         client.Server.StackShoe("SA", "H10", "SK", "H6", "C10");
+        client.WaitFor("upBetButton [button]");
         client.Do("click UserBetView(Clone)/upBetButton");
         client.Do("click dealButton");
         client.WaitFor("dealButton [button]");
