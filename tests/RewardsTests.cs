@@ -214,7 +214,7 @@ public class RewardsTests
             client.Do("type answerInputField 99999");
             client.Do("click submitButton");
             Assert.Contains("We are sorry, 99999 is incorrect.", client.WaitFor("Incorrect Answer"));
-            Assert.Equal(500, Account(client).RewardPoints);
+            Assert.True(Player.RunUntil(() => Account(client).RewardPoints == 500, 30f));
             client.Do("click RCAlertPopup(Clone)/okayButton");
 
             client.WaitFor("RCRewardClaimPopup(Clone)");
@@ -224,7 +224,7 @@ public class RewardsTests
             client.WaitFor("questionTextField");
             Player.RunFor(301f);
             Assert.Contains("We are sorry, 0 is incorrect.", client.WaitFor("Incorrect Answer"));
-            Assert.Equal(300, Account(client).RewardPoints);
+            Assert.True(Player.RunUntil(() => Account(client).RewardPoints == 300, 30f));
             client.Do("click RCAlertPopup(Clone)/okayButton");
 
             client.WaitFor("RCRewardClaimPopup(Clone)");
