@@ -70,6 +70,7 @@ public class BlackjackRoundTests
         {
             client.Server.Accounts.Single().Tokens = 5;
             client.Restart();
+            client.WaitFor("upBetButton [button]");
             client.WaitFor("tokensLabel \"5\"");
             client.Do("click upBetButton");
             client.Do("click dealButton");

@@ -131,7 +131,7 @@ namespace SyreRia
                     invokeMessage(JsonConvert.DeserializeObject<ShimmyMessage>(receiving.Result));
                 }
                 receive();
-            });
+            }, true);
         }
 
         /// <summary>The next message's text, or null when the bridge closes the connection.</summary>

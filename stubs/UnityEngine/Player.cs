@@ -42,7 +42,7 @@ namespace UnityEngine
         static readonly ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static readonly Stopwatch clock = Stopwatch.StartNew();
-        static int pending, generation;
+        static int pending, listening, generation;
         static float waitUntil, lastFrame;
         static bool inputEnded;
         internal static string sceneToLoad;
@@ -177,14 +177,15 @@ namespace UnityEngine
 
         #region Threads and web work
 
-        /// <summary>Runs <paramref name="done"/> on the main thread in the first frame after <paramref name="task"/> ends.</summary>
-        public static void Await(System.Threading.Tasks.Task task, Action done)
+        /// <summary>Runs <paramref name="done"/> on the main thread in the first frame after <paramref name="task"/> ends. A
+        /// frame waits a little longer for a request than for a <paramref name="listen"/> that may not end for a while.</summary>
+        public static void Await(System.Threading.Tasks.Task task, Action done, bool listen = false)
         {
-            Interlocked.Increment(ref pending);
+            Interlocked.Increment(ref listen ? ref listening : ref pending);
             int started = generation;
             task.ContinueWith(_ => posted.Enqueue(() =>
             {
-                Interlocked.Decrement(ref pending);
+                Interlocked.Decrement(ref listen ? ref listening : ref pending);
                 if (started == generation) done();
             }));
         }
@@ -211,7 +212,8 @@ namespace UnityEngine
             float now = (float)clock.Elapsed.TotalSeconds;
             if (!Realtime)
             {
-                while (pending > 0 && posted.IsEmpty && clock.Elapsed.TotalSeconds - now < 0.002) Thread.Sleep(0);
+                double wait = pending > 0 ? 0.02 : listening > 0 ? 0.002 : 0;
+                while (posted.IsEmpty && clock.Elapsed.TotalSeconds - now < wait) Thread.Sleep(0);
                 now = lastFrame + 1f / 60f;
             }
             Time.Advance(now - lastFrame);

@@ -35,7 +35,11 @@ namespace UnityEngine
             return registered.Keys.Where(k => k.StartsWith(folder)).Select(k => Found(Asset(k, typeof(T)), typeof(T))).OfType<T>().ToArray();
         }
 
-        internal static void Unload() { loaded.Clear(); }
+        internal static void Unload()
+        {
+            foreach (GameObject go in loaded.Values.OfType<GameObject>()) Player.DestroyNow(go);
+            loaded.Clear();
+        }
 
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
