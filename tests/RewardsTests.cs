@@ -54,6 +54,17 @@ public class RewardsTests
         client.Do("click createAccountButton");
     }
 
+    /// <summary>A guest claims <paramref name="reward"/>, signs up for it, and closes the rewards center once it is claimed.</summary>
+    static void ClaimAsNewMember(Client client, int reward, string email)
+    {
+        Open(client, reward, "RCRewardClaimPopup(Clone)");
+        client.Do("click claimButton");
+        SignUp(client, email);
+        client.WaitFor("RCClaimCompletePopup(Clone)");
+        client.Do("click RCClaimCompletePopup(Clone)/continueButton");
+        client.Do("click RewardCenterPopup(Clone)/closeButton");
+    }
+
     [Fact]
     public void D1_TheTopBarOpensAndClosesTheRewardsCenterAndARewardIdOpensItsClaimPopup()
     {
@@ -248,12 +259,7 @@ public class RewardsTests
     {
         using (var client = Guest(30))
         {
-            Open(client, 106, "RCRewardClaimPopup(Clone)");
-            client.Do("click claimButton");
-            SignUp(client, "di@example.com");
-            client.WaitFor("RCClaimCompletePopup(Clone)");
-            client.Do("click RCClaimCompletePopup(Clone)/continueButton");
-            client.Do("click RewardCenterPopup(Clone)/closeButton");
+            ClaimAsNewMember(client, 106, "di@example.com");
             client.Do("click profileButton");
             client.WaitFor("AccountPopup");
             client.Do("call AccountPopup.OnPrizeClaimStatusButtonClick");
@@ -336,12 +342,7 @@ public class RewardsTests
     {
         using (var client = Guest(30))
         {
-            Open(client, 105, "RCRewardClaimPopup(Clone)");
-            client.Do("click claimButton");
-            SignUp(client, "flo@example.com");
-            client.WaitFor("RCClaimCompletePopup(Clone)");
-            client.Do("click RCClaimCompletePopup(Clone)/continueButton");
-            client.Do("click RewardCenterPopup(Clone)/closeButton");
+            ClaimAsNewMember(client, 105, "flo@example.com");
             Player.RunFor(1f);
 
             client.Do("call FlowService.StartRecentPrizesWonFlow");
