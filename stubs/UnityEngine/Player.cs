@@ -178,7 +178,7 @@ namespace UnityEngine
         #region Threads and web work
 
         /// <summary>Runs <paramref name="done"/> on the main thread in the first frame after <paramref name="task"/> ends. A
-        /// frame waits a little longer for a request than for a <paramref name="listen"/> that may not end for a while.</summary>
+        /// frame waits up to 20 ms for a request, and 2 ms for a <paramref name="listen"/> that may not end for a while.</summary>
         public static void Await(System.Threading.Tasks.Task task, Action done, bool listen = false)
         {
             Interlocked.Increment(ref listen ? ref listening : ref pending);
