@@ -311,6 +311,12 @@ public class RCMemberInfoPopup : RCRewardDetailPopup
 			}
 		}
 
+        // the one message of the portrait form shows when any field failed, not only the last one checked.
+        if (!(GALROREL.I.IsStore && GALROREL.I.Screens.CurrentOrientation == ScreenService.Orientation.Landscape))
+        {
+            this.errorMessage.SetActive(hasError);
+        }
+
         return !hasError;
     }
 

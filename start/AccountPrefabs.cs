@@ -1,5 +1,5 @@
 // The start's prefabs of the account popups (log in, create account, profile, forgot password, change email and
-// password, contact us): their warnings hold the prefab's text and wait hidden until the popup's
+// password, contact us, win registration): their warnings hold the prefab's text and wait hidden until the popup's
 // checks show them, and the app-store bonus panel waits hidden until the popup finds it due.
 using System;
 using System.Collections.Generic;
@@ -34,6 +34,7 @@ static class AccountPrefabs
             Popup(folder + "ChangeEmailPopup", typeof(ChangeEmailPopup));
             Popup(folder + "ChangePasswordPopup", typeof(ChangePasswordPopup));
             Popup(folder + "ContactUsSendPopup", typeof(ContactUsSendPopup));
+            Popup(folder + "WinRegistrationPopup", typeof(WinRegisterPopup));
         }
     }
 

@@ -1,5 +1,6 @@
-// The start's prefabs of earning: the ad, survey, app-store and credits popups whose content differs from the filled
-// one (objects nested in their panels, objects that wait hidden until the code shows them, the prefab's own texts).
+// The start's prefabs of earning: the earn menu, the ad, survey, app-store and credits popups whose content differs from
+// the filled one (objects nested in their panels, objects that wait hidden until the code shows them, the prefab's own
+// texts).
 using System;
 using System.Linq;
 using SyreRia;
@@ -12,6 +13,15 @@ static class EarnPrefabs
     {
         foreach (string folder in new[] { "Prefabs/Popups/", "Prefabs/PopupsLandscape/" })
         {
+            string variant = mode == Mode.Airport ? "Airport" : folder.Contains("Landscape") ? "StoreLandscape" : "Store";
+            Prefabs.Customize(folder + "EarnTokensPopup", typeof(EarnTokensPopup).Assembly.GetType("EarnTokens" + variant + "Popup"), go =>
+            {
+                Nest(go, "viewOfferObject", "viewOfferEarnItem");
+                Nest(go, "surveyObject", "surveyItem");
+                Nest(go, "surveyContainer", "surveyItem");
+                Nest(go, "foodOrderObject", "foodOrderItem");
+                Nest(go, "appStoreObject", "appStoreItem", "appStoreLogo", "playStoreLogo");
+            });
             foreach (Type ad in new[] { typeof(WatchEarnAdPopup), typeof(InterstitialAdPopup), typeof(PregameAdPopup), typeof(IngameAdPopup) })
                 Prefabs.Customize(folder + ad.Name, ad, go =>
                 {

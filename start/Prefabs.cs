@@ -30,8 +30,7 @@ static class Prefabs
             Resources.Register(folder + "CreditPaymentSuccessPopup", typeof(PaymentSuccessPopup));
             Resources.Register(folder + "CreditPaymentLoginSuccessPopup", typeof(PaymentLoginSuccessPopup));
             Resources.Register(folder + "CanadianCreditCardTransactionPopup", typeof(CreditCardTransactionPopup));
-            Resources.Register(folder + "WinRegistrationPopup", typeof(WinRegisterPopup));
-            foreach (string popup in new[] { "CreateAccountPopup", "CreateAccountCompletePopup", "DailyBonusClaimedPopup", "EarnTokensPopup", "WonPrizesPopup" })
+            foreach (string popup in new[] { "CreateAccountPopup", "CreateAccountCompletePopup", "DailyBonusClaimedPopup", "WonPrizesPopup" })
                 Variant(folder + popup, popup.Replace("Popup", variant + "Popup"));
         }
         AirportPrefabs.Register(mode);

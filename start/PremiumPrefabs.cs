@@ -1,5 +1,6 @@
 // The start's jackpot wheel and premium parts: the wheel of the game scene, the leaderboard panel as its prefab lays it
-// out, the leaderboard rows, the score emoticons and the words the initials may not be.
+// out, the leaderboard rows and the score popup (their words asset left empty), the score emoticons and the words the
+// initials may not be.
 using System;
 using System.Reflection;
 using SyreRia;
@@ -12,7 +13,7 @@ static class PremiumPrefabs
     {
         Resources.Register("Prefabs/UI/LeaderboardItem", () =>
         {
-            GameObject go = Resources.Prefab("Prefabs/UI/LeaderboardItem", typeof(LeaderboardScoreItem));
+            GameObject go = WithWords("Prefabs/UI/LeaderboardItem", typeof(LeaderboardScoreItem));
             go.GetComponentInChildren<InputField>().gameObject.SetActive(false);
             return go;
         });
@@ -22,6 +23,20 @@ static class PremiumPrefabs
             Resources.Register("Textures/Emoticons/ScoreSubmitEmoticons/" + name, () => Sprite.Create(new Texture2D(1, 1) { name = name }, new Rect(0f, 0f, 1f, 1f), new Vector2(0.5f, 0.5f)));
         }
         Resources.Register("Inappropriate Words", () => new TextAsset("ASS,FUK,SEX,KKK"));
+        foreach (string folder in new[] { "Prefabs/Popups/", "Prefabs/PopupsLandscape/" })
+            Resources.Register(folder + "ScoreSubmitPopup", () => WithWords(folder + "ScoreSubmitPopup", typeof(ScoreSubmitPopup)));
+    }
+
+    /// <summary>A prefab whose words asset is left empty, as the prefab holds it: the code loads "Inappropriate Words".</summary>
+    static GameObject WithWords(string path, Type behaviour)
+    {
+        GameObject go = null;
+        Player.Build(() =>
+        {
+            go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
+            Player.LeaveEmpty(go.AddComponent(behaviour), "inappropriateWordsAsset");
+        });
+        return go;
     }
 
     /// <summary>The wheel view, hidden until a spin is started: the wheel, its spin button and the amount won.</summary>

@@ -15,6 +15,7 @@ static class Program
         Application.persistentDataPath = Option(args, "--data") ?? Path.Combine(Path.GetTempPath(), "galrorel-data");
         StandInServer standIn = server == null ? StandInServer.Start(null, Application.persistentDataPath) : null;
         if (standIn != null) standIn.SoftCurrency = Option(args, "--currency");
+        if (standIn != null) standIn.Airport = mode == Mode.Airport;
         Scenes.Setup(mode, Array.IndexOf(args, "--landscape") >= 0, server ?? standIn.Url);
         Scenes.Load();
         Player.Realtime = true;

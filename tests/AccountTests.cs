@@ -380,7 +380,7 @@ public class AccountTests
     {
         using (var client = new Client())
         {
-            client.WaitFor("WelcomePopup(Clone)");
+            PlayAsGuest(client);
             for (int i = 0; i < 10; i++)
             {
                 client.Do("click profileButton");

@@ -20,6 +20,7 @@ public sealed class Client : IDisposable
     {
         Player.Reset();
         Server = StandInServer.Start(null, Data);
+        Server.Airport = mode == Mode.Airport;
         Application.persistentDataPath = Data;
         Scenes.Setup(mode, landscape, Server.Url);
         Scenes.Load();

@@ -58,7 +58,8 @@ public class EarnTests
         {
             client.Do("click getMoreButton");
             string shown = client.WaitFor("appStoreItem");
-            Assert.Contains("foodOrderItem", shown);
+            Assert.Contains("surveyObject|surveyItem", Flat(shown));
+            Assert.DoesNotContain("foodOrderItem", shown);
         }
         using (Client client = Guest(Mode.Store, "CREDITS"))
         {
@@ -194,7 +195,7 @@ public class EarnTests
             client.Do("call AlertPopup.OnOKButtonClicked");
 
             GALROREL.I.Flow.StartSurveyFlow(SurveyFlow.SurveyType.Survata, null);
-            client.WaitFor("SurvataSurveyPopup(Clone) [web");
+            Assert.Contains("postalCode=10001", client.WaitFor("survata?postalCode=10001&accessToken="));
             client.Do("web uniwebview://surveyFail");
             Assert.Contains("no surveys avaialble", client.WaitFor("AlertPopup(Clone)"));
             client.Do("call AlertPopup.OnOKButtonClicked");
@@ -278,15 +279,7 @@ public class EarnTests
 
             client.Do("click continueButton");
             client.Do("click getMoreButton");
-            client.WaitFor("appStoreItem");
-            client.Do("call EarnTokensAirportPopup.OnAppStoreInfoButtonClicked");
-            client.WaitFor("appInstalledButton");
-            client.Do("click appInstalledButton");
-            client.WaitFor("codeInputField");
-            client.Do("type codeInputField " + Holder(client).BonusCode);
-            client.Do("click submitButton");
-            Assert.Contains("already been redeemed", client.WaitFor("AlertPopup(Clone)"));
-            Assert.Equal(1500, Holder(client).Tokens);
+            Assert.DoesNotContain("appStoreItem", client.WaitFor("surveyItem"));
         }
     }
 
@@ -318,9 +311,6 @@ public class EarnTests
             client.Server.ApproveCards(false);
             client.Do("call ErrorPopup.OnOKButtonClicked");
             client.WaitFor("EarnCreditsPopup(Clone)");
-            client.Do("call EarnCreditsPopup.onCloseButtonClicked");
-            client.Do("click getMoreButton");
-            client.WaitFor("buyButton");
             client.Do("click buyButton");
             client.WaitFor("creditsLabel \"100\"");
             Assert.Equal(100, Holder(client).Credits);

@@ -98,6 +98,7 @@ public class FoodTests
             Wait(client, "titleText \"Bottled Water\"");
             Assert.Equal(new[] { "Chocolate Cake", "Cola", "Bottled Water" },
                 client.Show("FOSuggestionsPage(Clone)").Split('\n').Where(l => l.Contains("titleText")).Select(l => l.Split('"')[1]));
+            Assert.DoesNotContain("foodOptionsView", client.Show("FOSuggestionsPage(Clone)"));
 
             for (int i = 0; i < 2; i++)
             {

@@ -139,6 +139,10 @@ public class PremiumTests
             string shown = client.WaitFor("You reached #1 on the");
             Assert.Contains("venueName \"Global leaderboard!\"", shown);
             Assert.Contains("scoreText \"5\"", shown);
+            client.Do("type nameInputField kkk");
+            client.Do("click submitButton");
+            Player.RunFor(1f);
+            Assert.Contains("nameInputField [input \"KKK\"]", client.Show());
             client.Do("type nameInputField abc");
             client.Do("click submitButton");
             shown = client.WaitFor("nameText \"ABC\"");
@@ -154,6 +158,22 @@ public class PremiumTests
             Account account = client.Server.Accounts.Single();
             Assert.Equal("ABC", account.PremiumNickname);
             Assert.Equal(10, account.PremiumPoints);
+        }
+    }
+
+    [Fact]
+    public void B6_APremiumHandDoublesOnTwelveAsTheClientOffersIt()
+    {
+        using (var client = premium())
+        {
+            client.Server.StackShoe("H5", "CK", "S7", "S7", "D9");
+            client.Do("click upBetButton");
+            client.Do("click dealButton");
+            client.WaitFor("doubleButton [button]");
+            client.Do("click HandButtons1/doubleButton");
+            Assert.Contains("betAmountText \"20\"", client.WaitFor("[sprite D9]"));
+            client.WaitFor("DOUBLE WON");
+            Assert.Equal(1020, client.Server.Accounts.Single().PremiumTokens);
         }
     }
 

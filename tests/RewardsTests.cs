@@ -73,7 +73,7 @@ public class RewardsTests
             client.Do("click getRewardsButton");
             string shown = client.WaitFor("nameText \"Weekend Getaway Drawing\"");
             Assert.Contains("RCCategoryItem(Clone)", shown);
-            Assert.Contains("categoryText \"Food & Beverage\"", shown);
+            Assert.DoesNotContain("Food & Beverage", shown);
             client.Do("click getRewardsButton");
             client.WaitFor("getMoreButton");
             Player.RunFor(1f);
@@ -127,6 +127,27 @@ public class RewardsTests
             Assert.Contains("claimCodeText \"" + account.Claims.Single().Code + "\"", shown);
             Assert.Contains("title \"Your inbox just got a little bit happier.\"", shown);
             Assert.Contains("rewardPointsLabel \"450\"", client.WaitFor("rewardPointsLabel \"450\""));
+        }
+    }
+
+    [Fact]
+    public void D9_TheAddressFormShowsItsMessageWhenAnyOneFieldIsEmpty()
+    {
+        using (var client = Guest(500))
+        {
+            Open(client, 102, "RCRewardClaimPopup(Clone)");
+            client.Do("click claimButton");
+            SignUp(client, "cy@example.com");
+            client.WaitFor("addressContainer");
+            foreach (string field in new[] { "nameField Cy Lee", "address1Field 1 Main St", "stateField NY", "zipCodeField 10001", "phoneField 5551234" })
+                client.Do("type " + field);
+            client.Do("click RCMemberInfoPopup(Clone)/claimButton");
+            Assert.Contains("errorMessage", client.Show("RCMemberInfoPopup(Clone)"));
+
+            client.Do("type cityField New York");
+            client.Do("click RCMemberInfoPopup(Clone)/claimButton");
+            client.WaitFor("RCClaimCompletePopup(Clone)");
+            Assert.Equal("New York", Account(client).City);
         }
     }
 
@@ -322,7 +343,9 @@ public class RewardsTests
             client.Do("click dealButton");
             client.WaitFor("WonPrizesPopup(Clone)");
             client.Do("click createAccountButton");
-            Assert.Contains("RPText \"12\"", client.WaitFor("WinRegistrationPopup(Clone)"));
+            string registration = client.WaitFor("WinRegistrationPopup(Clone)");
+            Assert.Contains("RPText \"12\"", registration);
+            Assert.DoesNotContain("Error", registration);
             client.Do("type EmailInput ed@example.com");
             client.Do("type PasswordInput secret");
             client.Do("type ConfirmPasswordInput secret");

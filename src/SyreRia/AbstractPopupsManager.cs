@@ -788,6 +788,11 @@ namespace SyreRia
 
         public void Hide(bool hideModal = true)
         {
+            if (currentPopupState == PopupState.Closing)
+            {
+                return;
+            }
+
             if (currentPopup != null)
             {
                 currentPopupState = PopupState.Closing;

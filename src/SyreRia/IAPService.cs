@@ -68,7 +68,13 @@ namespace SyreRia
             switch (result)
             {
                 case ErrorPopup.Result.Ok:
-                    GALROREL.I.Popups.ShowEarnCreditsPopup(null);
+                    GALROREL.I.Popups.ShowEarnCreditsPopup((popupResult, product) =>
+                    {
+                        if (popupResult == EarnCreditsPopup.Result.Buy)
+                        {
+                            PayForItem(product);
+                        }
+                    });
                     break;
                 case ErrorPopup.Result.Close:
                     break;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Net.WebSockets;
 using System.Text;
@@ -40,7 +41,7 @@ namespace SyreRia
             socket = new ClientWebSocket();
 
             Task connecting = connect(url);
-            Player.Await(connecting, () =>
+            whenDone(connecting, () =>
             {
                 if (closing)
                 {
@@ -97,7 +98,7 @@ namespace SyreRia
                 socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, CancellationToken.None)
                     .ContinueWith(_ => then()).Unwrap()).Unwrap();
 
-            Player.Await(sent, () =>
+            whenDone(sent, () =>
             {
                 if (sent.IsFaulted && !closing)
                 {
@@ -110,7 +111,7 @@ namespace SyreRia
         private void receive()
         {
             Task<string> receiving = receiveMessage();
-            Player.Await(receiving, () =>
+            whenDone(receiving, () =>
             {
                 if (receiving.IsFaulted)
                 {
@@ -131,7 +132,7 @@ namespace SyreRia
                     invokeMessage(JsonConvert.DeserializeObject<ShimmyMessage>(receiving.Result));
                 }
                 receive();
-            }, true);
+            });
         }
 
         /// <summary>The next message's text, or null when the bridge closes the connection.</summary>
@@ -161,6 +162,19 @@ namespace SyreRia
                     return Encoding.UTF8.GetString(message.ToArray());
                 }
             }
+        }
+
+        /// <summary>Runs <paramref name="done"/> on the main thread once <paramref name="task"/> has ended: a coroutine of the
+        /// application waits for it.</summary>
+        private static void whenDone(Task task, Action done)
+        {
+            GALROREL.I.StartCoroutine(waitFor(task, done));
+        }
+
+        private static IEnumerator waitFor(Task task, Action done)
+        {
+            yield return new WaitUntil(() => task.IsCompleted);
+            done();
         }
 
         private static string errorMessage(Task task)

@@ -46,7 +46,7 @@ public class SurveyFlow : AbstractFlow  {
 
 	private void showSurvey() {
 		switch (surveyType) {
-		case SurveyType.Survata: if (string.IsNullOrEmpty(postalCode)) showZipCodeInputPopup(); else showSurvataSurveyPopup(); break;
+		case SurveyType.Survata: if (string.IsNullOrEmpty(postalCode)) showZipCodeInputPopup(); else showSurvataSurveyPopup(postalCode); break;
 		case SurveyType.TypeForm: showTypeFormSurvey(survey); break;
 		case SurveyType.TapResearch: showTapResearchSurvey(); break;
 		}

@@ -89,9 +89,12 @@ namespace StandIn
 
         static object Foods(IEnumerable<JObject> items) { return new { success = true, menuItems = items.Select(Food).ToArray() }; }
 
-        static JObject Featured(JObject item, int order)
+        /// <summary>A featured food: the client builds its image from the media id and takes its detail images as given, as
+        /// full URLs.</summary>
+        JObject Featured(JObject item, int order)
         {
             JObject food = Food(item);
+            foreach (string key in new[] { "detailImage", "detailImageLandscape" }) food[key] = Url + "/" + food[key];
             food["mediaId"] = item["id"];
             food["sortOrder"] = order + 1;
             return food;

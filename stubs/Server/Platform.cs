@@ -23,7 +23,16 @@ namespace StandIn
         /// <summary>A data file's JSON with {server} pointing at this server.</summary>
         JToken Served(string file) { return JToken.Parse(Data(file).ToString().Replace("{server}", Url)); }
 
-        JObject Settings() { return (JObject)Served("settings.json"); }
+        /// <summary>Whether the airport build calls: the store and premium builds order no food, so their settings disable
+        /// the Food & Beverage rewards.</summary>
+        public bool Airport;
+
+        JObject Settings()
+        {
+            var settings = (JObject)Served("settings.json");
+            if (!Airport) ((JArray)settings["settings"]["disabledRewardCategories"]).Add("FOOD_BEVERAGE");
+            return settings;
+        }
 
         JObject Game(string code)
         {

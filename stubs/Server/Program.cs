@@ -1,5 +1,5 @@
 // The stand-in servers on their own: dotnet run --project stubs/Server -- [--urls http://127.0.0.1:PORT] [--data DIR]
-// [--fail-once PATH]
+// [--fail-once PATH] [--airport]
 using System;
 using System.Threading;
 
@@ -13,6 +13,7 @@ namespace StandIn
             using (StandInServer server = StandInServer.Start(url, data))
             {
                 if (Option(args, "--fail-once") != null) server.FailOnce(Option(args, "--fail-once"));
+                server.Airport = Array.IndexOf(args, "--airport") >= 0;
                 Console.WriteLine("Stand-in server listening on " + server.Url);
                 var quit = new ManualResetEvent(false);
                 Console.CancelKeyPress += (s, e) =>

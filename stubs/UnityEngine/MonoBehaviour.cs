@@ -104,6 +104,9 @@ namespace UnityEngine
             if (waiting is Coroutine inner) inner.Stop();
         }
 
+        /// <summary>Whether it waits on a condition that does not hold yet (a task of another thread, say).</summary>
+        internal bool WaitsUntil { get { return !done && waiting is WaitUntil until && until.keepWaiting; } }
+
         /// <summary>Whether the thing it waits on lets it go on now (<paramref name="endOfFrame"/>: the end-of-frame pass).</summary>
         internal bool Ready(bool endOfFrame)
         {

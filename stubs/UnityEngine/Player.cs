@@ -42,7 +42,7 @@ namespace UnityEngine
         static readonly ConcurrentQueue<string> typed = new ConcurrentQueue<string>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static readonly Stopwatch clock = Stopwatch.StartNew();
-        static int pending, listening, generation;
+        static int pending, generation;
         static float waitUntil, lastFrame;
         static bool inputEnded;
         internal static string sceneToLoad;
@@ -178,14 +178,14 @@ namespace UnityEngine
         #region Threads and web work
 
         /// <summary>Runs <paramref name="done"/> on the main thread in the first frame after <paramref name="task"/> ends. A
-        /// frame waits up to 20 ms for a request, and 2 ms for a <paramref name="listen"/> that may not end for a while.</summary>
-        public static void Await(System.Threading.Tasks.Task task, Action done, bool listen = false)
+        /// frame waits up to 20 ms for a request, and 2 ms for a coroutine's WaitUntil that may not hold for a while.</summary>
+        public static void Await(System.Threading.Tasks.Task task, Action done)
         {
-            Interlocked.Increment(ref listen ? ref listening : ref pending);
+            Interlocked.Increment(ref pending);
             int started = generation;
             task.ContinueWith(_ => posted.Enqueue(() =>
             {
-                Interlocked.Decrement(ref listen ? ref listening : ref pending);
+                Interlocked.Decrement(ref pending);
                 if (started == generation) done();
             }));
         }
@@ -212,7 +212,7 @@ namespace UnityEngine
             float now = (float)clock.Elapsed.TotalSeconds;
             if (!Realtime)
             {
-                double wait = pending > 0 ? 0.02 : listening > 0 ? 0.002 : 0;
+                double wait = pending > 0 ? 0.02 : coroutines.Any(co => co.WaitsUntil) ? 0.002 : 0;
                 while (posted.IsEmpty && clock.Elapsed.TotalSeconds - now < wait) Thread.Sleep(0);
                 now = lastFrame + 1f / 60f;
             }
