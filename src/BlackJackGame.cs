@@ -390,13 +390,22 @@ public class BlackJackGame : MonoBehaviour
 
     private void onDealButtonClick()
     {
-        if (TotalBet() == 0 || !GALROREL.I.Account.CheckEnoughTokens(TotalBet() * game.Config.BaseBet))
+        if (TotalBet() == 0 || !checkEnough(TotalBet() * game.Config.BaseBet))
         {
             return;
         }
 
         bets = getBets();
         blackJackGameController.Deal(bets);
+    }
+
+    /// <summary>Whether the account holds the stake in the game's soft currency; the not-enough popup of that currency
+    /// when it doesn't.</summary>
+    private bool checkEnough(int stake)
+    {
+        return GALROREL.I.Account.CurrentSoftCurrency == Currency.CREDITS
+            ? GALROREL.I.Account.CheckEnoughCredits(stake)
+            : GALROREL.I.Account.CheckEnoughTokens(stake);
     }
 
     private void onActionButtonClick(GameControlPanel.ActionButton button)
@@ -420,14 +429,14 @@ public class BlackJackGame : MonoBehaviour
                 blackJackGameController.Stand(seat, hand.HandIndex);
                 break;
             case GameControlPanel.ActionButton.Double:
-                if (GALROREL.I.Account.CheckEnoughTokens(hand.CurrentBet * game.Config.BaseBet))
+                if (checkEnough(hand.CurrentBet * game.Config.BaseBet))
                 {
                     SetHandButtonsEnable(false);
                     blackJackGameController.Double(seat, hand.HandIndex, hand.CurrentBet);
                 }
                 break;
             case GameControlPanel.ActionButton.Split:
-                if (GALROREL.I.Account.CheckEnoughTokens(hand.CurrentBet * game.Config.BaseBet))
+                if (checkEnough(hand.CurrentBet * game.Config.BaseBet))
                 {
                     SetHandButtonsEnable(false);
                     blackJackGameController.Split(seat, hand.HandIndex, hand.CurrentBet);

@@ -1,5 +1,5 @@
 // The start: the host's part. dotnet run --project start -- [--mode store|airport|premium] [--landscape]
-// [--server URL] [--data DIR] [--currency CREDITS]. It starts the stand-in server in-process unless --server is given, registers the scenes
+// [--server URL] [--data DIR]. It starts the stand-in server in-process unless --server is given, registers the scenes
 // the Unity editor would load, loads the first one and runs the player loop with the typed commands from standard input.
 using System;
 using System.IO;
@@ -14,7 +14,6 @@ static class Program
         string server = Option(args, "--server");
         Application.persistentDataPath = Option(args, "--data") ?? Path.Combine(Path.GetTempPath(), "galrorel-data");
         StandInServer standIn = server == null ? StandInServer.Start(null, Application.persistentDataPath) : null;
-        if (standIn != null) standIn.SoftCurrency = Option(args, "--currency");
         if (standIn != null) standIn.Airport = mode == Mode.Airport;
         Scenes.Setup(mode, Array.IndexOf(args, "--landscape") >= 0, server ?? standIn.Url);
         Scenes.Load();

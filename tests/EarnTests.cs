@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -9,11 +10,16 @@ using Xunit;
 /// <summary>Jobs E1-E13, B12 and A19's not-enough popup: earning through the start, against the in-process server.</summary>
 public class EarnTests
 {
-    /// <summary>A guest at the table of the mode, the game served in <paramref name="currency"/> when given.</summary>
-    static Client Guest(Mode mode = Mode.Store, string currency = null)
+    /// <summary>A guest at the table of the mode; the games served in credits by a games.json copy in the data folder.</summary>
+    static Client Guest(Mode mode = Mode.Store, bool credits = false)
     {
         var client = new Client(mode);
-        client.Server.SoftCurrency = currency;
+        if (credits)
+        {
+            Directory.CreateDirectory(client.Data);
+            File.WriteAllText(Path.Combine(client.Data, "games.json"),
+                File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "games.json")).Replace("\"TOKENS\"", "\"CREDITS\""));
+        }
         client.WaitFor("WelcomePopup(Clone)");
         client.Do("toggle AgreeToggle on");
         client.Do("call WelcomePopup.OnPlayButtonClicked");
@@ -61,7 +67,7 @@ public class EarnTests
             Assert.Contains("surveyObject|surveyItem", Flat(shown));
             Assert.DoesNotContain("foodOrderItem", shown);
         }
-        using (Client client = Guest(Mode.Store, "CREDITS"))
+        using (Client client = Guest(Mode.Store, true))
         {
             client.Do("click getMoreButton");
             string shown = client.WaitFor("EarnCreditsPopup(Clone)");
@@ -297,9 +303,9 @@ public class EarnTests
     }
 
     [Fact]
-    public void E12_BuyingCreditsAsksForTheCardWhoseDeclineAlertsAndWhoseApprovalCredits()
+    public void E12_BuyingCreditsAsksForTheCardWhoseDeclineAlertsAndWhoseApprovalCreditsThatARoundStakesAndPays()
     {
-        using (Client client = Guest(Mode.Store, "CREDITS"))
+        using (Client client = Guest(Mode.Store, true))
         {
             client.Do("click getMoreButton");
             client.WaitFor("buyButton");
@@ -314,13 +320,23 @@ public class EarnTests
             client.Do("click buyButton");
             client.WaitFor("creditsLabel \"100\"");
             Assert.Equal(100, Holder(client).Credits);
+
+            // A won round stakes and pays credits.
+            client.Server.StackShoe("H10", "S10", "HK", "S7");
+            client.Do("click upBetButton");
+            client.Do("click dealButton");
+            client.WaitFor("standButton [button]");
+            client.Do("click HandButtons1/standButton");
+            client.WaitFor("creditsLabel \"110\"");
+            Assert.Equal(110, Holder(client).Credits);
+            Assert.Equal(1000, Holder(client).Tokens);
         }
     }
 
     [Fact]
-    public void E13_TheUpsellOffersTheBonusProductAndNotEnoughCreditsLeadsToTheCreditsPopup()
+    public void E13_TheUpsellOffersTheBonusProductAndADealWithoutEnoughCreditsLeadsToTheCreditsPopup()
     {
-        using (Client client = Guest(Mode.Store, "CREDITS"))
+        using (Client client = Guest(Mode.Store, true))
         {
             GALROREL.I.Flow.StartCreditUpSellFlow(5, 2);
             string shown = client.WaitFor("CreditsUpSellPopup(Clone)");
@@ -329,8 +345,10 @@ public class EarnTests
             client.Do("click closeButton");
             client.WaitFor("getMoreButton [button]");
 
-            Assert.False(GALROREL.I.Account.CheckEnoughCredits(10));
+            client.Do("click upBetButton");
+            client.Do("click dealButton");
             Assert.Contains("more Credits!", client.WaitFor("NotEnoughPopup(Clone)"));
+            Assert.Null(Holder(client).Round);
             client.Do("call NotEnoughPopup.OnOKButtonClicked");
             client.WaitFor("EarnCreditsPopup(Clone)");
         }

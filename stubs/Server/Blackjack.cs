@@ -22,7 +22,7 @@ namespace StandIn
     {
         public long Id;
         public int Game;
-        public bool Finished, Premium;
+        public bool Finished, Premium, Credits;
         public List<string> Dealer = new List<string>();
         public List<List<BlackjackHand>> Seats = new List<List<BlackjackHand>>();
     }
@@ -56,10 +56,12 @@ namespace StandIn
             int[] ladder = config["betAmounts"].ToObject<int[]>();
             int[] bets = c.Required("bets").Split(',').Select(b => int.TryParse(b, out int v) ? v : -1).ToArray();
             if (bets.Any(b => !ladder.Contains(b)) || bets.All(b => b == 0)) throw new ApiError("Invalid bets.");
-            bool premium = ((string)game["code"]).EndsWith("-pp");
-            Stake(account, bets.Sum() * (int)config["baseBet"], premium);
-
-            var round = new BlackjackRound { Id = (account.Round?.Id ?? 0) + 1, Game = (int)game["id"], Premium = premium };
+            var round = new BlackjackRound
+            {
+                Id = (account.Round?.Id ?? 0) + 1, Game = (int)game["id"], Premium = ((string)game["code"]).EndsWith("-pp"),
+                Credits = InCredits((string)game["code"])
+            };
+            Stake(account, bets.Sum() * (int)config["baseBet"], round);
             account.Round = round;
             GameProgress progress = account.Progress(round.Game);
             progress.JackpotProgress += bets.Sum();
@@ -106,7 +108,7 @@ namespace StandIn
                     if (hand.Cards.Count != 2 || (hand.SplitCounter > 0 && !(bool)config["doubleAfterSplit"])
                         || value < (int)config["doubleStartMin"] || value > (int)config["doubleStartMax"])
                         throw new ApiError("This hand can't be doubled.");
-                    Stake(account, stake, round.Premium);
+                    Stake(account, stake, round);
                     hand.Bet *= 2;
                     hand.DoubledDown = hand.Done = true;
                     hand.Cards.Add(Draw(account));
@@ -115,7 +117,7 @@ namespace StandIn
                     List<BlackjackHand> seat = round.Seats[seatIndex];
                     if (hand.Cards.Count != 2 || CardValue(hand.Cards[0]) != CardValue(hand.Cards[1]) || hand.SplitCounter >= MaxSplitCount)
                         throw new ApiError("This hand can't be split.");
-                    Stake(account, stake, round.Premium);
+                    Stake(account, stake, round);
                     var second = new BlackjackHand { Bet = hand.Bet, SplitCounter = hand.SplitCounter + 1 };
                     second.Cards.Add(hand.Cards[1]);
                     hand.Cards.RemoveAt(1);
@@ -135,12 +137,19 @@ namespace StandIn
             return RoundAnswer(account, round, new { type, seatIndex, handIndex });
         }
 
-        /// <summary>The stake taken from the tokens, or from the premium pass's in a premium game (a code ending in -pp).</summary>
-        void Stake(Account account, int tokens, bool premium)
+        /// <summary>The stake taken from the tokens, from the credits in a game served in credits, or from the premium pass's
+        /// tokens in a premium game (a code ending in -pp).</summary>
+        void Stake(Account account, int amount, BlackjackRound round)
         {
-            if ((premium ? account.PremiumTokens : account.Tokens) < tokens) throw new ApiError("Not enough tokens.");
-            if (premium) account.PremiumTokens -= tokens;
-            else account.Tokens -= tokens;
+            if (round.Credits)
+            {
+                if (account.Credits < amount) throw new ApiError("Not enough credits.");
+                account.Credits -= amount;
+                return;
+            }
+            if ((round.Premium ? account.PremiumTokens : account.Tokens) < amount) throw new ApiError("Not enough tokens.");
+            if (round.Premium) account.PremiumTokens -= amount;
+            else account.Tokens -= amount;
         }
 
         static List<string> Shuffled(int decks)
@@ -228,7 +237,8 @@ namespace StandIn
                     account.PremiumPoints += hand.RewardPointsWon;
                     continue;
                 }
-                account.Tokens += hand.TokensWon;
+                if (round.Credits) account.Credits += hand.TokensWon;
+                else account.Tokens += hand.TokensWon;
                 account.RewardPoints += hand.RewardPointsWon;
             }
             round.Finished = true;

@@ -25,9 +25,6 @@ namespace StandIn
         /// <summary>The tracking URLs the ads' players hit, in order (path and query).</summary>
         public IReadOnlyList<string> Tracked { get { lock (gate) return tracked.ToList(); } }
 
-        /// <summary>The soft currency the games are served in, when a run sets one (TOKENS or CREDITS).</summary>
-        public string SoftCurrency;
-
         void RouteEarn()
         {
             Route("/vast", c => VastWrapper(c));
@@ -129,7 +126,7 @@ namespace StandIn
                 rewardPoints = (int)Ads["interstitialRewardPoints"];
             }
             else throw new ApiError("Unknown ad type " + type);
-            int credits = SoftCurrency == "CREDITS" ? tokens : 0;
+            int credits = InCredits() ? tokens : 0;
             tokens -= credits;
             account.Tokens += tokens;
             account.Credits += credits;
@@ -202,7 +199,7 @@ namespace StandIn
             account.SurveysDone.Add((string)survey["hash"]);
             int tokens = (int)survey["completeTokens"], points = (int)survey["completeRewardPoints"];
             if (premium) return PremiumPass(c, account, tokens, points);
-            account.Tokens += tokens;
+            Pay(account, tokens);
             account.RewardPoints += points;
             return new { client = account.User() };
         }
@@ -212,7 +209,7 @@ namespace StandIn
             Account account = Authorized(c);
             int tokens = (int)Ads["surveyCompleteTokens"], points = (int)Ads["surveyCompleteRewardPoints"];
             if (premium) return PremiumPass(c, account, tokens, points);
-            account.Tokens += tokens;
+            Pay(account, tokens);
             account.RewardPoints += points;
             return new { client = account.User(), awardedTokens = tokens, awardedRewardPoints = points };
         }
@@ -225,7 +222,7 @@ namespace StandIn
             int.TryParse(c.Str("rewardPoints"), out int points);
             tokens = Math.Max(0, Math.Min(tokens, (int)Ads["tapResearchMaxTokens"]));
             points = Math.Max(0, Math.Min(points, (int)Ads["tapResearchMaxRewardPoints"]));
-            account.Tokens += tokens;
+            Pay(account, tokens);
             account.RewardPoints += points;
             return new { client = account.User(), awardedTokens = tokens, awardedRewardPoints = points };
         }
@@ -271,7 +268,8 @@ namespace StandIn
             return new { client = account.User(), awardedTokens = (int)bonus["tokens"], awardedRewardPoints = (int)bonus["rewardPoints"] };
         }
 
-        /// <summary>Credits bought (the card payment went through the card reader): a product of the settings.</summary>
+        /// <summary>Credits bought: a product of the settings whose card order (a check of its menu item) was paid through
+        /// the card reader, each paid order once.</summary>
         object BuyCredits(Call c)
         {
             Account account = Authorized(c);
@@ -279,6 +277,11 @@ namespace StandIn
             JToken product = settings["iapProducts"].Concat(settings["bonusCreditIapProducts"])
                 .FirstOrDefault(p => (string)p["galrorelItemId"] == c.Str("galrorelItemId") && (string)p["value"] == c.Str("amount"));
             if (product == null) throw new ApiError("Unknown product.");
+            string item = (string)MenuItem((string)product["galrorelItemId"])?["id"];
+            Check paid = checks.FirstOrDefault(k => k.Paid && !k.Credited && k.Lines.Any(l => (string)l["menu_item_id"] == item));
+            if (paid == null) throw new ApiError("No paid order of these credits.");
+            paid.Credited = true;
+            paidOrders--;
             account.Credits += (int)product["value"];
             return new { client = account.User() };
         }

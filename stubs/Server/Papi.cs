@@ -16,7 +16,7 @@ namespace StandIn
         public int Number;
         public List<JObject> Lines = new List<JObject>();
         public float Subtotal, Tax, Tip;
-        public bool Paid, Tab, Closed;
+        public bool Paid, Tab, Closed, Credited;
     }
 
     public sealed partial class StandInServer
@@ -165,15 +165,17 @@ namespace StandIn
             return true;
         }
 
-        /// <summary>The settings' tokens, credits and reward points for a food order paid by card.</summary>
+        /// <summary>The settings' tokens (credits, when the store game is served in credits) and reward points for a food order
+        /// paid by card.</summary>
         object FoodBuy(Account account)
         {
             if (paidOrders == 0) throw new ApiError("No paid food order");
             paidOrders--;
             JToken ads = Settings()["settings"]["ads"];
-            int tokens = (int)ads["orderFoodTokens"], points = (int)ads["orderFoodRewardPoints"];
+            bool credits = InCredits();
+            int tokens = credits ? 0 : (int)ads["orderFoodTokens"], points = (int)ads["orderFoodRewardPoints"];
             account.Tokens += tokens;
-            account.Credits += (int)ads["orderFoodCredits"];
+            account.Credits += credits ? (int)ads["orderFoodCredits"] : 0;
             account.RewardPoints += points;
             return new { client = account.User(), awardedTokens = tokens, awardedRewardPoints = points };
         }

@@ -38,8 +38,18 @@ namespace StandIn
         {
             JObject game = ((JArray)Data("games.json")).Cast<JObject>().FirstOrDefault(g => (string)g["code"] == code);
             if (game == null) throw new ApiError("Unknown game " + code);
-            if (SoftCurrency != null) game["softCurrency"] = SoftCurrency;
             return game;
+        }
+
+        /// <summary>Whether a game (the store's, when none is named) is served in credits: its stakes, and what the server pays
+        /// along with it, are credits instead of tokens.</summary>
+        bool InCredits(string code = "blackjack") { return (string)Game(code)["softCurrency"] == "CREDITS"; }
+
+        /// <summary>Pays an amount in the store game's soft currency: tokens, or credits when it is served in credits.</summary>
+        void Pay(Account account, int amount)
+        {
+            if (InCredits()) account.Credits += amount;
+            else account.Tokens += amount;
         }
 
         object GameInfo(Call c, bool full)
