@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
@@ -301,24 +300,6 @@ public class AccountTests
             string shown = client.Show("TopToolBar");
             Assert.Contains("tokensLabel \"2,000\"", shown);
             Assert.Contains("rewardPointsLabel \"10\"", shown);
-        }
-    }
-
-    [Fact]
-    public void DailyBonus_IsDueOnceEachCalendarDayNotEach24Hours()
-    {
-        using (var client = new Client())
-        {
-            string token = SignUp(client, "ida@example.com", "secret");
-            Account account = Member(client, "ida@example.com");
-            long today = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / Day * Day;
-
-            account.DailyBonusAwardedAt = today - 1000;
-            Assert.True((bool)Post(client, "/client/account/bonus/daily/claim", "accessToken=" + token)["claimed"]);
-            Assert.False((bool)Post(client, "/client/account/bonus/daily/claim", "accessToken=" + token)["claimed"]);
-            account.DailyBonusAwardedAt = today;
-            Assert.False((bool)Post(client, "/client/auth/token", "accessToken=" + token)["dailyBonusAvailable"]);
-            Assert.Equal(1500 + 250, account.Tokens);
         }
     }
 

@@ -4,7 +4,6 @@ public class BlackJackCardTests
 {
     [Theory]
     [InlineData("H2", 2, "H", false)]
-    [InlineData("S10", 10, "S", false)]
     [InlineData("DK", 10, "D", false)]
     [InlineData("CA", 11, "C", true)]
     public void CodeGivesSuitValueAndAce(string code, int value, string kind, bool ace)

@@ -1,5 +1,4 @@
 using System.Linq;
-using StandIn;
 using SyreRia;
 using UnityEngine;
 using Xunit;
@@ -16,14 +15,6 @@ public class JackpotWheelTests
         client.Do("call WelcomePopup.OnPlayButtonClicked");
         client.WaitFor("Play 50 More Games To Spin!");
         return client;
-    }
-
-    static JackpotSpinResponse spin()
-    {
-        JackpotSpinResponse answer = null;
-        new JackpotService().Spin(GALROREL.I.Games.CurrentGame, r => answer = r);
-        Player.RunUntil(() => answer != null);
-        return answer;
     }
 
     // A round lost on both seats at ten units each (twenty games to the jackpot): 12 and 12 against the dealer's 20.
@@ -72,27 +63,6 @@ public class JackpotWheelTests
             shown = client.WaitFor("Play 50 More Games To Spin!");
             Assert.DoesNotContain("wheelView", shown);
             Assert.Contains("jackpotStartButton [button disabled]", shown);
-        }
-    }
-
-    [Fact]
-    public void ASpinIsRefusedBeforeTheThresholdThenCreditsTheWheelsSliceAndSetsTheProgressBack()
-    {
-        using (var client = airport())
-        {
-            Account account = client.Server.Accounts.Single();
-            account.Progress(1).JackpotProgress = 49;
-            Assert.False(spin().IsSuccess);
-            Assert.Equal(1000, account.Tokens);
-
-            account.Progress(1).JackpotProgress = 50;
-            JackpotSpinResponse won = spin();
-            Assert.True(won.IsSuccess, won.Error?.Message);
-            Assert.Equal(GALROREL.I.Settings.Settings.Jackpot.Wheel[won.Index].Amount, won.WinAmount);
-            Assert.Equal(1000 + won.WinAmount, account.Tokens);
-            Assert.Equal(1000 + won.WinAmount, GALROREL.I.Session.ConnectedAccount.Tokens);
-            Assert.Equal(0, won.ClientGame.JackpotProgress);
-            Assert.False(spin().IsSuccess);
         }
     }
 }

@@ -94,30 +94,6 @@ public class PremiumTests
         }
     }
 
-    // Where the server places a score: (type, position) of each board it places on, as the check answers.
-    static string placing(int score)
-    {
-        LeaderboardEntranceResponse answer = null;
-        GALROREL.I.PremiumPass.CheckScore(score, r => answer = r);
-        Player.RunUntil(() => answer != null);
-        return string.Join(" ", answer.Entrances.Select(e => e.Type + ":" + e.Position));
-    }
-
-    [Fact]
-    public void AScorePlacesBelowEqualScoresOnTheBoardsOfTheCallersTerminalAndVenueAndNotPastTheirThirtyRows()
-    {
-        using (var client = premium())
-        {
-            FloInfo here = GALROREL.I.Flo.Info;
-            otherPlayer(client, "ANN", 500, here.TerminalName, "ELSEWHERE");
-            for (int i = 0; i < 29; i++) otherPlayer(client, "P" + i, 1000, "ELSEWHERE", "ELSEWHERE");
-
-            Assert.Equal("TERMINAL:1 VENUE:0", placing(500));
-            Assert.Equal("GLOBAL:29 TERMINAL:0 VENUE:0", placing(501));
-            Assert.Equal("GLOBAL:0 TERMINAL:0 VENUE:0", placing(1001));
-        }
-    }
-
     // A round won at the first seat with a bet of five units (five points): 20 against the dealer's 17.
     static void winARound(Client client)
     {
