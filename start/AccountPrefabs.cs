@@ -26,7 +26,7 @@ static class AccountPrefabs
     {
         foreach (string folder in new[] { "Prefabs/Popups/", "Prefabs/PopupsLandscape/" })
         {
-            string variant = mode == Mode.Airport ? "Airport" : folder.Contains("Landscape") ? "StoreLandscape" : "Store";
+            string variant = Prefabs.Variant(mode, folder);
             Popup(folder + "LoginPopup", typeof(LogInPopup));
             Popup(folder + "CreateAccountPopup", typeof(CreateAccountPopup).Assembly.GetType("SyreRia.CreateAccount" + variant + "Popup"));
             Popup(folder + "AccountPopup", typeof(AccountPopup));

@@ -13,8 +13,7 @@ static class EarnPrefabs
     {
         foreach (string folder in new[] { "Prefabs/Popups/", "Prefabs/PopupsLandscape/" })
         {
-            string variant = mode == Mode.Airport ? "Airport" : folder.Contains("Landscape") ? "StoreLandscape" : "Store";
-            Prefabs.Customize(folder + "EarnTokensPopup", typeof(EarnTokensPopup).Assembly.GetType("EarnTokens" + variant + "Popup"), go =>
+            Prefabs.Variant(folder + "EarnTokensPopup", "EarnTokens" + Prefabs.Variant(mode, folder) + "Popup", go =>
             {
                 Nest(go, "viewOfferObject", "viewOfferEarnItem");
                 Nest(go, "surveyObject", "surveyItem");

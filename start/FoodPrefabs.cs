@@ -1,6 +1,7 @@
 // The start's prefabs of the food order panel and its payment popups: the parts that the filled prefab would not hold
 // as the code expects them (a button in its own container, labels the code colours or shows by state, the PIN pads'
-// circles, the rows' option panels hidden). Every other food order path is the engine stand-in's convention: the class named like the path's last part.
+// circles, the rows' option panels hidden). Every other food order path is the engine stand-in's convention: the class
+// named like the path's last part.
 using System;
 using System.Collections.Generic;
 using SyreRia;

@@ -25,7 +25,7 @@ static class Prefabs
 
         foreach (string folder in new[] { "Prefabs/Popups/", "Prefabs/PopupsLandscape/" })
         {
-            string variant = mode == Mode.Airport ? "Airport" : folder.Contains("Landscape") ? "StoreLandscape" : "Store";
+            string variant = Variant(mode, folder);
             Resources.Register(folder + "LoginPopup", typeof(LogInPopup));
             Resources.Register(folder + "CreditPaymentSuccessPopup", typeof(PaymentSuccessPopup));
             Resources.Register(folder + "CreditPaymentLoginSuccessPopup", typeof(PaymentLoginSuccessPopup));
@@ -88,11 +88,20 @@ static class Prefabs
         });
     }
 
-    /// <summary>The prefab at the path carries the mode's subclass of the popup.</summary>
-    static void Variant(string path, string className)
+    /// <summary>The name part of the mode's popup subclasses for a prefab folder (portrait or landscape).</summary>
+    internal static string Variant(Mode mode, string folder)
+    {
+        return mode == Mode.Airport ? "Airport" : folder.Contains("Landscape") ? "StoreLandscape" : "Store";
+    }
+
+    /// <summary>The prefab at the path carries the mode's subclass of the popup; <paramref name="content"/> sets what the
+    /// filled prefab would not hold.</summary>
+    internal static void Variant(string path, string className, Action<GameObject> content = null)
     {
         Type type = typeof(AbstractPopup).Assembly.GetType(className) ?? typeof(AbstractPopup).Assembly.GetType("SyreRia." + className);
-        if (type != null) Resources.Register(path, type);
+        if (type == null) return;
+        if (content == null) Resources.Register(path, type);
+        else Customize(path, type, content);
     }
 
     static void Sprite(string path)

@@ -9,11 +9,15 @@ using UnityEngine.UI;
 
 static class PremiumPrefabs
 {
+    /// <summary>The words asset the row and the score popup leave empty, as their prefabs hold it: the code loads
+    /// "Inappropriate Words".</summary>
+    const string WordsAsset = "inappropriateWordsAsset";
+
     public static void Register(Mode mode)
     {
         Resources.Register("Prefabs/UI/LeaderboardItem", () =>
         {
-            GameObject go = WithWords("Prefabs/UI/LeaderboardItem", typeof(LeaderboardScoreItem));
+            GameObject go = Resources.Prefab("Prefabs/UI/LeaderboardItem", typeof(LeaderboardScoreItem), WordsAsset);
             go.GetComponentInChildren<InputField>().gameObject.SetActive(false);
             return go;
         });
@@ -24,19 +28,7 @@ static class PremiumPrefabs
         }
         Resources.Register("Inappropriate Words", () => new TextAsset("ASS,FUK,SEX,KKK"));
         foreach (string folder in new[] { "Prefabs/Popups/", "Prefabs/PopupsLandscape/" })
-            Resources.Register(folder + "ScoreSubmitPopup", () => WithWords(folder + "ScoreSubmitPopup", typeof(ScoreSubmitPopup)));
-    }
-
-    /// <summary>A prefab whose words asset is left empty, as the prefab holds it: the code loads "Inappropriate Words".</summary>
-    static GameObject WithWords(string path, Type behaviour)
-    {
-        GameObject go = null;
-        Player.Build(() =>
-        {
-            go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-            Player.LeaveEmpty(go.AddComponent(behaviour), "inappropriateWordsAsset");
-        });
-        return go;
+            Resources.Register(folder + "ScoreSubmitPopup", () => Resources.Prefab(folder + "ScoreSubmitPopup", typeof(ScoreSubmitPopup), WordsAsset));
     }
 
     /// <summary>The wheel view, hidden until a spin is started: the wheel, its spin button and the amount won.</summary>

@@ -73,14 +73,15 @@ namespace UnityEngine
         }
 
         /// <summary>A prefab asset: a GameObject named after the path's last part carrying <paramref name="behaviour"/>, its
-        /// fields filled as DESIGN.md says. It gets no lifecycle messages; Instantiate makes live copies.</summary>
-        public static GameObject Prefab(string path, Type behaviour)
+        /// fields filled as DESIGN.md says but for <paramref name="empty"/>, which the prefab leaves empty. It gets no
+        /// lifecycle messages; Instantiate makes live copies.</summary>
+        public static GameObject Prefab(string path, Type behaviour, params string[] empty)
         {
             GameObject go = null;
             Player.Build(() =>
             {
                 go = new GameObject(path.Substring(path.LastIndexOf('/') + 1)) { asset = true };
-                go.AddComponent(behaviour);
+                Player.LeaveEmpty(go.AddComponent(behaviour), empty);
             });
             return go;
         }
