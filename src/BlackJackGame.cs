@@ -399,8 +399,10 @@ public class BlackJackGame : MonoBehaviour
         blackJackGameController.Deal(bets);
     }
 
-    /// <summary>Whether the account holds the stake in the game's soft currency; the not-enough popup of that currency
-    /// when it doesn't.</summary>
+    /// <summary>
+    /// Whether the account holds the stake in the game's soft currency; the not-enough popup of that currency
+    /// when it doesn't.
+    /// </summary>
     private bool checkEnough(int stake)
     {
         return GALROREL.I.Account.CurrentSoftCurrency == Currency.CREDITS

@@ -131,19 +131,17 @@ public class BlackJackGameController : MonoBehaviour {
     public void Split(int seat, int hand, int bet)
     {
         clientAction(BJClientActionType.SPLIT, seat, hand);
-        SubtractTokens(bet * game.Config.BaseBet);
+        takeStake(bet, "split");
 
         GALROREL.I.Analytics.TrackEvent("Split", "Bet", bet);
-        GALROREL.I.Analytics.TokensSpent(bet, "split");
     }
 
     public void Double(int seat, int hand, int bet)
     {
         clientAction(BJClientActionType.DOUBLE_DOWN, seat, hand);
-        SubtractTokens(bet * game.Config.BaseBet);
+        takeStake(bet, "double");
 
         GALROREL.I.Analytics.TrackEvent("Double", "Bet", bet);
-        GALROREL.I.Analytics.TokensSpent(bet, "double");
     }
 
     public void Stand(int seat, int hand)
@@ -232,11 +230,27 @@ public class BlackJackGameController : MonoBehaviour {
     {
         GameService.I.StartGame(bets, onGameStartResponseReceiver);
 
-        SubtractTokens(blackJackGame.TotalBet() * game.Config.BaseBet);
+        takeStake(blackJackGame.TotalBet(), "start_game");
 
         GALROREL.I.Analytics.TrackEvent("Start Game", "Bet", blackJackGame.TotalBet());
         GALROREL.I.Analytics.StartGame();
-        GALROREL.I.Analytics.TokensSpent(blackJackGame.TotalBet(), "start_game");
+    }
+
+    /// <summary>
+    /// Takes the stake of a bet in the game's soft currency and logs it as spent.
+    /// </summary>
+    private void takeStake(int bet, string source)
+    {
+        if (GALROREL.I.Account.CurrentSoftCurrency == Currency.CREDITS)
+        {
+            GALROREL.I.Account.SubtractCredits(bet * game.Config.BaseBet, BalanceUpdateVisual.ShowAnimated);
+            GALROREL.I.Analytics.CreditsSpent(bet, source);
+        }
+        else
+        {
+            SubtractTokens(bet * game.Config.BaseBet);
+            GALROREL.I.Analytics.TokensSpent(bet, source);
+        }
     }
 
     private void clientAction(BJClientActionType action, int seat, int hand)

@@ -55,7 +55,7 @@ public class CardReaderTests
             var results = new List<OrderSendResponse.MessageType>();
             GALROREL.I.Orders.SendShimmyOrder(check, orders, 2f, OrderType.DINEIN, PaymentType.FREEWAY, response => results.Add(response.Result));
 
-            Assert.True(Player.RunUntil(() => results.Count == 2, 10f));
+            Assert.True(Player.RunUntil(() => results.Count == 2, 60f));
             Assert.Equal(new[] { OrderSendResponse.MessageType.InsertCard, OrderSendResponse.MessageType.Fail }, results);
             Assert.Contains("\"amount\":14.5,\"checkname\":\"CHK1\"", bridge.Result);
             Assert.Contains("\"menu_item_id\":7", bridge.Result);

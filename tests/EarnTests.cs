@@ -325,7 +325,7 @@ public class EarnTests
             client.Server.StackShoe("H10", "S10", "HK", "S7");
             client.Do("click upBetButton");
             client.Do("click dealButton");
-            client.WaitFor("standButton [button]");
+            Assert.Contains("creditsLabel \"90\"", client.WaitFor("standButton [button]"));
             client.Do("click HandButtons1/standButton");
             client.WaitFor("creditsLabel \"110\"");
             Assert.Equal(110, Holder(client).Credits);

@@ -94,16 +94,18 @@ public class PremiumTests
         }
     }
 
-    // A round won at the first seat with a bet of five units (five points): 20 against the dealer's 17.
-    static void winARound(Client client)
+    // A round won at the first seat with a bet of five units (five points): 20 against the dealer's 17, or, doubled, 21
+    // from a 12.
+    static void winARound(Client client, bool doubled = false)
     {
-        client.Server.StackShoe("SK", "H10", "DQ", "C7");
+        if (doubled) client.Server.StackShoe("H5", "CK", "S7", "S7", "D9");
+        else client.Server.StackShoe("SK", "H10", "DQ", "C7");
         for (int i = 0; i < 3; i++) client.Do("click upBetButton");
         client.Do("click dealButton");
         // A guest who has won is offered the registration at the next deal.
         if (client.Show("PopupsContainer").Contains("WonPrizesPopup")) client.Do("click closeButton");
         client.WaitFor("standButton [button]");
-        client.Do("click HandButtons1/standButton");
+        client.Do(doubled ? "click HandButtons1/doubleButton" : "click HandButtons1/standButton");
     }
 
     [Fact]
@@ -126,30 +128,14 @@ public class PremiumTests
             Assert.Contains("playButton [button]", shown);
             client.Do("click playButton");
 
-            winARound(client);
-            shown = client.WaitFor("scoreText \"10\"");
+            winARound(client, true);
+            shown = client.WaitFor("scoreText \"15\"");
             Assert.Contains("nameText \"ABC\"", shown);
             Assert.DoesNotContain("You reached", shown);
-            Assert.Contains("tokensLabel \"1,100\"", shown);
+            Assert.Contains("tokensLabel \"1,150\"", shown);
             Account account = client.Server.Accounts.Single();
             Assert.Equal("ABC", account.PremiumNickname);
-            Assert.Equal(10, account.PremiumPoints);
-        }
-    }
-
-    [Fact]
-    public void B6_APremiumHandDoublesOnTwelveAsTheClientOffersIt()
-    {
-        using (var client = premium())
-        {
-            client.Server.StackShoe("H5", "CK", "S7", "S7", "D9");
-            client.Do("click upBetButton");
-            client.Do("click dealButton");
-            client.WaitFor("doubleButton [button]");
-            client.Do("click HandButtons1/doubleButton");
-            Assert.Contains("betAmountText \"20\"", client.WaitFor("[sprite D9]"));
-            client.WaitFor("DOUBLE WON");
-            Assert.Equal(1020, client.Server.Accounts.Single().PremiumTokens);
+            Assert.Equal(15, account.PremiumPoints);
         }
     }
 

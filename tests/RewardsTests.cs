@@ -131,27 +131,6 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D9_TheAddressFormShowsItsMessageWhenAnyOneFieldIsEmpty()
-    {
-        using (var client = Guest(500))
-        {
-            Open(client, 102, "RCRewardClaimPopup(Clone)");
-            client.Do("click claimButton");
-            SignUp(client, "cy@example.com");
-            client.WaitFor("addressContainer");
-            foreach (string field in new[] { "nameField Cy Lee", "address1Field 1 Main St", "stateField NY", "zipCodeField 10001", "phoneField 5551234" })
-                client.Do("type " + field);
-            client.Do("click RCMemberInfoPopup(Clone)/claimButton");
-            Assert.Contains("errorMessage", client.Show("RCMemberInfoPopup(Clone)"));
-
-            client.Do("type cityField New York");
-            client.Do("click RCMemberInfoPopup(Clone)/claimButton");
-            client.WaitFor("RCClaimCompletePopup(Clone)");
-            Assert.Equal("New York", Account(client).City);
-        }
-    }
-
-    [Fact]
     public void D6_D11_DrawingEntriesStayFrom1To100AndCostEntriesTimesThePrice()
     {
         using (var client = Guest(600, Mode.Store, true))
@@ -237,8 +216,13 @@ public class RewardsTests
             client.Do("click claimButton");
             SignUp(client, "cy@example.com");
             client.WaitFor("addressContainer");
-            foreach (string field in new[] { "nameField Cy Park", "address1Field 1 Main St", "cityField Reno", "stateField nv", "zipCodeField abc", "phoneField call me" })
+            foreach (string field in new[] { "nameField Cy Park", "address1Field 1 Main St", "stateField nv", "zipCodeField abc", "phoneField call me" })
                 client.Do("type " + field);
+            client.Do("click RCMemberInfoPopup(Clone)/claimButton");
+            Assert.Contains("errorMessage", client.Show("RCMemberInfoPopup(Clone)"));
+            Assert.Empty(Account(client).Claims);
+
+            client.Do("type cityField Reno");
             client.Do("click RCMemberInfoPopup(Clone)/claimButton");
             client.WaitFor("RCSkillQuestionAcceptPopup(Clone)");
             client.Do("click continueButton");
@@ -379,4 +363,3 @@ public class RewardsTests
         }
     }
 }
-

@@ -780,7 +780,7 @@ namespace SyreRia
 
         public void Hide(AbstractPopup popup)
         {
-            if (currentPopup == popup && currentPopupState != PopupState.Closing)
+            if (currentPopup == popup)
             {
                 Hide(true);
             }

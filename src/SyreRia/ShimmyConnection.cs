@@ -164,8 +164,10 @@ namespace SyreRia
             }
         }
 
-        /// <summary>Runs <paramref name="done"/> on the main thread once <paramref name="task"/> has ended: a coroutine of the
-        /// application waits for it.</summary>
+        /// <summary>
+        /// Runs <paramref name="done"/> on the main thread once <paramref name="task"/> has ended: a coroutine of
+        /// the application waits for it.
+        /// </summary>
         private static void whenDone(Task task, Action done)
         {
             GALROREL.I.StartCoroutine(waitFor(task, done));

@@ -137,11 +137,11 @@ namespace StandIn
             return RoundAnswer(account, round, new { type, seatIndex, handIndex });
         }
 
-        /// <summary>The stake taken from the tokens, from the credits in a game served in credits, or from the premium pass's
-        /// tokens in a premium game (a code ending in -pp).</summary>
+        /// <summary>The stake taken from the premium pass's tokens in a premium game (a code ending in -pp), from the
+        /// credits in a game served in credits, or from the tokens.</summary>
         void Stake(Account account, int amount, BlackjackRound round)
         {
-            if (round.Credits)
+            if (!round.Premium && round.Credits)
             {
                 if (account.Credits < amount) throw new ApiError("Not enough credits.");
                 account.Credits -= amount;

@@ -77,20 +77,29 @@ namespace UnityEngine
         /// at the end of the name, the Nth of them (the same prefab on two seats).</summary>
         static T Find<T>(string name) where T : Behaviour
         {
-            int hash = name.LastIndexOf('#'), nth = 1;
-            string path = hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) ? name.Substring(0, hash) : name;
+            string path = Nth(name, out int nth);
             T found = GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(path))
-                .Select(g => g.GetComponent<T>()).Where(c => c != null && c.enabled).Skip(Math.Max(nth, 1) - 1).FirstOrDefault();
+                .Select(g => g.GetComponent<T>()).Where(c => c != null && c.enabled).Skip(nth - 1).FirstOrDefault();
             if (found == null) Player.Out.WriteLine("no active " + typeof(T).Name + ": " + name);
             else Input.Press(found.transform.position);
             return found;
+        }
+
+        /// <summary>The name without its #N, and N (1 without it).</summary>
+        static string Nth(string name, out int nth)
+        {
+            int hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) && nth > 0) return name.Substring(0, hash);
+            nth = 1;
+            return name;
         }
 
         static void Show(string name)
         {
             if (name.Length > 0)
             {
-                GameObject found = GameObject.Find(name);
+                string path = Nth(name, out int nth);
+                GameObject found = GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(path)).Skip(nth - 1).FirstOrDefault();
                 if (found == null) Player.Out.WriteLine("no active object: " + name);
                 else Print(found, 0);
                 return;
