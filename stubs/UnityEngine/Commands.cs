@@ -11,6 +11,7 @@
 //   quit
 // NAME is a GameObject name or the end of its path (A/B); NAME#N takes the N-th active match instead of the first.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -77,29 +78,28 @@ namespace UnityEngine
         /// at the end of the name, the Nth of them (the same prefab on two seats).</summary>
         static T Find<T>(string name) where T : Behaviour
         {
-            string path = Nth(name, out int nth);
-            T found = GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(path))
-                .Select(g => g.GetComponent<T>()).Where(c => c != null && c.enabled).Skip(nth - 1).FirstOrDefault();
+            T found = Matches(name, out int nth).Select(g => g.GetComponent<T>()).Where(c => c != null && c.enabled)
+                .Skip(nth - 1).FirstOrDefault();
             if (found == null) Player.Out.WriteLine("no active " + typeof(T).Name + ": " + name);
             else Input.Press(found.transform.position);
             return found;
         }
 
-        /// <summary>The name without its #N, and N (1 without it).</summary>
-        static string Nth(string name, out int nth)
+        /// <summary>The active objects at the path of a NAME#N, and N (1 without it).</summary>
+        static IEnumerable<GameObject> Matches(string name, out int nth)
         {
             int hash = name.LastIndexOf('#');
-            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) && nth > 0) return name.Substring(0, hash);
             nth = 1;
-            return name;
+            string path = hash > 0 && int.TryParse(name.Substring(hash + 1), out nth) ? name.Substring(0, hash) : name;
+            nth = Math.Max(nth, 1);
+            return GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(path));
         }
 
         static void Show(string name)
         {
             if (name.Length > 0)
             {
-                string path = Nth(name, out int nth);
-                GameObject found = GameObject.live.Where(g => g.activeInHierarchy && g.transform.PathEndsWith(path)).Skip(nth - 1).FirstOrDefault();
+                GameObject found = Matches(name, out int nth).Skip(nth - 1).FirstOrDefault();
                 if (found == null) Player.Out.WriteLine("no active object: " + name);
                 else Print(found, 0);
                 return;
