@@ -51,6 +51,13 @@ public class AirportTests
             GALROREL.I.Platform.AppInfo.Flight = "DL408";
             Player.RunFor(121f);
             Assert.Contains("Flight EWR to ATL", client.Show("FlightStatusView"));
+
+            // The bar hidden and shown again still follows the host.
+            GameObject bar = GameObject.Find("BottomMenu");
+            bar.SetActive(false);
+            bar.SetActive(true);
+            client.Do("call PlatformService.HandlePlatformOpenUrl {\"deviceSerial\":\"SN-1\",\"flight\":\"UA1542\"}");
+            Assert.Contains("Flight EWR to SFO", client.WaitFor("Flight EWR to SFO", 5f));
         }
     }
 

@@ -780,7 +780,12 @@ namespace SyreRia
 
         public void Hide(AbstractPopup popup)
         {
-            if (currentPopup == popup)
+            if (pendingPopup == popup)
+            {
+                clearPendingPopup();
+                pendingPopup = null;
+            }
+            else if (currentPopup == popup)
             {
                 Hide(true);
             }
@@ -837,7 +842,7 @@ namespace SyreRia
             currentPopup = null;
             Destroy(popup.gameObject);
 
-            if (hideModal)
+            if (hideModal || pendingPopup == null)
             {
                 popupsContainer.SetActive(false);
             }

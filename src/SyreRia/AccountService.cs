@@ -183,7 +183,7 @@ namespace SyreRia {
 
         public void SubtractTokens(int amount, BalanceUpdateVisual visual = BalanceUpdateVisual.Show, float time = 0.3f) {
             this.currentTokens = Math.Max(this.currentTokens-amount, 0);
-            dispatchBalanceChange(Currency.TOKENS, amount);
+            dispatchBalanceChange(Currency.TOKENS, -amount);
             updateToolbar(visual, time);
         }
 
@@ -195,7 +195,7 @@ namespace SyreRia {
 
         public void SubtractRewardPoints(float amount, BalanceUpdateVisual visual = BalanceUpdateVisual.ShowAnimated, float time = 0.3f) {
             this.currentRewardPoints = Math.Max(this.currentRewardPoints-amount, 0);
-            dispatchBalanceChange(Currency.REWARD_POINTS, amount);
+            dispatchBalanceChange(Currency.REWARD_POINTS, -amount);
             updateToolbar(visual, time);
         }
 
@@ -207,7 +207,7 @@ namespace SyreRia {
 
         public void SubtractCredits(int amount, BalanceUpdateVisual visual = BalanceUpdateVisual.Show, float time = 0.3f) {
             this.currentCredits = Math.Max(this.currentCredits-amount, 0);
-            dispatchBalanceChange(Currency.CREDITS, amount);
+            dispatchBalanceChange(Currency.CREDITS, -amount);
             updateToolbar(visual, time);
         }
 

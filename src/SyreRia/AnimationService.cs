@@ -83,7 +83,7 @@ namespace SyreRia {
             int particleCount = 10;
             float moveUnitCircle = 1.5f;
             
-            for (int i = 0; i <= particleCount; i++) {
+            for (int i = 0; i < particleCount; i++) {
                 GameObject go = GameObject.Instantiate(particlePrefab.gameObject) as GameObject;
                 go.transform.SetParent(parent, false);
                 go.transform.position = parentPosition;
@@ -96,7 +96,7 @@ namespace SyreRia {
                 mySequence.Append(go.GetComponent<UnityEngine.UI.Image>().DOColor(new Color(1, 1, 1, 1), duration));
                 
                 mySequence.Join(go.transform.DOMove(
-                    Random.insideUnitCircle * moveUnitCircle,
+                    parentPosition + (Vector3)(Random.insideUnitCircle * moveUnitCircle),
                     duration).SetEase(Ease.InOutFlash));
                 
                 mySequence.Append(go.transform.DOMove(endPosition, 0.5f).SetEase(Ease.InOutFlash));

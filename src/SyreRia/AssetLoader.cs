@@ -46,6 +46,8 @@ namespace SyreRia
 
 				loadCoroutine = null;
 
+				if(loader != null)
+					loader.Dispose();
 				loader = null;
 
 				isLoadStarted = false;
@@ -97,6 +99,7 @@ namespace SyreRia
 			Texture2D tex2DNew = new Texture2D(tex2DSrc.width, tex2DSrc.height, tex2DSrc.format, false); 
 			loader.LoadImageIntoTexture(tex2DNew); 
 			tex2DNew.Apply();
+			UnityEngine.Object.Destroy(tex2DSrc);
 
 			return tex2DNew;
 		}

@@ -16,6 +16,7 @@ namespace SyreRia {
             foreach (AssetLoader loader in loaders) {
                 loader.Terminate();
             }
+            loaders.Clear();
         }
 
         public void LoadRewardIamge(string url, TextureLoadDelegate handler, bool forceLoad = false) {

@@ -90,7 +90,7 @@ namespace SyreRia
                         register(email, password, AuthType.Register, this is WelcomeFlow ? "welcome_screen" : "account_button");
                         break;
                     case CreateAccountPopup.Result.Terms:
-                        showTermsAndConditionsFromCreateAccount(cachedEmail);
+                        showTermsAndConditionsFromCreateAccount(email);
                         break;
                     case CreateAccountPopup.Result.AppStoreBonus:
                         showBonusRedeemGuidePopup(bonusCode);

@@ -38,10 +38,11 @@ namespace SyreRia
         }
 
         /// <summary>Plays the transition and calls <paramref name="handler"/> when it ends. A play that is still running
-        /// is ended first (its handler is called), so whoever waits on it is not left waiting.</summary>
+        /// is ended first (its handler is called), so whoever waits on it is not left waiting; a one-time tween's play
+        /// runs on to its end.</summary>
         public void play(bool forward, Action handler)
         {
-            if (playing)
+            if (playing && !oneTime)
             {
                 StopCoroutine(routine);
                 complete();

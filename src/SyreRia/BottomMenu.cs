@@ -26,6 +26,7 @@ namespace SyreRia
 		#endregion
 
 		private Canvas canvas;
+		private bool started;
 
 		#region Public methods
 
@@ -222,6 +223,7 @@ namespace SyreRia
 		protected override void Start ()
 		{
 			base.Start();
+			started = true;
 			if(GALROREL.I.Initialized)
 			{
 				init();
@@ -232,6 +234,15 @@ namespace SyreRia
 			}
 		}
 
+		protected override void OnEnable ()
+		{
+			base.OnEnable();
+			if(started)
+			{
+				Start();
+			}
+		}
+
 		protected override void OnDisable ()
 		{
 			base.OnDisable();
@@ -239,6 +250,10 @@ namespace SyreRia
 			{
 				GALROREL.I.Platform.OnOpenUrl -= OnOpenUrl;
 				GALROREL.I.Foods.OrderUpdateEvent -= OnOrderUpdated;
+			}
+			else
+			{
+				GALROREL.I.OnInitialize -= OnInitalized;
 			}
 			
 			SetInteractive(true);

@@ -195,7 +195,7 @@ namespace SyreRia {
             TopToolBar currentTopToolBar = GALROREL.I.Screens.CurrentScreen.TopToolBar;
             if (currentTopToolBar != null && currentTopToolBar.ProfileButton != null) {
                 currentTopToolBar.ProfileButton.onClick.AddListener(onProfileButtonClicked);
-            } else {
+            } else if (clickCheckCoroutine == null) {
                 clickCheckCoroutine = GALROREL.I.StartCoroutine(checkClicks());
             }
         }
@@ -206,7 +206,8 @@ namespace SyreRia {
                 if (currentTopToolBar != null && currentTopToolBar.ProfileButton != null) {
                     currentTopToolBar.ProfileButton.onClick.RemoveListener(onProfileButtonClicked);
                 }
-            } else if (clickCheckCoroutine != null) {
+            }
+            if (clickCheckCoroutine != null) {
                 GALROREL.I.StopCoroutine(clickCheckCoroutine);
                 clickCheckCoroutine = null;
             }

@@ -92,7 +92,7 @@ namespace SyreRia
 
         public void OnTermsAndConditionsButtonClicked()
         {
-            resolve(Result.Terms);
+            resolve(Result.Terms, EmailInput.text);
         }
 
         public void OnCloseButtonClicked()

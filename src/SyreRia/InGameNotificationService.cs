@@ -341,6 +341,8 @@ namespace SyreRia
     /// </summary>
     private void onSessionClosed()
     {
+      GALROREL.I.Popups.PopupShowEvent -= onPopupShown;
+      GALROREL.I.Popups.PopupHideEvent -= onPopupHide;
       stopNotificationUpdates();
     }
 

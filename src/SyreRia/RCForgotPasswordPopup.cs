@@ -38,6 +38,7 @@ namespace SyreRia
         private Sprite normalInput;
 
         private Handler handler;
+        private Coroutine warningCoroutine;
 
         public void Initialize(Handler handler)
         {
@@ -78,7 +79,8 @@ namespace SyreRia
             else
             {
                 if (value) {
-                    StartCoroutine(showWarning());
+                    if (warningCoroutine != null) StopCoroutine(warningCoroutine);
+                    warningCoroutine = StartCoroutine(showWarning());
                 }
             }
         }

@@ -20,6 +20,7 @@ namespace SyreRia
         {
             this.handler = handler;
             this.TitleText.text = title;
+            this.okButtonText.text = okButton;
         }
 
         public void OnOkayButtonClicked()
