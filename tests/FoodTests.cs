@@ -287,4 +287,45 @@ public class FoodTests
             Assert.True(Player.RunUntil(() => order.Closed, 600f));
         }
     }
+
+    [Fact]
+    public void F12_F15_OnADeviceThatWritesDecimalsWithACommaTheTabKeepsTheReadersTipAndTheServersAmounts()
+    {
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        using (Client client = Start())
+        {
+            try
+            {
+                ToCheck(client);
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                OpenTab(client);
+                Assert.Equal(2.25f, GALROREL.I.Orders.TabInfo.TipAmount);
+
+                Player.Reset();
+                Scenes.Load();
+                Wait(client, "FOPromoPage(Clone)");
+                Assert.True(Player.RunUntil(() => client.Show("checkBadge").Contains("countText \"1\""), 600f));
+                OpenTabInfo tab = GALROREL.I.Orders.TabInfo;
+                Assert.Equal(new[] { 15.75f, 1f, 2.25f, 12.5f }, new[] { tab.Total, tab.Tax, tab.TipAmount, tab.Orders.Single().Food.Price });
+            }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        }
+    }
+
+    [Fact]
+    public void F14_TheTipFlowAnswersOnceAndOnlyAfterTheServerTookTheTip()
+    {
+        using (Client client = Start())
+        {
+            ToCheck(client);
+            Check tab = OpenTab(client);
+            var results = new System.Collections.Generic.List<string>();
+            GALROREL.I.Flow.StartSetTipFlow(3f, result => results.Add(result + " " + tab.Tip));
+            Wait(client, "EnterPinPopup(Clone)");
+            TypePin(client, "4242");
+            Assert.True(Player.RunUntil(() => results.Count > 0, 600f));
+            Player.RunFor(1f);
+            Assert.Equal(new[] { "Success 3" }, results);
+        }
+    }
 }

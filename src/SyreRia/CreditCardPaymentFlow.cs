@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace SyreRia {
 
@@ -219,7 +220,7 @@ namespace SyreRia {
 							if(openTabRequestSent) {
 								setPin(pinCode, checkInfo.CheckName);
 								setTipAmount(tipAmount, checkInfo.CheckName);
-								GALROREL.I.Orders.SetTabInfo(checkInfo.CheckName, orderResponse.Shimmy.Session, null, pinCode, float.Parse(orderResponse.Shimmy.Tip), checkInfo.Subtotal, checkInfo.Total, checkInfo.Tax, orders.ToArray());
+								GALROREL.I.Orders.SetTabInfo(checkInfo.CheckName, orderResponse.Shimmy.Session, null, pinCode, float.Parse(orderResponse.Shimmy.Tip, CultureInfo.InvariantCulture), checkInfo.Subtotal, checkInfo.Total, checkInfo.Tax, orders.ToArray());
 								GALROREL.I.Screens.CurrentScreen.BottomMenu.UpdateCheckBadge();
 								resolve(new Message.MessageBuilder(Result.Success).SetCheckName(checkInfo.CheckName).SetTabOpened(true).SetCreditCardPin(!String.IsNullOrEmpty(orderResponse.Shimmy.Pin)));
 							} else {

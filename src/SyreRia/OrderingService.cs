@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -306,9 +307,9 @@ namespace SyreRia
         {
           if (response.Success)
           {
-            float total = float.Parse(response.Order.Total);
-            float tax = float.Parse(response.Order.Tax);
-            float tipAmount = float.Parse(response.Order.TipAmount);
+            float total = float.Parse(response.Order.Total, CultureInfo.InvariantCulture);
+            float tax = float.Parse(response.Order.Tax, CultureInfo.InvariantCulture);
+            float tipAmount = float.Parse(response.Order.TipAmount, CultureInfo.InvariantCulture);
             float subTotal = total - (tax + tipAmount);
             SetTabInfo(response.Order.TabDetails.CheckId, response.Order.TabDetails.SessionId, response.Order.TabDetails.OrderId, response.Order.TabDetails.PinCode, tipAmount, subTotal, total, tax, parsOrders(response.Order.Items));
             GALROREL.I.Screens.CurrentScreen.BottomMenu.UpdateCheckBadge();
@@ -520,7 +521,7 @@ namespace SyreRia
         currenFood.Name = items[items_index].Name;
         currenFood.MenuId = int.Parse(items[items_index].MenuItemId);
         currenFood.Id = int.Parse(items[items_index].Id);
-        currenFood.DisplayPrice = currenFood.Price = float.Parse(items[items_index].Price);
+        currenFood.DisplayPrice = currenFood.Price = float.Parse(items[items_index].Price, CultureInfo.InvariantCulture);
         options = new FoodOrderOption[items[items_index].Modifiers.Length];
 
         for (int modifierIndex = 0; modifierIndex < options.Length; modifierIndex++)
@@ -528,7 +529,7 @@ namespace SyreRia
           currenOption = new FoodOrderOption();
           currenOption.MenuItemName = items[items_index].Modifiers[modifierIndex].Name;
           currenOption.MenuItemId = int.Parse(items[items_index].Modifiers[modifierIndex].MenuItemId);
-          currenOption.MenuItemPrice = float.Parse(items[items_index].Modifiers[modifierIndex].MenuItemPrice);
+          currenOption.MenuItemPrice = float.Parse(items[items_index].Modifiers[modifierIndex].MenuItemPrice, CultureInfo.InvariantCulture);
           currenOption.Quantity = int.Parse(items[items_index].Modifiers[modifierIndex].Quantity);
           options[modifierIndex] = currenOption;
         }

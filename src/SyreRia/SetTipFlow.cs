@@ -46,7 +46,6 @@ namespace SyreRia
 			GALROREL.I.Popups.ShowEnterPinPopup (pinCode, EnterPinPopup.Reason.SetTip, (result) => {
 				switch (result) {
 				case EnterPinPopup.Result.Success:
-					setResult (Result.Success);
 					setTip ();
 					GALROREL.I.Analytics.TrackEvent ("Pin Code Entered", "success", true);
 					break;

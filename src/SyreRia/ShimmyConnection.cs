@@ -96,7 +96,7 @@ namespace SyreRia
 
             Task sent = sending = sending.ContinueWith(previous =>
                 socket.SendAsync(new ArraySegment<byte>(bytes), WebSocketMessageType.Text, true, CancellationToken.None)
-                    .ContinueWith(_ => then()).Unwrap()).Unwrap();
+                    .ContinueWith(sentData => sentData.IsFaulted ? sentData : then()).Unwrap()).Unwrap();
 
             whenDone(sent, () =>
             {

@@ -25,7 +25,7 @@ namespace SyreRia
 		{
 			get
 			{
-				return !(printReceipt == 0);
+				return !string.IsNullOrEmpty(id);
 			}
 		}
 
