@@ -286,7 +286,7 @@ namespace SyreRia {
 					pinCode = pin;
 					openTabPayment(connection, orderResponse.Shimmy.CheckNumber, false);
 				}
-				GALROREL.I.Analytics.TrackEvent("Pin Code Entered", new object[]{ "success", true });
+				GALROREL.I.Analytics.TrackEvent("Pin Code Entered", new object[]{ "success", result == SetPinPopup.Result.Success });
 			});
 		}
 

@@ -387,7 +387,7 @@ namespace SyreRia
 
             GALROREL.I.Flo.Call<FeaturedFoodsResponse>(GALROREL.I.Flo.ServerUrl + "api/category/carouselNative", fields, headers, response =>
             {
-                if (response.Success)
+                if (response.Success && response.Foods != null)
                 {
                     foreach (FeaturedFood food in response.Foods)
                     {
@@ -753,6 +753,7 @@ namespace SyreRia
 
         private void loadAppInfo()
         {
+            GALROREL.I.Platform.OnOpenUrl -= onAppInfoLoaded;
             GALROREL.I.Platform.OnOpenUrl += onAppInfoLoaded;
         }
 

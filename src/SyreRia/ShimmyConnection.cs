@@ -51,6 +51,7 @@ namespace SyreRia
 
                 if (connecting.IsFaulted)
                 {
+                    socket.Dispose();
                     invokeError(errorMessage(connecting));
                     return;
                 }
@@ -115,6 +116,7 @@ namespace SyreRia
             {
                 if (receiving.IsFaulted)
                 {
+                    socket.Dispose();
                     if (!closing)
                     {
                         invokeError(errorMessage(receiving));
