@@ -79,6 +79,38 @@ public class FoodTests
     }
 
     [Fact]
+    public void F4_ASubCategoryItemGoneBeforeItsImageArrivesIsLeftAlone()
+    {
+        System.IO.TextWriter log = System.Console.Error;
+        var printed = new System.IO.StringWriter();
+        System.Console.SetError(printed);
+        try
+        {
+            using (var client = new Client())
+            {
+                var category = new FoodSubCategory { ImageUrl = client.Server.Url + "/images/menu/sides.png" };
+                FOFoodSubCategoryItem gone = null, kept = null;
+                Player.Post(() =>
+                {
+                    var prefab = Resources.Load<FOFoodSubCategoryItem>("Prefabs/FoodOrder/Items/FOFoodSubCategoryItem");
+                    gone = Object.Instantiate(prefab);
+                    kept = Object.Instantiate(prefab);
+                    gone.Initialize(category);
+                    kept.Initialize(category);
+                    Object.Destroy(gone.gameObject);
+                });
+                Assert.True(Player.RunUntil(() => kept != null && kept.GetComponentInChildren<LoadableImage>().Sprite != null, 600f));
+                Player.RunFor(0.5f);
+                Assert.DoesNotContain("NullReferenceException", printed.ToString());
+            }
+        }
+        finally
+        {
+            System.Console.SetError(log);
+        }
+    }
+
+    [Fact]
     public void F7_F8_F9_OptionsKeepTheirRulesAndPriceTheSameOrderMergesUpToFiveAndSuggestionsFollow()
     {
         using (Client client = Start())
@@ -117,6 +149,46 @@ public class FoodTests
             shown = Wait(client, "You're allowed to order up to a maximum of 5 of each item");
             Assert.Contains("countText \"5\"", shown);
             Assert.Contains("countText \"6\"", client.Show("checkBadge"));
+        }
+    }
+
+    /// <summary>Has the server answer from a copy of its menu that <paramref name="change"/> changes.</summary>
+    static void Menu(Client client, System.Action<Newtonsoft.Json.Linq.JToken> change)
+    {
+        Newtonsoft.Json.Linq.JToken menu = client.Server.Data("menu.json");
+        change(menu);
+        System.IO.File.WriteAllText(System.IO.Path.Combine(client.Data, "menu.json"), menu.ToString());
+    }
+
+    [Fact]
+    public void F7_UntickingTheChoiceOfAnOptionalOneChoiceGroupTakesItOffThePrice()
+    {
+        using (Client client = Start())
+        {
+            Menu(client, menu => menu["modifiers"][0]["groups"][1]["selectionType"] = "RADIO");
+            Wait(client, "FOPromoPage(Clone)");
+            client.Do("click expandButton");
+            Wait(client, "priceText \"$12.50\"");
+            client.Do("click slider/addButton");
+            Wait(client, "FOFoodItemRadioOptions(Clone)");
+            client.Do("toggle FOFoodItemOptionToggle(Clone)/toggle#4 on");
+            Assert.Contains("\"$13.50\"", client.Show("FOFoodDetailPage(Clone)/priceText"));
+            client.Do("toggle FOFoodItemOptionToggle(Clone)/toggle#4 off");
+            Assert.Contains("\"$12.50\"", client.Show("FOFoodDetailPage(Clone)/priceText"));
+        }
+    }
+
+    [Fact]
+    public void F10_ASuggestionsOptionsOpenWhenItsModifiersFailedToLoad()
+    {
+        using (Client client = Start())
+        {
+            Menu(client, menu => menu["lastUpsells"] = new Newtonsoft.Json.Linq.JArray(201));
+            client.Server.FailOnce("/galrorel-web-service/services/refData/getModifierCollection/201");
+            ToCheck(client);
+            Wait(client, "titleText \"Caesar Salad\"");
+            client.Do("click FOCheckFoodItem(Clone)/addButton#2");
+            Assert.Contains("foodOptionsView", Wait(client, "foodOptionsView"));
         }
     }
 

@@ -110,8 +110,9 @@ namespace SyreRia
                 {
                     this.foodOptionsView.SetOptions(response.Modifiers);
                     updateOptions(this.foodOptionsView.Order);
-                    this.isModifiersLoaded = true;
                 }
+
+                this.isModifiersLoaded = true;
             });
         }
         
@@ -128,7 +129,7 @@ namespace SyreRia
                 {
                     image.Sprite = sprite;
                 }
-                else
+                else if (this != null)
                 {
                     image.SetDefaultSprite();
                 }

@@ -52,7 +52,10 @@ namespace SyreRia
 
         private void createList()
         {
-            showItems(foodOrders);
+            if (foodOrders != null)
+            {
+                showItems(foodOrders);
+            }
 
             if (ordersInTab != null && ordersInTab.Length > 0)
             {

@@ -39,7 +39,7 @@ namespace SyreRia
                 {
                     image.Sprite = sprite;
                 }
-                else
+                else if (this != null)
                 {
                     image.SetDefaultSprite();
                 }

@@ -45,7 +45,7 @@ namespace SyreRia {
             GALROREL.I.Assets.LoadSprite(url, (Sprite sprite) => {
                 if (this != null && sprite != null) {
                     image.Sprite = sprite;
-                } else {
+                } else if (this != null) {
                     image.SetDefaultSprite();
                 }
             }, false, true);

@@ -93,7 +93,7 @@ namespace SyreRia {
                         image.Sprite = sprite;
                         currentSprite = sprite;
                     }
-                } else {
+                } else if (this != null) {
                     image.SetDefaultSprite();
                 }
             }, false, true);

@@ -62,7 +62,7 @@ namespace SyreRia
                 {
                     Image.Sprite = sprite;
                 }
-                else
+                else if (this != null)
                 {
                     Image.SetDefaultSprite();
                 }

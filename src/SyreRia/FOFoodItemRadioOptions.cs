@@ -115,8 +115,12 @@ namespace SyreRia
                     }
                 }
             }
+            else if (options.Any(o => o.IsOn))
+            {
+                return;
+            }
 
-            setResult(foodModifier, food);
+            setResult(foodModifier, value ? food : null);
         }
     }
 }

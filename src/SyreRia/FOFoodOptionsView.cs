@@ -192,6 +192,13 @@ namespace SyreRia
 
         private void onFoodRadioOptionChange(FoodModifier foodModifier, Food food)
         {
+            if (food == null)
+            {
+                options.Remove(foodModifier);
+                setResult(Result.OptionChanged, createOrder());
+                return;
+            }
+
             FoodOrderOption option = new FoodOrderOption();
             option.MenuItemName = food.Name;
             option.MenuItemId = food.Id;

@@ -93,7 +93,7 @@ namespace SyreRia
                 {
                     image.Sprite = sprite;
                 }
-                else
+                else if (this != null)
                 {
                     image.SetDefaultSprite();
                 }
@@ -107,8 +107,9 @@ namespace SyreRia
                 if (this != null && response.Success)
                 {
                     this.foodOptionsView.SetOptions(response.Modifiers);
-                    this.isModifiersLoaded = true;
                 }
+
+                this.isModifiersLoaded = true;
             });
         }
 

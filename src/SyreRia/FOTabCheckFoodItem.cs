@@ -104,7 +104,7 @@ namespace SyreRia
                     checkMarkImage.SetActive(true);
                     this.image.Sprite = sprite;
                 }
-                else
+                else if (this != null)
                 {
                     this.image.SetDefaultSprite();
                 }
