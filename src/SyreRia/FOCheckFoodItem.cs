@@ -187,6 +187,11 @@ namespace SyreRia
                 {
                     yield return null;
                 }
+
+                if (count == 0)
+                {
+                    yield break;
+                }
                 
                 this.foodOptionsView.gameObject.SetActive(value);
                 yield return new WaitForEndOfFrame();

@@ -85,7 +85,7 @@ namespace SyreRia
 			}
 			alphaTransition.from = from;
 			alphaTransition.to = to;
-			alphaTransition.duration = 0.35f;
+			alphaTransition.duration = duration;
 			alphaTransition.delay = 0f;
 			alphaTransition.easing = EaseType.EaseInQuad;
 			alphaTransition.oneTime = false;

@@ -47,6 +47,7 @@ namespace SyreRia
 			{
 				keepPlaying.SetActive(false);
 				earnView.SetEarns(0, 0);
+				earnTokens = earnCredits = earnRps = 0;
 			}
 			else if(GALROREL.I.Account.CurrentSoftCurrency == Currency.CREDITS)
 			{

@@ -67,7 +67,7 @@ namespace SyreRia
 
             GALROREL.I.Assets.LoadSprite(url, sprite =>
             {
-                if (this != null && foods[index].ImageUrl == url)
+                if (this != null && index < foods.Count && foods[index].ImageUrl == url)
                 {
                     if (sprite != null)
                     {

@@ -140,6 +140,11 @@ namespace SyreRia
                 {
                     yield return null;
                 }
+
+                if (!isAdded)
+                {
+                    yield break;
+                }
                 
                 this.foodOptionsView.gameObject.SetActive(value);
                 yield return new WaitForEndOfFrame();

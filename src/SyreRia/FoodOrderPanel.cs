@@ -392,11 +392,6 @@ namespace SyreRia
         {
             StartCoroutine(hidePage(page));
             pages.Remove(page);
-
-            if (pages.Count == 0)
-            {
-                pagesRoot.gameObject.SetActive(false);
-            }
         }
 
         public void ClearPages()
@@ -453,6 +448,11 @@ namespace SyreRia
 
                 page.transform.parent = null;
                 Destroy(page.gameObject);
+            }
+
+            if (pages.Count == 0)
+            {
+                pagesRoot.gameObject.SetActive(false);
             }
 
             yield return null;
