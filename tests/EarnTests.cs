@@ -355,6 +355,35 @@ public class EarnTests
     }
 
     [Fact]
+    public void E2_AnAdServerAnsweringNothingOrNoVastFailsTheRequestAndClosesItsSpinner()
+    {
+        using (Client client = Guest())
+        {
+            File.WriteAllText(Path.Combine(client.Data, "earn.json"), "{\"ads\": []}");
+            GALROREL.I.Ads.ShowWatchEarnVideo();
+            Player.RunFor(2f);
+            Assert.DoesNotContain("SpinnerPopup", client.Show());
+
+            GALROREL.I.Settings.Settings.Ads.VastTag = client.Server.Url + "/health/check";
+            GALROREL.I.Ads.ShowWatchEarnVideo();
+            Player.RunFor(2f);
+            Assert.DoesNotContain("SpinnerPopup", client.Show());
+        }
+    }
+
+    [Fact]
+    public void VastAWrapperWithoutCreativesLeadsToAnInLineAdWithoutClicksOrTrackingTimedInMilliseconds()
+    {
+        Vast vast = VastParser.Parse("<VAST version=\"2.0\"><Ad><Wrapper><VASTAdTagURI>http://ads/inline</VASTAdTagURI>"
+            + "<Impression>http://ads/wrapper</Impression></Wrapper></Ad></VAST>");
+        vast.Ad.Wrapper.Vast = VastParser.Parse("<VAST version=\"2.0\"><Ad><InLine><Impression>http://ads/inline</Impression>"
+            + "<Creatives><Creative><Linear><Duration>00:00:15.500</Duration></Linear></Creative></Creatives></InLine></Ad></VAST>");
+        Assert.Equal(15, vast.getLinearAd().Duration.TotalSeconds);
+        Assert.Equal(2, new VastEvents(vast).getEvent("impression").Length);
+        Assert.Null(new GameObject().AddComponent<VastAdProvider>().getClickThroughUrl(vast));
+    }
+
+    [Fact]
     public void VastTheWrapperLeadsToTheInLineAdWhoseEventsJoinTheWrappers()
     {
         using (StandInServer server = StandInServer.Start())

@@ -154,11 +154,12 @@ namespace SyreRia {
 
 			yield return www;
 
-			if(www.isDone){
+			if(string.IsNullOrEmpty (www.error)){
 				Debug.LogFormat ("VAST: Event tracked - event: {0}, url: {1}", eventName, url);
 			}else {
 				Debug.LogFormat ("VAST: Event track failed - event: {0}, url: {1}", eventName, url);
 			}
+			www.Dispose ();
 		}
 
 		IEnumerator trackDurationEvents () {
@@ -196,6 +197,9 @@ namespace SyreRia {
 		}
 
 		private void onVideoButtonClicked(){
+			if (string.IsNullOrEmpty (clickThroughUrl)) {
+				return;
+			}
 			trackVideoClickEvent ();
 			onVideoClicked (clickThroughUrl);
 		}

@@ -457,7 +457,7 @@ namespace SyreRia {
                 GALROREL.I.Session.SetIdleEnabled(true);
             }
 
-            if(success) {
+            if(success && info != null) {
                 Debug.Log("AdService: onAdCompleted AdType: "+info.AdType+" Company: "+info.AdCompany);
             } else {
                 Debug.Log("AdService: onAdCompleted FAIL");

@@ -67,9 +67,10 @@ namespace SyreRia {
 
         public void OnAdClosed(string target) {
             Debug.Log("MediabrixPlugin: OnAdClosed: " + target);
+            bool claimed = claims.Remove(target);
             
             if (adCompleteEvent != null) {
-                adCompleteEvent(claims.ContainsKey(target), target);
+                adCompleteEvent(claimed, target);
             }
         }
         

@@ -158,7 +158,7 @@ namespace SyreRia {
 
 			VastLinearAd linearAd = vast.getLinearAd ();
 
-			if (linearAd != null) {
+			if (linearAd != null && linearAd.VideoClicks != null && linearAd.VideoClicks.ClickThrough != null) {
 				return Regex.Unescape(linearAd.VideoClicks.ClickThrough);
 			}
 
@@ -218,7 +218,7 @@ namespace SyreRia {
 
 			VastLinearAd linearAd = null;
 
-			if (mediaVast.Ad != null && mediaVast.Ad.InLine.Creatives [index].Linear != null) {
+			if (mediaVast.Ad != null && mediaVast.Ad.InLine != null && mediaVast.Ad.InLine.Creatives != null && mediaVast.Ad.InLine.Creatives [index].Linear != null) {
 				linearAd = mediaVast.Ad.InLine.Creatives [index].Linear;
 			}
 
@@ -264,7 +264,7 @@ namespace SyreRia {
 
 		public VastMediaFile getMediaFile (int index = 0)
 		{
-			if (index >= 0 && index < MediaFiles.Length) {
+			if (MediaFiles != null && index >= 0 && index < MediaFiles.Length) {
 				return MediaFiles [index];
 			}
 
@@ -382,7 +382,9 @@ namespace SyreRia {
 
 			if (vast.Ad.Wrapper != null) {
 				impressions = vast.Ad.Wrapper.Impressions;
-				linearAd = vast.Ad.Wrapper.Creatives [0].Linear;
+				if (vast.Ad.Wrapper.Creatives != null) {
+					linearAd = vast.Ad.Wrapper.Creatives [0].Linear;
+				}
 			} else {
 				impressions = vast.Ad.InLine.Impressions;
 				linearAd = vast.Ad.InLine.Creatives [0].Linear;
@@ -395,14 +397,16 @@ namespace SyreRia {
 				}
 			}
 
-			if (linearAd.VideoClicks != null && linearAd.VideoClicks.ClickTracking != null) {
+			if (linearAd != null && linearAd.VideoClicks != null && linearAd.VideoClicks.ClickTracking != null) {
 				foreach (string url in linearAd.VideoClicks.ClickTracking) {
 					addEvent ("clickTracking", url);
 				}
 			}
 
-			foreach (VastTrackingEvent trackingEvent in linearAd.TrackingEvents) {
-				addEvent (trackingEvent.EventName, trackingEvent.Url);
+			if (linearAd != null && linearAd.TrackingEvents != null) {
+				foreach (VastTrackingEvent trackingEvent in linearAd.TrackingEvents) {
+					addEvent (trackingEvent.EventName, trackingEvent.Url);
+				}
 			}
 
 			if (vast.Ad.Wrapper != null){
@@ -488,9 +492,16 @@ namespace SyreRia {
 				string data = response.DataAsText;
 
 				if (!string.IsNullOrEmpty (data)) {
-					Vast response_vast = VastParser.Parse(data);
+					Vast response_vast = null;
+					try {
+						response_vast = VastParser.Parse(data);
+					} catch (Exception) {
+					}
 					
-					if(vast == null){
+					if(response_vast == null){
+						setResult (false, vast);
+					}
+					else if(vast == null){
 						vast = response_vast;
 
 						if(vast.Ad != null && vast.Ad.Wrapper != null){
@@ -510,6 +521,8 @@ namespace SyreRia {
 							setResult (response_vast != null, vast);
 						}
 					}
+				} else {
+					setResult (false, vast);
 				}
 			} else {
 				setResult (false, vast);
@@ -811,7 +824,7 @@ namespace SyreRia {
 			if (parts.Length == 3) {
 				duration.Hours = Int32.Parse(parts [0]);
 				duration.Minutes = Int32.Parse(parts [1]);
-				duration.Seconds = Int32.Parse(parts [2]);
+				duration.Seconds = Int32.Parse(parts [2].Split('.') [0]);
 			}
 			
 			return duration;

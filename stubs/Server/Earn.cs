@@ -68,10 +68,11 @@ namespace StandIn
         }
 
         /// <summary>One linear ad from the data, in turn: its media file, duration, click-through and tracking URLs on this
-        /// server. The ad is kept as served to the player the tag names.</summary>
+        /// server. The ad is kept as served to the player the tag names. No ads in the data: an empty answer (no fill).</summary>
         string VastInLine(Call c)
         {
             JArray creatives = (JArray)Earn["ads"];
+            if (creatives.Count == 0) return "";
             JObject creative = (JObject)creatives[served.Count % creatives.Count];
             long.TryParse(c.Str("player"), out long player);
             var ad = new ServedAd { Id = served.Count + 1, Creative = (string)creative["id"], Placement = c.Str("placement"), Player = player };
