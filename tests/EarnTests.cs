@@ -209,6 +209,7 @@ public class EarnTests
             GALROREL.I.Flow.StartSurveyFlow(SurveyFlow.SurveyType.Survata, null);
             client.WaitFor("SurvataSurveyPopup(Clone) [web");
             Player.RunFor(31f);
+            client.Do("call UniWebView.Load"); // the survey's next page
             client.Do("web uniwebview://surveyComplete");
             string shown = client.WaitFor("SurveyCompletePopup(Clone)");
             Assert.Contains("tokensText \"300\"", shown);
@@ -223,6 +224,7 @@ public class EarnTests
         {
             Survey(client);
             client.WaitFor("TypeFormSurveyPopup(Clone) [web");
+            Assert.Equal("Your visit today", Mixpanel.Sent.Last(e => e.Key == "Survey Started").Value["survey_name"]);
             client.Do("web uniwebview://close");
             Player.RunFor(1f);
             Assert.DoesNotContain("TypeFormSurveyPopup", client.Show());

@@ -83,6 +83,7 @@ namespace SyreRia
                         showPromoPopup();
                         break;
                     case AppStoreClaimBonusPopup.Result.ContinuePlaying:
+                        setResult(Result.Cancel);
                         break;
                     case AppStoreClaimBonusPopup.Result.AppNotInstalled:
                         showPromoPopup();
@@ -143,7 +144,10 @@ namespace SyreRia
                 }
                 else
                 {
-                    showPromoPopup();
+                    GALROREL.I.Popups.ShowAlertPopup(response.Error.Message, delegate
+                    {
+                        showPromoPopup();
+                    });
                 }
             });
         }

@@ -8,7 +8,7 @@ namespace SyreRia
     {
         private Handler handler;
         private int minimumSurveyTime;
-        private int surveyStartTime;
+        private int surveyStartTime = -1;
 
         public delegate void Handler(Result result);
 
@@ -89,7 +89,10 @@ namespace SyreRia
         protected override void processLoadBegin(WebViewMessage message)
         {
             base.processLoadBegin(message);
-            surveyStartTime = (int) Time.time;
+            if (surveyStartTime < 0)
+            {
+                surveyStartTime = (int) Time.time;
+            }
         }
 
         protected override void processClose()

@@ -21,7 +21,7 @@ namespace SyreRia
         protected UniWebView webView;
         private Handler handler;
         private int minimumSurveyTime;
-        private int surveyStartTime;
+        private int surveyStartTime = -1;
 
         public void Initialize(string surveyUrl, string accessToken, int minimumSurveyTime, string postalCode, int tokensToEarn, int rpsToEarn, Handler handler = null)
         {
@@ -86,7 +86,10 @@ namespace SyreRia
 
         private void onLoadBegin(UniWebView webView, string loadedUrl)
         {
-            surveyStartTime = (int)Time.time;
+            if (surveyStartTime < 0)
+            {
+                surveyStartTime = (int)Time.time;
+            }
         }
 
         protected override void processClose(UniWebViewMessage message)

@@ -40,7 +40,7 @@ namespace SyreRia
             uriBuilder.Query = UrlUtil.GetQueryString(urlParams);
             surveyURL = uriBuilder.ToString();
 
-            GALROREL.I.Analytics.TrackEvent("Survey Started", "survey_type", "TypeForm", "survey_name", surveyURL);
+            GALROREL.I.Analytics.TrackEvent("Survey Started", "survey_type", "TypeForm", "survey_name", survey.Name);
             webView.url = uriBuilder.ToString();
             webView.OnReceivedMessage += onSurveysPopupMessage;
             webView.OnLoadBegin += onLoadBegin;
@@ -49,7 +49,7 @@ namespace SyreRia
 
         private void surveySuccess()
         {
-            GALROREL.I.Analytics.TrackEvent("Survey Success", "survey_type", "TypeForm", "survey_name", surveyURL);
+            GALROREL.I.Analytics.TrackEvent("Survey Success", "survey_type", "TypeForm", "survey_name", survey.Name);
             resolve(Result.Success);
         }
 
