@@ -260,15 +260,17 @@ public class BlackJackGameController : MonoBehaviour {
 
     private void onGameStartResponseReceiver(BlackJackGameResponse response)
     {
-        this.response = response;
-
         if (response.IsSuccess)
         {
+            this.response = response;
             blackJackGame.SetGameActionData(BJActionBuilder.ParseGameStartResponse(response, game.Config), true);
             updateJackpotByResult(response);
         }
         else
+        {
             Debug.LogError(response.Error.Message);
+            createGame();
+        }
     }
 
     private void onGameActionResponseReceiver(BlackJackActionResponse response)

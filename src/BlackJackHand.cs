@@ -54,7 +54,7 @@ public class BlackJackHand
             int ddStartMax = config.DoubleStartMax;
             bool ddAfterSplit = config.DoubleAfterSplit;
 
-            allowDoubleDown = (splitCounter == 0 || ddAfterSplit) && (cards.Length <= 2);
+            allowDoubleDown = (splitCounter == 0 || ddAfterSplit) && (cards.Length <= 2) && value >= ddStartMin && value <= ddStartMax;
 
             bool resplitAces = config.ResplitAces;
             allowSplit = splitCounter < MaxSplitCount

@@ -8,7 +8,7 @@ public class UserCardHand : CardHand
 	public delegate void BetChangeDelegate(UserCardHand hand, int bet);
 
 	protected override string guiHandPrefabName { get { return GUI_HAND_PREFAB; } }
-	protected override string cardPrefabName { get { return SyreRia.GALROREL.I.Screens.CurrentScene == SyreRia.ScreenService.CommonScene.GameSceneLandscape ? CARD_PREFAB_NAME : CARD_PREFAB_NAME; } }
+	protected override string cardPrefabName { get { return SyreRia.GALROREL.I.Screens.CurrentScene == SyreRia.ScreenService.CommonScene.GameSceneLandscape ? CARD_LANDSCAPE_PREFAB_NAME : CARD_PREFAB_NAME; } }
 
 	public bool CanSplit { get { return handData == null ? false : handData.AllowSplit; } }
 	public bool IsSplited { get { return handData == null ? false : handData.SplitCounter > 0; } }

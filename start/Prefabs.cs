@@ -55,6 +55,7 @@ static class Prefabs
                 foreach (Tooltip tooltip in go.GetComponentsInChildren<Tooltip>()) tooltip.gameObject.SetActive(false);
             });
         Resources.Register(Game + "Prefabs/SweepAwayCard", () => new GameObject("SweepAwayCard", typeof(SpriteRenderer)));
+        Resources.Register(Game + "Prefabs/CardLandscape", typeof(Card));
         foreach (string gui in new[] { "GUIDealerTable", "GUIUserTable", "GUIDealerHand", "GUIUserHand" })
             Resources.Register(Game + "Prefabs/" + gui, () => new GameObject(gui));
         foreach (string suffix in new[] { "", "Landscape" })

@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -64,6 +66,17 @@ public class BlackjackRoundTests
     }
 
     [Fact]
+    public void B3_TheLandscapeTableDealsTheLandscapeCards()
+    {
+        using (Client client = Seated(new Client(Mode.Store, true), "H5", "CK", "D6", "S7"))
+        {
+            client.Do("click upBetButton");
+            client.Do("click dealButton");
+            Assert.Contains("CardLandscape(Clone)", client.WaitFor("hitButton [button]"));
+        }
+    }
+
+    [Fact]
     public void B3_ABetLargerThanTheBalanceShowsTheNotEnoughPopupAndStartsNoRound()
     {
         using (Client client = Seated(new Client()))
@@ -76,6 +89,20 @@ public class BlackjackRoundTests
             client.Do("click dealButton");
             Assert.Contains("NotEnoughPopup", client.WaitFor("NotEnoughPopup"));
             Assert.Null(client.Server.Accounts.Single().Round);
+        }
+    }
+
+    [Fact]
+    public void B3_ADealTheServerRefusesGivesTheStakeBackAndTheDealButton()
+    {
+        using (Client client = Seated(new Client(), "H5", "CK", "D6", "S7"))
+        {
+            client.Server.FailOnce("/client/game/blackjack/start");
+            client.Do("click upBetButton");
+            client.Do("click dealButton");
+            Assert.Contains("tokensLabel \"1,000\"", client.WaitFor("dealButton [button]"));
+            client.Do("click dealButton");
+            Assert.Contains("tokensLabel \"990\"", client.WaitFor("hitButton [button]"));
         }
     }
 
@@ -125,6 +152,21 @@ public class BlackjackRoundTests
             Assert.Contains("[sprite D10]", client.WaitFor("DOUBLE WON"));
             Assert.Contains("tokensLabel \"1,020\"", client.WaitFor("upBetButton"));
             Assert.Equal(1020, client.Server.Accounts.Single().Tokens);
+        }
+    }
+
+    [Fact]
+    public void B6_DoubleDownIsOfferedOnlyWithinTheGamesDoubleStartValues()
+    {
+        var client = new Client();
+        Directory.CreateDirectory(client.Data);
+        File.WriteAllText(Path.Combine(client.Data, "games.json"), File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "games.json"))
+            .Replace("\"doubleStartMin\": 2", "\"doubleStartMin\": 9").Replace("\"doubleStartMax\": 21", "\"doubleStartMax\": 11"));
+        using (Seated(client, "H10", "CK", "D6", "S7"))
+        {
+            client.Do("click upBetButton");
+            client.Do("click dealButton");
+            Assert.Contains("doubleButton [button disabled]", client.WaitFor("hitButton [button]"));
         }
     }
 
