@@ -81,11 +81,12 @@ public class RCCategoryPage : RCAbstractPage
 			{
 				if (response.IsSuccess)
 				{
-					clearRewards();
-
-
 					GALROREL.I.Rewards.LoadEntries(delegate(RewardEntriesResponse entriesResponse) {
-						showItems(page, count, response.Rewards, entriesResponse);
+						if (this != null && this.category == category)
+						{
+							clearRewards();
+							showItems(page, count, response.Rewards, entriesResponse);
+						}
 					});
 
 				}

@@ -135,7 +135,7 @@ public class RCScrollableContent : MonoBehaviour, IBeginDragHandler, IDragHandle
 
         if (Mathf.Abs(deltaX) < threshold)
         {
-            return;
+            deltaX = 0;
         }
 
         paginationItems[selectedPageIndex].SetSelected(false);

@@ -85,6 +85,20 @@ public class RewardsTests
     }
 
     [Fact]
+    public void D1_ClosingTheRewardsCenterEndsItsFlowOnce()
+    {
+        using (var client = Guest(0))
+        {
+            int closed = 0;
+            GALROREL.I.Flow.StartRewardCenterFlow(-1, false, () => closed++);
+            client.WaitFor("RCCategoryItem(Clone)");
+            client.Do("click RewardCenterPopup(Clone)/closeButton");
+            Player.RunFor(1f);
+            Assert.Equal(1, closed);
+        }
+    }
+
+    [Fact]
     public void D2_D3_TheLandscapeMainPageHasTheFeaturedTabThenACategorysRewardsAndThePointsHeld()
     {
         using (var client = Guest(30, Mode.Store, true))

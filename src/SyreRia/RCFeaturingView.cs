@@ -57,7 +57,10 @@ namespace SyreRia
                         if (this != null)
                         {
                             GALROREL.I.Rewards.LoadEntries(delegate(RewardEntriesResponse entriesResponse) {
-                                showItems(page, count, response.Rewards, entriesResponse);
+                                if (this != null)
+                                {
+                                    showItems(page, count, response.Rewards, entriesResponse);
+                                }
                             });
                         }
                     }

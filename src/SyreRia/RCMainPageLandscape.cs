@@ -186,7 +186,7 @@ namespace SyreRia
                     {
                         GALROREL.I.Rewards.LoadEntries((entriesResponse) =>
                         {
-                            if (this.category == category)
+                            if (this != null && this.category == category)
                             {
                                 this.clearRewards();
                                 this.LoaderImage.gameObject.SetActive(false);
@@ -197,6 +197,8 @@ namespace SyreRia
                     else
                     {
                         Debug.LogError(response.Error.Message);
+                        if (this.category == category)
+                            this.LoaderImage.gameObject.SetActive(false);
                     }
                 }
             }, page, count);

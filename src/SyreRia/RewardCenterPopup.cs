@@ -533,11 +533,6 @@ namespace SyreRia
 
 		protected void resolve()
 		{
-			if (handler != null)
-			{
-				handler();
-			}
-
 			Hide();
 		}
 
