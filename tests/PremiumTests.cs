@@ -140,6 +140,22 @@ public class PremiumTests
     }
 
     [Fact]
+    public void C3_AScoreSubmittedFromTheLeaderboardEndsTheFlowOnceAfterTheSubmit()
+    {
+        using (var client = premium())
+        {
+            var results = new System.Collections.Generic.List<ScoreSubmitFlow.Result>();
+            GALROREL.I.Flow.StartScoreSubmitFlow(5, r => results.Add(r));
+            client.WaitFor("You reached #1 on the");
+            Assert.Empty(results);
+            client.Do("type nameInputField abc");
+            client.Do("click submitButton");
+            client.WaitFor("nameText \"ABC\"");
+            Assert.Equal(new[] { ScoreSubmitFlow.Result.Success }, results);
+        }
+    }
+
+    [Fact]
     public void C4_StartOverCancelledLeavesAllAsItWasAResetGivesTheInitialTokensAndClearsTheGame()
     {
         using (var client = premium())

@@ -144,6 +144,11 @@ namespace SyreRia
 			GALROREL.I.Foods.FoodsOpenEvent += onFoodsOpened;
 		}
 
+		void OnDestroy ()
+		{
+			GALROREL.I.Foods.FoodsOpenEvent -= onFoodsOpened;
+		}
+
 		void OnEnable ()
 		{
 			if (jackpotAmount != 0) {

@@ -85,7 +85,10 @@ namespace SyreRia
           null,
           (JackpotInfoResponse response) =>
           {
-            jackpotInfoResponse = response;
+            if (response.IsSuccess)
+            {
+              jackpotInfoResponse = response;
+            }
 
             if (response.IsSuccess && OnJackpotInfoLoaded != null)
             {

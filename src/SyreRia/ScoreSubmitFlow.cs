@@ -65,7 +65,7 @@ public class ScoreSubmitFlow : AbstractFlow  {
 					switch(result) {
 					case LeaderboardFlow.Result.Submit: submitScore(score, nickname, "ScoreSubmitEmoticons_0"); break;
 					case LeaderboardFlow.Result.Skip: showLeaderboard(false); break;
-					default: break;
+					default: resolve(Result.Success); break;
 					}
 				});
 			} else {
@@ -81,7 +81,9 @@ public class ScoreSubmitFlow : AbstractFlow  {
 	}
 
 	private void showLeaderboard(bool submit, int score = 0, List<LeaderboardEntrance> entrances = null, LeaderboardFlow.Handler handler = null) {
-		resolve(Result.Success);
+		if (!submit) {
+			resolve(Result.Success);
+		}
 		GALROREL.I.Screens.CurrentScreen.ShowLeaderboard(submit, score, entrances, handler);
 	}
 
