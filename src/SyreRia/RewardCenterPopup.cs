@@ -533,6 +533,12 @@ namespace SyreRia
 
 		protected void resolve()
 		{
+			if (handler != null)
+			{
+				handler();
+				handler = null;
+			}
+
 			Hide();
 		}
 
