@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using StandIn;
 using UnityEngine;
 using Xunit;
 
@@ -159,8 +157,7 @@ public class BlackjackRoundTests
     public void B6_DoubleDownIsOfferedOnlyWithinTheGamesDoubleStartValues()
     {
         var client = new Client();
-        Directory.CreateDirectory(client.Data);
-        File.WriteAllText(Path.Combine(client.Data, "games.json"), File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "games.json"))
+        client.CopyData("games.json", games => games
             .Replace("\"doubleStartMin\": 2", "\"doubleStartMin\": 9").Replace("\"doubleStartMax\": 21", "\"doubleStartMax\": 11"));
         using (Seated(client, "H10", "CK", "D6", "S7"))
         {

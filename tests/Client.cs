@@ -34,6 +34,14 @@ public sealed class Client : IDisposable
         Start(mode, false);
     }
 
+    /// <summary>Has the server answer from a copy of its data file <paramref name="file"/> in the data folder, changed by
+    /// <paramref name="change"/>.</summary>
+    public void CopyData(string file, Func<string, string> change)
+    {
+        Directory.CreateDirectory(Data);
+        File.WriteAllText(Path.Combine(Data, file), change(File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, file))));
+    }
+
     /// <summary>Types a command and runs the frame that takes it.</summary>
     public void Do(string command)
     {

@@ -14,12 +14,7 @@ public class EarnTests
     static Client Guest(Mode mode = Mode.Store, bool credits = false)
     {
         var client = new Client(mode);
-        if (credits)
-        {
-            Directory.CreateDirectory(client.Data);
-            File.WriteAllText(Path.Combine(client.Data, "games.json"),
-                File.ReadAllText(Path.Combine(StandInServer.DefaultDataDir, "games.json")).Replace("\"TOKENS\"", "\"CREDITS\""));
-        }
+        if (credits) client.CopyData("games.json", games => games.Replace("\"TOKENS\"", "\"CREDITS\""));
         client.WaitFor("WelcomePopup(Clone)");
         client.Do("toggle AgreeToggle on");
         client.Do("call WelcomePopup.OnPlayButtonClicked");
