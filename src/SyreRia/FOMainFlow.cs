@@ -39,12 +39,12 @@ namespace SyreRia
 			});
 		}
 
-		protected void showCategoryPage (FoodCategory[] categories = null, int categoryId = -1, int toUMenuId = -1, bool animate = false)
+		protected void showCategoryPage (FoodCategory[] categories = null, int categoryId = -1, int restaurant2UMenuId = -1, bool animate = false)
 		{
-			panel.ShowFoodCategoryPage (categories, categoryId, toUMenuId, animate, (result, category, food) => {
+			panel.ShowFoodCategoryPage (categories, categoryId, restaurant2UMenuId, animate, (result, category, food) => {
 				switch (result) {
 				case FOFoodCategoryPage.Result.OpenFoods:
-					showFoodsPage (category.CategoryId, toUMenuId);
+					showFoodsPage (category.CategoryId, restaurant2UMenuId);
 					return false;
 				case FOFoodCategoryPage.Result.AddFood:
 					if (food.HasModifiers) {
@@ -59,10 +59,10 @@ namespace SyreRia
 			});
 		}
 
-		protected void showFoodsPage (int categoryId, int toUMenuId = -1, bool animate = false)
+		protected void showFoodsPage (int categoryId, int restaurant2UMenuId = -1, bool animate = false)
 		{
 			GALROREL.I.Analytics.TrackEvent ("Menu Category Pressed", "category_id", categoryId);
-			panel.ShowFoodsPage (categoryId, toUMenuId, animate, (result, foods, food, subCategory, pos) => {
+			panel.ShowFoodsPage (categoryId, restaurant2UMenuId, animate, (result, foods, food, subCategory, pos) => {
 				switch (result) {
 				case FOFoodsPage.Result.Back :
 					if(panel.PagesCount == 1){
@@ -75,7 +75,7 @@ namespace SyreRia
 					}
 					return true;
 				case FOFoodsPage.Result.OpenSubCategoryFoods:
-					showFoodsPage(subCategory.CategoryId, toUMenuId, false);
+					showFoodsPage(subCategory.CategoryId, restaurant2UMenuId, false);
 					return false;
 				case FOFoodsPage.Result.OpenFoodDetail:
 					FOFoodImageZoomAnimationInfo animInfo = new FOFoodImageZoomAnimationInfo(food.ImageUrl, pos);

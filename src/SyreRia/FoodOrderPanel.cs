@@ -183,13 +183,13 @@ namespace SyreRia
             ShowPage(page);
         }
 
-        public void ShowFoodsPage(int category, int toUmenuId = -1, 
+        public void ShowFoodsPage(int category, int restaurant2UMenuId = -1, 
             bool animate = false, FOFoodsPage.Handler handler = null)
         {
             var page = Instantiate(foodsPagePrefab);
             page.SetController(this);
             page.SetLogoUrl(GALROREL.I.Foods.Settings.LogoUrl);
-            page.Initialize(category, GALROREL.I.Flo.Info.VenueId, toUmenuId, handler);
+            page.Initialize(category, GALROREL.I.Flo.Info.VenueId, restaurant2UMenuId, handler);
 
             setPageState(PageState.Expanded, animate);
             ShowPage(page);

@@ -374,7 +374,7 @@ namespace SyreRia
             });
         }
 
-        public void LoadFeaturedFood(Int32 toUMenuId, FeaturedFoodsLoadDelegate handler)
+        public void LoadFeaturedFood(Int32 restaurant2UMenuId, FeaturedFoodsLoadDelegate handler)
         {
             Dictionary<String, String> headers = new Dictionary<String, String>();
             headers["X_REST_UID"] = GALROREL.I.Platform.AppInfo.DeviceSerial;
@@ -382,8 +382,8 @@ namespace SyreRia
             headers["X_REST_PASSWORD"] = "<REST_PASSWORD>";
 
             Dictionary<String, object> fields = new Dictionary<String, object>();
-            if (toUMenuId > 0)
-                fields["rest"] = toUMenuId;
+            if (restaurant2UMenuId > 0)
+                fields["rest"] = restaurant2UMenuId;
 
             GALROREL.I.Flo.Call<FeaturedFoodsResponse>(GALROREL.I.Flo.ServerUrl + "api/category/carouselNative", fields, headers, response =>
             {
