@@ -126,24 +126,24 @@ namespace SyreRia
                 {
                     if (order.Food.Id == foodOrder.Food.Id)
                     {
-                        Boolean allOptionsMine = true;
+                        Boolean allOptionsMatch = true;
                         if (order.Options.Length == foodOrder.Options.Length)
                         {
                             for (Int32 i = 0; i < order.Options.Length; i++)
                             {
                                 if (foodOrder.Options[i].MenuItemId != order.Options[i].MenuItemId)
                                 {
-                                    allOptionsMine = false;
+                                    allOptionsMatch = false;
                                     break;
                                 }
                             }
                         }
                         else
                         {
-                            allOptionsMine = false;
+                            allOptionsMatch = false;
                         }
 
-                        if (allOptionsMine)
+                        if (allOptionsMatch)
                         {
                             targetOrder = foodOrder;
                             break;
@@ -170,24 +170,24 @@ namespace SyreRia
             {
                 if (order.Food.Id == foodOrder.Food.Id)
                 {
-                    Boolean allOptionsMine = true;
+                    Boolean allOptionsMatch = true;
                     if (order.Options.Length == foodOrder.Options.Length)
                     {
                         for (Int32 i = 0; i < order.Options.Length; i++)
                         {
                             if (foodOrder.Options[i].MenuItemId != order.Options[i].MenuItemId)
                             {
-                                allOptionsMine = false;
+                                allOptionsMatch = false;
                                 break;
                             }
                         }
                     }
                     else
                     {
-                        allOptionsMine = false;
+                        allOptionsMatch = false;
                     }
 
-                    if (allOptionsMine) return foodOrder.Count;
+                    if (allOptionsMatch) return foodOrder.Count;
                 }
             }
             return 0;
