@@ -13,7 +13,7 @@ namespace SyreRia
             NotYourTab
         }
 
-        public delegate void Handler(Result result, FOCheckFoodItem item, FoodOrder food, int count);
+        public delegate void Handler(Result result, FOCheckFoodItem item, FoodOrder order, int count);
 
         [SerializeField]
         private RectTransform contentRoot;

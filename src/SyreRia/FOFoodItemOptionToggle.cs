@@ -39,11 +39,11 @@ namespace SyreRia
             this.toggle.group = group;
         }
         
-        private void setResult(FOFoodItemOptionToggle toggle, Food name, bool value)
+        private void setResult(FOFoodItemOptionToggle toggle, Food food, bool value)
         {
             if (this.handler != null)
             {
-                this.handler(toggle, name, value);
+                this.handler(toggle, food, value);
             }
         }
         

@@ -6,7 +6,7 @@ namespace SyreRia
 {
 	public class FOPromoPage : FOAbstractPage
 	{
-		public delegate void Handler(Result result, FoodCategory food);
+		public delegate void Handler(Result result, FoodCategory category);
 		public enum Result
 		{
 			OpenFoods,
@@ -119,11 +119,11 @@ namespace SyreRia
 			}
 		}
 
-		private void setResult(Result result, FoodCategory food = null)
+		private void setResult(Result result, FoodCategory category = null)
 		{
 			if (handler != null)
 			{
-				handler(result, food);
+				handler(result, category);
 			}
 			Hide();
 		}
