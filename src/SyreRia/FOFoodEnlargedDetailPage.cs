@@ -175,28 +175,28 @@ namespace SyreRia {
             currentSelectedIndex.text = (currentFoodIndex + 1).ToString();
         }
 
-        IEnumerator setCurrentFood(RectTransform obj, Vector2 to, float time) {
-            yield return StartCoroutine(MoveTo(obj, to, time));
+        IEnumerator setCurrentFood(RectTransform rectTransform, Vector2 to, float time) {
+            yield return StartCoroutine(MoveTo(rectTransform, to, time));
 
             setFood(foods[currentFoodIndex], false);
 
             Resources.UnloadUnusedAssets();
         }
 
-        IEnumerator MoveTo(RectTransform obj, Vector2 to, float time) {
+        IEnumerator MoveTo(RectTransform rectTransform, Vector2 to, float time) {
             yield return null;
             float t = 0;
 
-            Vector2 start = obj.anchoredPosition;
+            Vector2 start = rectTransform.anchoredPosition;
 
             while (t < time) {
                 t += Time.deltaTime;
 
-                obj.anchoredPosition = Vector2.Lerp(start, to, t / (time));
+                rectTransform.anchoredPosition = Vector2.Lerp(start, to, t / (time));
                 yield return null;
             }
 
-            obj.anchoredPosition = to;
+            rectTransform.anchoredPosition = to;
         }
 
         #region Monobehaviour

@@ -79,21 +79,21 @@ namespace SyreRia
 
 		private Transition3DScale TweenScale (Vector3 from, Vector3 to, float duration = 0.35f, UnityAction handler = null)
 		{
-			Transition3DScale alphaTransition = transform.gameObject.GetComponent<Transition3DScale> ();
-			if (alphaTransition == null) {
-				alphaTransition = transform.gameObject.AddComponent<Transition3DScale> ();
+			Transition3DScale scaleTransition = transform.gameObject.GetComponent<Transition3DScale> ();
+			if (scaleTransition == null) {
+				scaleTransition = transform.gameObject.AddComponent<Transition3DScale> ();
 			}
-			alphaTransition.from = from;
-			alphaTransition.to = to;
-			alphaTransition.duration = duration;
-			alphaTransition.delay = 0f;
-			alphaTransition.easing = EaseType.EaseInQuad;
-			alphaTransition.oneTime = false;
-			alphaTransition.runOnStart = false;
+			scaleTransition.from = from;
+			scaleTransition.to = to;
+			scaleTransition.duration = duration;
+			scaleTransition.delay = 0f;
+			scaleTransition.easing = EaseType.EaseInQuad;
+			scaleTransition.oneTime = false;
+			scaleTransition.runOnStart = false;
 			if (handler != null) {
-				alphaTransition.CompleteEvent.AddListener (handler);
+				scaleTransition.CompleteEvent.AddListener (handler);
 			}
-			return alphaTransition;
+			return scaleTransition;
 		}
 
 		private void loadImage (Image image, string url)
