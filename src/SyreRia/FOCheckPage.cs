@@ -44,7 +44,6 @@ namespace SyreRia {
                 bool carryOut;
 
                 public MessageBuilder(Result result) {
-                    checkPage = checkPage;
                     this.result = result;
                 }
 
