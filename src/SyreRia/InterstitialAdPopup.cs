@@ -46,9 +46,9 @@ namespace SyreRia
             ShowVideo();
         }
 
-        private void SetTime(int passedTime)
+        private void SetTime(int remainingTime)
         {
-            TimeSpan t = TimeSpan.FromSeconds(passedTime);
+            TimeSpan t = TimeSpan.FromSeconds(remainingTime);
             skipText.text = string.Format("{0}:{1:00}", Math.Floor(t.TotalMinutes), t.Seconds);
         }
 
