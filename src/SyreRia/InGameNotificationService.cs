@@ -130,16 +130,16 @@ namespace SyreRia
         return;
       }
 
-      RpThresholdNotification thr_res = null;
+      RpThresholdNotification reachedThreshold = null;
       while (thresholds.Count > 0 && GALROREL.I.Account.CurrentRewardPoints >= thresholds.Peek().Threshold)
       {
-        thr_res = thresholds.Dequeue();
+        reachedThreshold = thresholds.Dequeue();
       }
 
-      if (thr_res != null)
+      if (reachedThreshold != null)
       {
         NotificationUpdateSettings update_settings = GALROREL.I.Settings.Settings.Notifications;
-        showRpThresholdNotification(thr_res, update_settings != null && update_settings.NotificationDuration > 0 ? update_settings.NotificationDuration : 10);
+        showRpThresholdNotification(reachedThreshold, update_settings != null && update_settings.NotificationDuration > 0 ? update_settings.NotificationDuration : 10);
 
         startNotificationUpdates();
       }
