@@ -71,10 +71,10 @@ namespace SyreRia
 		#endregion
 
 		#region Initialization
-		public void Initialize (BaseGame game, JackpotSettings jackpot, UserGameInfo userGameInfo, JackpotInfo jackpotInfo)
+		public void Initialize (BaseGame game, JackpotSettings settings, UserGameInfo userGameInfo, JackpotInfo jackpotInfo)
 		{
 			this.game = game;
-			this.settings = jackpot;
+			this.settings = settings;
 			jackpotService = new JackpotService ();
 
 			threshold = (int)game.JackpotThreshold;
