@@ -156,9 +156,9 @@ namespace SyreRia
         {
             if (submit)
             {
-                LeaderboardEntrance submitLeaderboardData = (submitEntrances != null && submitEntrances.Count > 0) ? submitEntrances[0] : null;
+                LeaderboardEntrance submitLeaderboardEntrance = (submitEntrances != null && submitEntrances.Count > 0) ? submitEntrances[0] : null;
 
-                location = submitLeaderboardData.Type;
+                location = submitLeaderboardEntrance.Type;
 
                 
             }
