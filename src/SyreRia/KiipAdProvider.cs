@@ -80,10 +80,10 @@ namespace SyreRia {
             isAdReady = ready;
         }
 
-        void onSaveMomentFinishedEvent(bool flag) {
-            Debug.Log("Kiip: onSaveMomentFinishedEvent ---- " + flag);
+        void onSaveMomentFinishedEvent(bool ready) {
+            Debug.Log("Kiip: onSaveMomentFinishedEvent ---- " + ready);
             if(adRequestCompleteEvent != null) {
-                adRequestCompleteEvent(flag);
+                adRequestCompleteEvent(ready);
             }
         }
 
