@@ -115,9 +115,9 @@ namespace SyreRia {
 			totalText.text = TextUtils.FormatUSCurrency(total());
 		}
 
-		private void setResult(Result result, float gratuity=0, float tabGratuity=0) {
+		private void setResult(Result result, float totalGratuity=0, float tabGratuity=0) {
 			if(handler != null) {
-				handler(result, gratuity, tabGratuity);
+				handler(result, totalGratuity, tabGratuity);
 			}
 		}
 

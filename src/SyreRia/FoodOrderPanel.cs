@@ -232,7 +232,7 @@ namespace SyreRia
             ShowPage(page);
         }
 
-        public void ShowCheckPage(FoodOrder[] order, OpenTabInfo openTabInfo,
+        public void ShowCheckPage(FoodOrder[] orders, OpenTabInfo openTabInfo,
             bool animate = false, FOCheckPage.Handler handler = null)
         {
             var ads = GALROREL.I.Settings.Settings.Ads;
@@ -240,7 +240,7 @@ namespace SyreRia
             var page = Instantiate(checkPagePrefab);
             page.SetController(this);
             page.SetLogoUrl(GALROREL.I.Foods.Settings.LogoUrl);
-            page.Initialize(order, openTabInfo, ads.OrderFoodTokens, ads.OrderFoodRewardPoints, handler);
+            page.Initialize(orders, openTabInfo, ads.OrderFoodTokens, ads.OrderFoodRewardPoints, handler);
 
             setPageState(PageState.Expanded, animate);
             ShowPage(page);
