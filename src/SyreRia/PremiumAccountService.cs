@@ -24,13 +24,13 @@ namespace SyreRia
 
         public override bool CheckEnoughTokens(int required)
         {
-            int via = required - CurrentTokens;
+            int missingCount = required - CurrentTokens;
            
-            if (via > 0)
+            if (missingCount > 0)
             {
                 string message = "more Tokens!";
  
-                GALROREL.I.Popups.ShowNotEnoughPopup(via, result =>
+                GALROREL.I.Popups.ShowNotEnoughPopup(missingCount, result =>
                 {
                     if (result == NotEnoughPopup.Result.Ok)
                     {
