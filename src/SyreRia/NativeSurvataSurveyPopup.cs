@@ -43,10 +43,10 @@ namespace SyreRia
 
             GALROREL.I.Analytics.TrackEvent("Survey Started", "survey_type", "Survata");
 
-            var u = new System.UriBuilder(surveyUrl);
-            u.Query = UrlUtil.GetQueryString(parameters);
+            var uri = new System.UriBuilder(surveyUrl);
+            uri.Query = UrlUtil.GetQueryString(parameters);
 
-            OpenUrl(u.ToString());
+            OpenUrl(uri.ToString());
         }
 
         protected override bool processMessage(WebViewMessage message)
