@@ -45,25 +45,25 @@ namespace SyreRia {
         }
 
         private void generateQuestion() {
-            int multiply2 = UnityEngine.Random.Range(2, 6);
-            int multiply1 = UnityEngine.Random.Range(2, 2 + 10 / multiply2 + 1) * multiply2;
-            int multiply3 = UnityEngine.Random.Range(2, 11);
+            int divisor = UnityEngine.Random.Range(2, 6);
+            int multiplicand = UnityEngine.Random.Range(2, 2 + 10 / divisor + 1) * divisor;
+            int multiplier = UnityEngine.Random.Range(2, 11);
 
             int add = UnityEngine.Random.Range(20, 51);
             int sub = UnityEngine.Random.Range(1, add + 1);
 
             StringBuilder builder = new StringBuilder();
 
-            builder.AppendLine("Multiply " + multiply1 + " and " + multiply3);
-            builder.AppendLine("Divide by " + multiply2);
+            builder.AppendLine("Multiply " + multiplicand + " and " + multiplier);
+            builder.AppendLine("Divide by " + divisor);
             builder.AppendLine("Add " + add);
             builder.AppendLine("Subtract " + sub);
 
             questionTextField.text = builder.ToString();
 
-            answer = multiply1 * multiply3 / multiply2 + add - sub;
+            answer = multiplicand * multiplier / divisor + add - sub;
 
-            GALROREL.I.Analytics.TrackEvent("Canada Question", "action", "shown", "numbers", multiply2 + "," + multiply1 + "," + multiply3 + "," + add + "," + sub);
+            GALROREL.I.Analytics.TrackEvent("Canada Question", "action", "shown", "numbers", divisor + "," + multiplicand + "," + multiplier + "," + add + "," + sub);
 		}
 
 		private void onSubmitButtonClicked() {
