@@ -60,8 +60,8 @@ namespace SyreRia {
         }
 
         private void showIncorrectAnswerPopup(int answer, int realAnswer) {
-            string result = "We are sorry, {0} is incorrect. The correct answer is {1}. You are not a winner and forfeit the amount of Reward Points equal to the cost of this prize.";
-            string text = string.Format(result, answer == -1 ? 0 : answer, realAnswer);
+            string format = "We are sorry, {0} is incorrect. The correct answer is {1}. You are not a winner and forfeit the amount of Reward Points equal to the cost of this prize.";
+            string text = string.Format(format, answer == -1 ? 0 : answer, realAnswer);
             rewardCenter.ShowAlertPopup(text, () => {
                 setResult (Result.Cancel);
             }, "Incorrect Answer", "Continue");
