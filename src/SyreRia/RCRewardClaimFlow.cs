@@ -350,21 +350,21 @@ namespace SyreRia
 					showAuthorizationPopup();
 					break;
 				case CheckClaimResult.RequireMemberFullInfo:
-					List<string> fields1 = new List<string>(reward.OfferFulfillment.MemberFormFields);
-					bool fullNameField = fields1.Contains("full_name");
-					bool addressField = fields1.Contains("address");
-					bool phoneField = fields1.Contains("phone");
+					List<string> fullInfoFields = new List<string>(reward.OfferFulfillment.MemberFormFields);
+					bool fullNameField = fullInfoFields.Contains("full_name");
+					bool addressField = fullInfoFields.Contains("address");
+					bool phoneField = fullInfoFields.Contains("phone");
 					showMemberInfoPopup(fullNameField, addressField, phoneField, memberInfo);
 					break;
 				case CheckClaimResult.RequireMemberNameInfo:
-					List<string> fields2 = new List<string>(reward.OfferFulfillment.MemberFormFields);
-					bool fNameField = fields2.Contains("full_name");
-					bool aField = fields2.Contains("address");
-					bool pField = fields2.Contains("phone");
+					List<string> nameInfoFields = new List<string>(reward.OfferFulfillment.MemberFormFields);
+					bool requireFullName = nameInfoFields.Contains("full_name");
+					bool requireAddress = nameInfoFields.Contains("address");
+					bool requirePhone = nameInfoFields.Contains("phone");
 					if (GALROREL.I.Screens.CurrentOrientation == ScreenService.Orientation.Landscape) {
 						showMemberNameInfoPopup();
 					} else {
-						showMemberInfoPopup(fNameField, aField, pField, memberInfo);
+						showMemberInfoPopup(requireFullName, requireAddress, requirePhone, memberInfo);
 					}
 					break;
 				case CheckClaimResult.SkillQuestion:
