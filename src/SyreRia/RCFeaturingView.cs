@@ -103,9 +103,9 @@ namespace SyreRia
         // Removes rewards items from list.
         private void clearRewardItems()
         {
-            foreach (RCRewardItem obj in rewardItems)
+            foreach (RCRewardItem item in rewardItems)
             {
-                Destroy(obj.gameObject);
+                Destroy(item.gameObject);
             }
 
             rewardItems.Clear();
