@@ -74,8 +74,8 @@ namespace SyreRia
 
         private bool validateEmail()
         {
-            string str = emailInputField.text;
-            if (str == null || !ValidationHelper.IsEmail(str))
+            string email = emailInputField.text;
+            if (email == null || !ValidationHelper.IsEmail(email))
             {
                 StartCoroutine(showWarning(ErrorType.Email));
                 return false;
@@ -85,8 +85,8 @@ namespace SyreRia
 
         private bool validateDetail()
         {
-            string str = detailInputField.text;
-            if ((str.Length < 10) && (detailError != null))
+            string details = detailInputField.text;
+            if ((details.Length < 10) && (detailError != null))
             {
                 StartCoroutine(showWarning(ErrorType.Detail));
                 return false;

@@ -47,8 +47,8 @@ namespace SyreRia
 
         protected bool validate()
         {
-            string str = emailInput.text;
-            bool hasError = str == null || !ValidationHelper.IsEmail(str);
+            string email = emailInput.text;
+            bool hasError = email == null || !ValidationHelper.IsEmail(email);
             setEmailErrorMessageActive(hasError);
             if (hasError)
             {
