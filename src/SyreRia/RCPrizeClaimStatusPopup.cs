@@ -57,8 +57,8 @@ namespace SyreRia {
 			if (claims.Count > limit) {
 				claims.RemoveRange(limit, claims.Count-limit);
 			}
-			foreach (RewardOrder reward in claims) {
-				createRewardItem (reward);
+			foreach (RewardOrder order in claims) {
+				createRewardItem (order);
 			}
 		}
 
@@ -74,10 +74,10 @@ namespace SyreRia {
 			loaderImage.gameObject.SetActive(false);
 		}
 
-		private void createRewardItem (RewardOrder reward) {
+		private void createRewardItem (RewardOrder order) {
 			RCRewardStatusItem rewardItem = Instantiate<RCRewardStatusItem> (rewardItemPrefab);
 			rewardItem.transform.SetParent (contentRoot, false);
-			rewardItem.Initialize (reward);
+			rewardItem.Initialize (order);
 		}
 
 		private void initializePrefabs() {
@@ -86,7 +86,7 @@ namespace SyreRia {
 			}
 		}
 
-		private void OnContactUsButtonButtonClicked () {
+		private void OnContactUsButtonClicked () {
 			setResult (Result.ContactUs);
 		}
 
@@ -110,7 +110,7 @@ namespace SyreRia {
 		}
 
 		private void Start () {
-			contactUsButton.onClick.AddListener (OnContactUsButtonButtonClicked);
+			contactUsButton.onClick.AddListener (OnContactUsButtonClicked);
 			claimSomePrizesButton.onClick.AddListener (OnClaimSomePrizesButtonClicked);
 			closeButton.onClick.AddListener (OnCloseButtonClicked);
 		}
