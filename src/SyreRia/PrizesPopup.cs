@@ -42,7 +42,7 @@ namespace SyreRia
             resolve(Result.Rewards);
         }
 
-        private void onPLayButtonClicked()
+        private void onPlayButtonClicked()
         {
             resolve(Result.Play);
         }
@@ -60,7 +60,7 @@ namespace SyreRia
         protected override void Start()
         {
             rewardsButton.onClick.AddListener(onRewardsButtonClicked);
-            playButton.onClick.AddListener(onPLayButtonClicked);
+            playButton.onClick.AddListener(onPlayButtonClicked);
             closeButton.onClick.AddListener(onCloseButtonClicked);
         }
         
