@@ -40,7 +40,7 @@ namespace SyreRia
 
 		public override void ShowMainPage()
 		{
-			RCMainPageLandscape page = (RCMainPageLandscape)Object.Instantiate(mainPageLandscapePrefab);
+			RCMainPageLandscape page = Object.Instantiate(mainPageLandscapePrefab);
 			page.SetRC(this);
 			page.Initialize(GALROREL.I.Application.IsIos, delegate(RCMainPageLandscape.Result result)
 			{
@@ -59,7 +59,7 @@ namespace SyreRia
 
 		public override void ShowSorryPopup(string message, RCAlertPopup.Handler handler = null, string okMessage = "OK")
 		{
-			RCAlertPopup popup = (RCAlertPopup)Object.Instantiate(sorryPopupPrefab);
+			RCAlertPopup popup = Object.Instantiate(sorryPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(message, handler, string.Empty, okMessage);
@@ -80,12 +80,12 @@ namespace SyreRia
 
 			if (mainPageLandscapePrefab == null)
 			{
-				mainPageLandscapePrefab = (RCMainPageLandscape)Resources.Load<RCMainPageLandscape>(path + "RCMainPageLandscape");
+				mainPageLandscapePrefab = Resources.Load<RCMainPageLandscape>(path + "RCMainPageLandscape");
 			}
 
 			if (sorryPopupPrefab == null)
 			{
-				sorryPopupPrefab = (RCAlertPopup)Resources.Load<RCAlertPopup>(path + "RCSorryPopup");
+				sorryPopupPrefab = Resources.Load<RCAlertPopup>(path + "RCSorryPopup");
 			}
 		}
 

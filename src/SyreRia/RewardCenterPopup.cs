@@ -84,7 +84,7 @@ namespace SyreRia
 
 		public virtual void ShowMainPage()
 		{
-			RCMainPage page = (RCMainPage)Object.Instantiate(mainPagePrefab);
+			RCMainPage page = Object.Instantiate(mainPagePrefab);
 			page.SetRC(this);
 
 			page.Initialize(delegate(RCMainPage.Result result)
@@ -109,7 +109,7 @@ namespace SyreRia
 
 		public void ShowCategoryPage(RewardCategory category, RewardCategory[] categories)
 		{
-			RCCategoryPage page = (RCCategoryPage)Object.Instantiate(categoryPagePrefab);
+			RCCategoryPage page = Object.Instantiate(categoryPagePrefab);
 			page.SetRC(this);
 
 			page.Initialize(category, categories, delegate(RCCategoryPage.Result result)
@@ -135,7 +135,7 @@ namespace SyreRia
 
 		public void ShowRewardClaimPopup(Reward reward, RCRewardClaimPopup.Handler handler = null)
 		{
-			RCRewardClaimPopup popup = (RCRewardClaimPopup)Object.Instantiate(rewardClaimPopupPrefab);
+			RCRewardClaimPopup popup = Object.Instantiate(rewardClaimPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(reward, handler);
@@ -144,7 +144,7 @@ namespace SyreRia
 
 		public void ShowPrizeDrawingRewardClaimPopup(Reward reward, RCPrizeDrawingRewardClaimPopup.Handler handler = null)
 		{
-			RCPrizeDrawingRewardClaimPopup popup = (RCPrizeDrawingRewardClaimPopup)Object.Instantiate(prizeDrawingRewardClaimPopupPrefab);
+			RCPrizeDrawingRewardClaimPopup popup = Object.Instantiate(prizeDrawingRewardClaimPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(reward, handler);
@@ -153,7 +153,7 @@ namespace SyreRia
 
 		public void ShowCreateAccountPopup(Reward reward, RCCreateAccountPopup.Handler handler = null)
 		{
-			RCCreateAccountPopup popup = (RCCreateAccountPopup)Object.Instantiate(createAccountPopupPrefab);
+			RCCreateAccountPopup popup = Object.Instantiate(createAccountPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(reward, handler);
@@ -162,7 +162,7 @@ namespace SyreRia
 
 		public void ShowLoginPopup(Reward reward, RCLoginPopup.Handler handler = null)
 		{
-			RCLoginPopup popup = (RCLoginPopup)Object.Instantiate(loginPopupPrefab);
+			RCLoginPopup popup = Object.Instantiate(loginPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(reward, handler);
@@ -171,7 +171,7 @@ namespace SyreRia
 
 		public void ShowClaimCompletePopup(AppStoreInfo appStoreInfo, RewardClaimResponse response, RCPrizeClaimCompletePopup.Handler handler = null)
 		{
-			RCPrizeClaimCompletePopup popup = (RCPrizeClaimCompletePopup)Object.Instantiate(claimCompletePopupPrefab);
+			RCPrizeClaimCompletePopup popup = Object.Instantiate(claimCompletePopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(appStoreInfo, response, handler);
@@ -180,7 +180,7 @@ namespace SyreRia
 
 		public void ShowMemberInfoPopup(Reward reward, bool requireFullName, bool requireAddress, bool requirePhone, RewardMemberInfo info = null, User user = null, RCMemberInfoPopup.Handler handler = null)
 		{
-			RCMemberInfoPopup popup = (RCMemberInfoPopup)Object.Instantiate(memberInfoPopupPrefab);
+			RCMemberInfoPopup popup = Object.Instantiate(memberInfoPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(reward, requireFullName, requireAddress, requirePhone, info, user, handler);
@@ -189,7 +189,7 @@ namespace SyreRia
 
 		public void ShowMemberNameInfoPopup(Reward reward, RCMemberNameInfoPopup.Handler handler = null)
 		{
-			RCMemberNameInfoPopup popup = (RCMemberNameInfoPopup)Object.Instantiate(memberNameInfoPopupPrefab);
+			RCMemberNameInfoPopup popup = Object.Instantiate(memberNameInfoPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(reward, handler);
@@ -200,7 +200,7 @@ namespace SyreRia
 		{
 			Settings settings = GALROREL.I.Settings.Settings;
 
-			RCNeedTokensPopup popup = (RCNeedTokensPopup)Object.Instantiate(needMoreTokensPopupPrefab);
+			RCNeedTokensPopup popup = Object.Instantiate(needMoreTokensPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(tokens, settings.Ads.OrderFoodTokens, settings.Ads.OrderFoodRewardPoints, handler);
@@ -209,7 +209,7 @@ namespace SyreRia
 
 		public void ShowPrizeClaimStatusPopup(RCPrizeClaimStatusPopup.Handler handler = null)
 		{
-			RCPrizeClaimStatusPopup popup = (RCPrizeClaimStatusPopup)Object.Instantiate(prizeClaimStatusPopupPrefab);
+			RCPrizeClaimStatusPopup popup = Object.Instantiate(prizeClaimStatusPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(handler);
@@ -218,7 +218,7 @@ namespace SyreRia
 
 		public void ShowContactUsPopup(RCContactUsPopup.Handler handler = null)
 		{
-			RCContactUsPopup popup = (RCContactUsPopup)Object.Instantiate(contactUsPopupPrefab);
+			RCContactUsPopup popup = Object.Instantiate(contactUsPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(handler);
@@ -227,7 +227,7 @@ namespace SyreRia
 
 		public void ShowContactUsSendPopup(string subject, SupportService.SubjectType subjectType, string email = null, RCContactUsSendPopup.Handler handler = null)
 		{
-			RCContactUsSendPopup popup = (RCContactUsSendPopup)Object.Instantiate(contactUsSendPopupPrefab);
+			RCContactUsSendPopup popup = Object.Instantiate(contactUsSendPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(subject, subjectType, email, handler);
@@ -236,7 +236,7 @@ namespace SyreRia
 
 		public void ShowAlertPopup(string message, RCAlertPopup.Handler handler = null, string title = "", string okMessage = "OK")
 		{
-			RCAlertPopup popup = (RCAlertPopup)Object.Instantiate(alertPopupPrefab);
+			RCAlertPopup popup = Object.Instantiate(alertPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(message, handler, title, okMessage);
@@ -250,7 +250,7 @@ namespace SyreRia
 
 		public void ShowForgotPasswordPopup(RCForgotPasswordPopup.Handler handler = null)
 		{
-			RCForgotPasswordPopup popup = (RCForgotPasswordPopup)Object.Instantiate(forgotPasswordPopupPrefab);
+			RCForgotPasswordPopup popup = Object.Instantiate(forgotPasswordPopupPrefab);
 			popup.SetRC(this);
 
 			popup.Initialize(handler);
@@ -259,7 +259,7 @@ namespace SyreRia
 
 		public void ShowSkillQuestionAcceptPopup(RCSkillQuestionAcceptPopup.Handler handler = null)
 		{
-			RCSkillQuestionAcceptPopup popup = (RCSkillQuestionAcceptPopup)Object.Instantiate(skillQuestionAcceptPopup);
+			RCSkillQuestionAcceptPopup popup = Object.Instantiate(skillQuestionAcceptPopup);
 			popup.SetRC(this);
 
 			popup.Initialize(handler);
@@ -268,7 +268,7 @@ namespace SyreRia
 
 		public void ShowSkillQuestionAnswerPopup(RCSkillQuestionAnswerPopup.Handler handler = null)
 		{
-			RCSkillQuestionAnswerPopup popup = (RCSkillQuestionAnswerPopup)Object.Instantiate(skillQuestionAnswerPopup);
+			RCSkillQuestionAnswerPopup popup = Object.Instantiate(skillQuestionAnswerPopup);
 			popup.SetRC(this);
 
 			popup.Initialize(handler);
@@ -277,7 +277,7 @@ namespace SyreRia
 
 		public void ShowSpinnerPopup(string message)
 		{
-			RCSpinnerPopup popup = (RCSpinnerPopup)Object.Instantiate(spinnerPopupPrefab);
+			RCSpinnerPopup popup = Object.Instantiate(spinnerPopupPrefab);
 			popup.SetRC(this);
 
 			showPopup(popup);
@@ -419,92 +419,92 @@ namespace SyreRia
 		{
 			if (mainPagePrefab == null)
 			{
-				mainPagePrefab = (RCMainPage)Resources.Load<RCMainPage>(path + "RCMainPage");
+				mainPagePrefab = Resources.Load<RCMainPage>(path + "RCMainPage");
 			}
 
 			if (categoryPagePrefab == null)
 			{
-				categoryPagePrefab = (RCCategoryPage)Resources.Load<RCCategoryPage>(path + "RCCategoryPage");
+				categoryPagePrefab = Resources.Load<RCCategoryPage>(path + "RCCategoryPage");
 			}
 
 			if (rewardClaimPopupPrefab == null)
 			{
-				rewardClaimPopupPrefab = (RCRewardClaimPopup)Resources.Load<RCRewardClaimPopup>(path + "RCRewardClaimPopup");
+				rewardClaimPopupPrefab = Resources.Load<RCRewardClaimPopup>(path + "RCRewardClaimPopup");
 			}
 
 			if (prizeDrawingRewardClaimPopupPrefab == null)
 			{
-				prizeDrawingRewardClaimPopupPrefab = (RCPrizeDrawingRewardClaimPopup)Resources.Load<RCPrizeDrawingRewardClaimPopup>(path + "RCPrizeDrawingRewardClaimPopup");
+				prizeDrawingRewardClaimPopupPrefab = Resources.Load<RCPrizeDrawingRewardClaimPopup>(path + "RCPrizeDrawingRewardClaimPopup");
 			}
 
 			if (claimCompletePopupPrefab == null)
 			{
-				claimCompletePopupPrefab = (RCPrizeClaimCompletePopup)Resources.Load<RCPrizeClaimCompletePopup>(path + "RCClaimCompletePopup");
+				claimCompletePopupPrefab = Resources.Load<RCPrizeClaimCompletePopup>(path + "RCClaimCompletePopup");
 			}
 
 			if (needMoreTokensPopupPrefab == null)
 			{
-				needMoreTokensPopupPrefab = (RCNeedTokensPopup)Resources.Load<RCNeedTokensPopup>(path + "RCNeedMoreTokensPopup");
+				needMoreTokensPopupPrefab = Resources.Load<RCNeedTokensPopup>(path + "RCNeedMoreTokensPopup");
 			}
 
 			if (createAccountPopupPrefab == null)
 			{
-				createAccountPopupPrefab = (RCCreateAccountPopup)Resources.Load<RCCreateAccountPopup>(path + "RCCreateAccountPopup");
+				createAccountPopupPrefab = Resources.Load<RCCreateAccountPopup>(path + "RCCreateAccountPopup");
 			}
 
 			if (loginPopupPrefab == null)
 			{
-				loginPopupPrefab = (RCLoginPopup)Resources.Load<RCLoginPopup>(path + "RCLoginPopup");
+				loginPopupPrefab = Resources.Load<RCLoginPopup>(path + "RCLoginPopup");
 			}
 
 			if (memberInfoPopupPrefab == null)
 			{
-				memberInfoPopupPrefab = (RCMemberInfoPopup)Resources.Load<RCMemberInfoPopup>(path + "RCMemberInfoPopup");
+				memberInfoPopupPrefab = Resources.Load<RCMemberInfoPopup>(path + "RCMemberInfoPopup");
 			}
 
 			if (memberNameInfoPopupPrefab == null)
 			{
-				memberNameInfoPopupPrefab = (RCMemberNameInfoPopup)Resources.Load<RCMemberNameInfoPopup>(path + "RCMemberNameInfoPopup");
+				memberNameInfoPopupPrefab = Resources.Load<RCMemberNameInfoPopup>(path + "RCMemberNameInfoPopup");
 			}
 
 			if (prizeClaimStatusPopupPrefab == null)
 			{
-				prizeClaimStatusPopupPrefab = (RCPrizeClaimStatusPopup)Resources.Load<RCPrizeClaimStatusPopup>(path + "RCPrizeClaimStatusPopup");
+				prizeClaimStatusPopupPrefab = Resources.Load<RCPrizeClaimStatusPopup>(path + "RCPrizeClaimStatusPopup");
 			}
 
 			if (contactUsPopupPrefab == null)
 			{
-				contactUsPopupPrefab = (RCContactUsPopup)Resources.Load<RCContactUsPopup>(path + "RCContactUsPopup");
+				contactUsPopupPrefab = Resources.Load<RCContactUsPopup>(path + "RCContactUsPopup");
 			}
 
 			if (contactUsSendPopupPrefab == null)
 			{
-				contactUsSendPopupPrefab = (RCContactUsSendPopup)Resources.Load<RCContactUsSendPopup>(path + "RCContactUsSendPopup");
+				contactUsSendPopupPrefab = Resources.Load<RCContactUsSendPopup>(path + "RCContactUsSendPopup");
 			}
 
 			if (alertPopupPrefab == null)
 			{
-				alertPopupPrefab = (RCAlertPopup)Resources.Load<RCAlertPopup>(path + "RCAlertPopup");
+				alertPopupPrefab = Resources.Load<RCAlertPopup>(path + "RCAlertPopup");
 			}
 
 			if (forgotPasswordPopupPrefab == null)
 			{
-				forgotPasswordPopupPrefab = (RCForgotPasswordPopup)Resources.Load<RCForgotPasswordPopup>(path + "RCForgotPasswordPopup");
+				forgotPasswordPopupPrefab = Resources.Load<RCForgotPasswordPopup>(path + "RCForgotPasswordPopup");
 			}
 
 			if (skillQuestionAcceptPopup == null)
 			{
-				skillQuestionAcceptPopup = (RCSkillQuestionAcceptPopup)Resources.Load<RCSkillQuestionAcceptPopup>(path + "RCSkillQuestionAcceptPopup");
+				skillQuestionAcceptPopup = Resources.Load<RCSkillQuestionAcceptPopup>(path + "RCSkillQuestionAcceptPopup");
 			}
 
 			if (skillQuestionAnswerPopup == null)
 			{
-				skillQuestionAnswerPopup = (RCSkillQuestionAnswerPopup)Resources.Load<RCSkillQuestionAnswerPopup>(path + "RCSkillQuestionAnswerPopup");
+				skillQuestionAnswerPopup = Resources.Load<RCSkillQuestionAnswerPopup>(path + "RCSkillQuestionAnswerPopup");
 			}
 
 			if (spinnerPopupPrefab == null)
 			{
-				spinnerPopupPrefab = (RCSpinnerPopup)Resources.Load<RCSpinnerPopup>(path + "RCSpinnerPopup");
+				spinnerPopupPrefab = Resources.Load<RCSpinnerPopup>(path + "RCSpinnerPopup");
 			}
 		}
 
