@@ -172,7 +172,7 @@ namespace SyreRia
             Reward reward = response.Reward;
 
             // Update the user's reward points balance.
-            float rewardCost = entries == 0 ? (float)reward.Value : (float)(entries * reward.Value);
+            float rewardCost = entries == 0 ? reward.Value : entries * reward.Value;
             GALROREL.I.Session.UpdateConnectedUser(response.Client);
             GALROREL.I.Account.SubtractRewardPoints(rewardCost);
             GALROREL.I.Analytics.RPSpent((int)rewardCost, "prize_claim");
