@@ -46,28 +46,28 @@ namespace SyreRia
         {
             get
             {
-                string logoNode = "<key>map_image</key>", endNode = "</string>", startNode = "<string>";
+                string mapNode = "<key>map_image</key>", endNode = "</string>", startNode = "<string>";
 
-                int pos = settings.IndexOf(logoNode);
+                int pos = settings.IndexOf(mapNode);
                 if (pos == -1)
                 {
                     return string.Empty;
                 }
-                string logoPart = settings.Substring(pos);
-                pos = logoPart.IndexOf(endNode);
+                string mapPart = settings.Substring(pos);
+                pos = mapPart.IndexOf(endNode);
                 if (pos == -1)
                 {
                     return string.Empty;   
                 }
-                logoPart = logoPart.Substring(logoNode.Length).Trim();
-                pos = logoPart.IndexOf(endNode);
+                mapPart = mapPart.Substring(mapNode.Length).Trim();
+                pos = mapPart.IndexOf(endNode);
                 if (pos == -1)
                 {
                     return string.Empty;   
                 }
-                logoPart = logoPart.Substring(startNode.Length, pos - startNode.Length);
+                mapPart = mapPart.Substring(startNode.Length, pos - startNode.Length);
 
-                return assetsUrl + logoPart;
+                return assetsUrl + mapPart;
             }
         }
     }
