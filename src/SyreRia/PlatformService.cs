@@ -134,14 +134,14 @@ namespace SyreRia
 
         public void HandleAnalyticsEvent(string data)
         {
-            string eventData = "";
+            string eventName = "";
             Dictionary<string, object> parameters = JsonConvert.DeserializeObject<Dictionary<string, object>>(data);
 
             if (parameters.ContainsKey("event"))
             {
-                eventData = parameters["event"] as string;
+                eventName = parameters["event"] as string;
                 parameters.Remove("event");
-                GALROREL.I.Analytics.TrackEvent(eventData, parameters);
+                GALROREL.I.Analytics.TrackEvent(eventName, parameters);
             }
         }
 
@@ -185,22 +185,22 @@ namespace SyreRia
 
         private NameValueCollection parseQuery(string query)
         {
-            NameValueCollection qscoll = new NameValueCollection();
+            NameValueCollection parameters = new NameValueCollection();
             if (query.Contains("?"))
             {
                 query = query.Substring(query.IndexOf('?') + 1);
             }
 
-            foreach (string vp in Regex.Split(query, "&"))
+            foreach (string pair in Regex.Split(query, "&"))
             {
-                int singlePoint = vp.IndexOf('=');
-                string paraName = WWW.UnEscapeURL(vp.Substring(0, singlePoint));
-                string value = WWW.UnEscapeURL(vp.Substring(singlePoint + 1));
+                int equalsIndex = pair.IndexOf('=');
+                string name = WWW.UnEscapeURL(pair.Substring(0, equalsIndex));
+                string value = WWW.UnEscapeURL(pair.Substring(equalsIndex + 1));
 
-                qscoll.Add(paraName, value);
+                parameters.Add(name, value);
             }
 
-            return qscoll;
+            return parameters;
         }
 
         protected override void Awake()
