@@ -42,24 +42,24 @@ public class PopupTransitionBuilder : MonoBehaviour
             transitionGroup = GetComponent<TransitionGroup>();
         }
  
-        var builder = new List<BaseTween>();
+        var transitions = new List<BaseTween>();
  
         if(Move)
         {
-            builder.Add(buildMoveTransition());
+            transitions.Add(buildMoveTransition());
         }
  
         if(Scale)
         {
-            builder.Add(buildScaleTransition());
+            transitions.Add(buildScaleTransition());
         }
  
         if(Alpha)
         {
-            builder.Add(buildAlphaTransition());
+            transitions.Add(buildAlphaTransition());
         }
  
-        transitionGroup.transitions = builder.ToArray();
+        transitionGroup.transitions = transitions.ToArray();
         
         Destroy(this);
     }
