@@ -311,7 +311,7 @@ namespace SyreRia
             float tax = float.Parse(response.Order.Tax, CultureInfo.InvariantCulture);
             float tipAmount = float.Parse(response.Order.TipAmount, CultureInfo.InvariantCulture);
             float subTotal = total - (tax + tipAmount);
-            SetTabInfo(response.Order.TabDetails.CheckId, response.Order.TabDetails.SessionId, response.Order.TabDetails.OrderId, response.Order.TabDetails.PinCode, tipAmount, subTotal, total, tax, parsOrders(response.Order.Items));
+            SetTabInfo(response.Order.TabDetails.CheckId, response.Order.TabDetails.SessionId, response.Order.TabDetails.OrderId, response.Order.TabDetails.PinCode, tipAmount, subTotal, total, tax, parseOrders(response.Order.Items));
             GALROREL.I.Screens.CurrentScreen.BottomMenu.UpdateCheckBadge();
           }
         });
@@ -505,7 +505,7 @@ namespace SyreRia
       return items;
     }
 
-    private FoodOrder[] parsOrders(FoodOrderItemStatus[] items)
+    private FoodOrder[] parseOrders(FoodOrderItemStatus[] items)
     {
       FoodOrder[] orders = new FoodOrder[items.Length];
       FoodOrder currenOrder = null;
