@@ -26,7 +26,7 @@ namespace SyreRia {
 
 
 		protected bool isFirstVideoClicked = false;
-		private bool isLoadingReady = false;
+		private bool isLoading = false;
 
 
 		protected UniWebView webView;
@@ -57,7 +57,7 @@ namespace SyreRia {
 			videoContent.SetActive (false);
 
 			showSpinner ();
-			isLoadingReady = true;
+			isLoading = true;
 
 			UriBuilder uriBuilder = new UriBuilder(url);
 
@@ -76,7 +76,7 @@ namespace SyreRia {
 			webView.autoShowWhenLoadComplete = true;
             webView.SetShowSpinnerWhenLoading (true);
 			webView.SetSpinnerLabelText ("Loading...");
-			webView.OnReceivedMessage += onSurveysPopupMessage;
+			webView.OnReceivedMessage += onAdPopupMessage;
 		}
 
 		protected override void processClose (UniWebViewMessage message){
@@ -192,7 +192,7 @@ namespace SyreRia {
 
 #region SUBSCRIBER METHODS
 
-		private void onSurveysPopupMessage(UniWebView webView, UniWebViewMessage message){
+		private void onAdPopupMessage(UniWebView webView, UniWebViewMessage message){
 			processMessage (message);
 		}
 
@@ -228,7 +228,7 @@ namespace SyreRia {
 
 		protected virtual void onLoadComplete(bool success){
 			hideSpinner ();
-			isLoadingReady = false;
+			isLoading = false;
 		}
 
 		private void onWebCloseButtonClicked () {
@@ -253,7 +253,7 @@ namespace SyreRia {
 
 		void Update ()
 		{
-			if (loaderImage.IsActive () && isLoadingReady) {
+			if (loaderImage.IsActive () && isLoading) {
 				loaderImage.transform.eulerAngles = (Vector3.forward * Time.time * 400);
 			}
 		}
