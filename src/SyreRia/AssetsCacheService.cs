@@ -6,7 +6,7 @@ namespace SyreRia {
         // Public Interface
         //----------------------------------------
         public delegate void TextureLoadDelegate(Texture texture);
-        public delegate void SpriteLoadDelegate(Sprite texture);
+        public delegate void SpriteLoadDelegate(Sprite sprite);
 
         public override void Initialize () {
             GALROREL.I.Application.PauseEvent += onApplicationPaused;
@@ -41,11 +41,11 @@ namespace SyreRia {
             if (forceLoad || useStorageCache || !spritesCache.ContainsKey(url)) {
                 AssetLoader loader = new AssetLoader(this, url, useStorageCache);
                 loader.OnLoadComplete += (AssetLoader assetLoader) => {
-                    Sprite texture = storeSprite(url, assetLoader, useStorageCache);
+                    Sprite sprite = storeSprite(url, assetLoader, useStorageCache);
                     
                     handleAssetLoaded(assetLoader);
                     
-                    if (handler != null) handler(texture);
+                    if (handler != null) handler(sprite);
                     
                     assetLoader.Terminate();
                 };
@@ -73,17 +73,17 @@ namespace SyreRia {
         }
 
         private Sprite storeSprite(string url, AssetLoader loader, bool useStorageCache = false) {
-            Sprite texture = null;
+            Sprite sprite = null;
 
             if (loader.Success) {
                 Texture2D nonreadable = loader.GetNonReadableTexture();
                 if (isValidTexture(nonreadable))
-                    texture = Sprite.Create(nonreadable, new Rect(0, 0, nonreadable.width, nonreadable.height), Vector3.one * 0.5f);
+                    sprite = Sprite.Create(nonreadable, new Rect(0, 0, nonreadable.width, nonreadable.height), Vector3.one * 0.5f);
                 if (!useStorageCache)
-                    spritesCache[url] = texture;
+                    spritesCache[url] = sprite;
             }
 
-            return texture;
+            return sprite;
         }
 
         private bool isValidTexture(Texture2D texture) {
