@@ -47,12 +47,12 @@ namespace SyreRia {
 			if (email.Length > 26) {
 				string[] emailParts = email.Split (new [] { '@' });
 
-				string part1 = emailParts [0];
-				string part2 = emailParts [1];
+				string localPart = emailParts [0];
+				string domain = emailParts [1];
 
-				if (part2.Length < 22) {
-					part1 = part1.Substring (0, 22 - part2.Length) + "...";
-					email = part1 + "@" + part2;
+				if (domain.Length < 22) {
+					localPart = localPart.Substring (0, 22 - domain.Length) + "...";
+					email = localPart + "@" + domain;
 				} else {
 					email = email.Substring (0, 22) + "...";
 				}
