@@ -88,12 +88,12 @@ namespace SyreRia
         {
             var configsList = new System.Collections.Generic.List<Config.UrlConfig>(configs);
 
-            int index = configsList.FindIndex(obj => obj == info.UrlConfig);
+            int index = configsList.FindIndex(config => config == info.UrlConfig);
             if(index != -1)
             configDropDown.value = index;
 
 
-            index = terminalsList.FindIndex(obj => obj == info.TerminalName);
+            index = terminalsList.FindIndex(terminal => terminal == info.TerminalName);
             if(index != -1)
              terminalDropDown.value = index;    
             

@@ -42,7 +42,7 @@ namespace SyreRia
 			GALROREL.I.Analytics.TrackEvent( "Upsell Popup Shown", true );
 			IapProduct upSellProduct = GALROREL.I.Settings.Settings.BonusCreditIapProducts[0];
 			var allowedProducts = new List<IapProduct>( GALROREL.I.Settings.Settings.IapProducts );
-			IapProduct product = allowedProducts.Find( obj => obj.Cost == upSellProduct.Cost );
+			IapProduct product = allowedProducts.Find( allowedProduct => allowedProduct.Cost == upSellProduct.Cost );
 
 			if ( product != null )
 			{

@@ -60,9 +60,7 @@ namespace SyreRia
         {
             this.handler = handler;
 
-            var clone = new List<IapProduct>(products);
-
-            this.products = clone.FindAll((obj) => { return obj.Type == IapProductType.CREDIT; });
+            this.products = new List<IapProduct>(products).FindAll((product) => { return product.Type == IapProductType.CREDIT; });
 
             if (this.creditBuyItemPrefab == null)
             {
