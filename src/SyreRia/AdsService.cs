@@ -549,11 +549,11 @@ namespace SyreRia {
         }
 
         private IEnumerator watchEarnOffersTimer(int coolDownSeconds) {
-            int t = 0;
-            while(t < coolDownSeconds) {
+            int elapsedSeconds = 0;
+            while(elapsedSeconds < coolDownSeconds) {
                 yield return new WaitForSeconds(1);
-                t++;
-                this.WatchEarnOfferCoolDown = coolDownSeconds-t;
+                elapsedSeconds++;
+                this.WatchEarnOfferCoolDown = coolDownSeconds-elapsedSeconds;
             }
 
             this.timerCoroutine = null;
