@@ -84,7 +84,7 @@ namespace SyreRia {
             float moveUnitCircle = 1.5f;
             
             for (int i = 0; i < particleCount; i++) {
-                GameObject go = GameObject.Instantiate(particlePrefab.gameObject) as GameObject;
+                GameObject go = GameObject.Instantiate(particlePrefab.gameObject);
                 go.transform.SetParent(parent, false);
                 go.transform.position = parentPosition;
                 go.transform.GetComponent<UnityEngine.UI.Image>().color = new Color(1, 1, 1, 0);

@@ -29,7 +29,7 @@ namespace SyreRia
             }
 
             var prefab = Resources.Load<AppStorePromoPanel>("Prefabs/UI/AppStorePanel");
-            var panel = Instantiate(prefab) as AppStorePromoPanel;
+            var panel = Instantiate(prefab);
             panel.transform.SetParent(appStorePanelContainer, false);
             panel.Initialize(appStoreInfo, onAppStoreInfoButtonClicked);
         }
