@@ -1,5 +1,5 @@
 // The start's scenes: what the Unity editor's scenes hold, built in code (the engine stand-in fills the references a
-// builder leaves null, as DESIGN.md says).
+// builder leaves null: stubs/UnityEngine/Serialization.cs).
 using System;
 using System.Reflection;
 using SyreRia;

@@ -73,7 +73,7 @@ namespace UnityEngine
         }
 
         /// <summary>A prefab asset: a GameObject named after the path's last part carrying <paramref name="behaviour"/>, its
-        /// fields filled as DESIGN.md says but for <paramref name="empty"/>, which the prefab leaves empty. It gets no
+        /// fields filled by Serialization.Fill but for <paramref name="empty"/>, which the prefab leaves empty. It gets no
         /// lifecycle messages; Instantiate makes live copies.</summary>
         public static GameObject Prefab(string path, Type behaviour, params string[] empty)
         {
