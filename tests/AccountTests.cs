@@ -51,7 +51,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A3_ARestartFindsTheCachedGuestSessionAndItsBalance()
+    public void ARestartFindsTheCachedGuestSessionAndItsBalance()
     {
         using (var client = new Client())
         {
@@ -93,7 +93,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A4_LogInChecksTheFieldsShowsTheServersErrorThenTheDailyBonus()
+    public void LogInChecksTheFieldsShowsTheServersErrorThenTheDailyBonus()
     {
         using (var client = new Client())
         {
@@ -116,7 +116,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A5_CreatingAnAccountChecksThePopupAndKeepsTheGuestsBalance()
+    public void CreatingAnAccountChecksThePopupAndKeepsTheGuestsBalance()
     {
         using (var client = new Client())
         {
@@ -146,7 +146,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A5_TheAirportCompletePopupOffersTheAppStorePanel()
+    public void TheAirportCompletePopupOffersTheAppStorePanel()
     {
         using (var client = new Client(Mode.Airport))
         {
@@ -166,7 +166,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A6_ForgotPasswordRefusesAnUnknownEmailThenSendsTheMailAndReturnsToTheWelcomePopup()
+    public void ForgotPasswordRefusesAnUnknownEmailThenSendsTheMailAndReturnsToTheWelcomePopup()
     {
         using (var client = new Client())
         {
@@ -189,7 +189,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A7_TheProfileShowsTheMemberAndLogOutReturnsToTheWelcomePopupAfterARestartToo()
+    public void TheProfileShowsTheMemberAndLogOutReturnsToTheWelcomePopupAfterARestartToo()
     {
         using (var client = new Client())
         {
@@ -209,7 +209,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A8_ChangeEmailWantsThePasswordAndAFreeEmail()
+    public void ChangeEmailWantsThePasswordAndAFreeEmail()
     {
         using (var client = new Client())
         {
@@ -246,7 +246,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A9_ChangePasswordWantsTheOldOneThenTheNewOneLogsIn()
+    public void ChangePasswordWantsTheOldOneThenTheNewOneLogsIn()
     {
         using (var client = new Client())
         {
@@ -282,7 +282,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A10_TheDailyBonusIsClaimedByClaimAndOnAnotherDayByClose()
+    public void TheDailyBonusIsClaimedByClaimAndOnAnotherDayByClose()
     {
         using (var client = new Client())
         {
@@ -304,7 +304,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A13_ContactUsOffersFiveSubjectsChecksTheFieldsAndTheServerKeepsTheMessage()
+    public void ContactUsOffersFiveSubjectsChecksTheFieldsAndTheServerKeepsTheMessage()
     {
         using (var client = new Client(Mode.Airport))
         {
@@ -339,7 +339,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A15_TheMaintenanceScreenWaitsForTheServerThenTheGameComesBack()
+    public void TheMaintenanceScreenWaitsForTheServerThenTheGameComesBack()
     {
         using (var client = new Client())
         {
@@ -357,7 +357,7 @@ public class AccountTests
     }
 
     [Fact]
-    public void A17_TenTapsAndThePasswordChangeTheTerminalAndTheGameReloads()
+    public void TenTapsAndThePasswordChangeTheTerminalAndTheGameReloads()
     {
         using (var client = new Client())
         {

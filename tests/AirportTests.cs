@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The airport screen's bottom bar (G1-G4), through the start's airport scene and the stand-in venue server.</summary>
+/// <summary>The airport screen's bottom bar, through the start's airport scene and the stand-in venue server.</summary>
 [Collection("Player")]
 public class AirportTests
 {
@@ -29,7 +29,7 @@ public class AirportTests
     }
 
     [Fact]
-    public void G1_TheFlightStatusFollowsTheFlightTheHostGivesAndRefreshes()
+    public void TheFlightStatusFollowsTheFlightTheHostGivesAndRefreshes()
     {
         using (Client client = Play(null))
         {
@@ -62,7 +62,7 @@ public class AirportTests
     }
 
     [Fact]
-    public void G2_TheTerminalMapShowsTheThemesMapOnlyOnceTheThemeLoaded()
+    public void TheTerminalMapShowsTheThemesMapOnlyOnceTheThemeLoaded()
     {
         // No device serial from the host: the theme plist is not found, and the map button does nothing.
         using (Client client = Play(null))
@@ -84,7 +84,7 @@ public class AirportTests
     }
 
     [Fact]
-    public void G3_CallAServerSendsTheDevicesCallAndSaysSoOnlyWhenTheServerTookIt()
+    public void CallAServerSendsTheDevicesCallAndSaysSoOnlyWhenTheServerTookIt()
     {
         using (Client client = Play("{\"deviceSerial\":\"SN-1\"}"))
         {
@@ -102,7 +102,7 @@ public class AirportTests
     }
 
     [Fact]
-    public void G4_FeedbackOpensContactUsAndHomeLeavesForTheHostsAppWithTheSessionsInfo()
+    public void FeedbackOpensContactUsAndHomeLeavesForTheHostsAppWithTheSessionsInfo()
     {
         using (Client client = Play("{\"deviceSerial\":\"SN-1\",\"flight\":\"UA1542\"}"))
         {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs B2-B10: a blackjack round at the table of the start, dealt by the in-process server from a stacked
+/// <summary>A blackjack round at the table of the start, dealt by the in-process server from a stacked
 /// shoe (deal order: a card to each seat with a bet, the dealer's hole card, again each seat, the dealer's up card).</summary>
 public class BlackjackRoundTests
 {
@@ -27,7 +27,7 @@ public class BlackjackRoundTests
     static int Lines(string shown, string text) { return shown.Split('\n').Count(l => l.Contains(text)); }
 
     [Fact]
-    public void B2_BetsGoUpAndDownTheLadderOnEachSeatAndTheBoundsDisableTheButtons()
+    public void BetsGoUpAndDownTheLadderOnEachSeatAndTheBoundsDisableTheButtons()
     {
         using (Client client = Seated(new Client()))
         {
@@ -47,7 +47,7 @@ public class BlackjackRoundTests
     }
 
     [Fact]
-    public void B3_DealTakesTheStakesAndShowsTheCardsTheValuesAndTheHoleCardFaceDown()
+    public void DealTakesTheStakesAndShowsTheCardsTheValuesAndTheHoleCardFaceDown()
     {
         using (Client client = Seated(new Client(), "H5", "S9", "CK", "D6", "HQ", "S7"))
         {
@@ -64,7 +64,7 @@ public class BlackjackRoundTests
     }
 
     [Fact]
-    public void B3_TheLandscapeTableDealsTheLandscapeCards()
+    public void TheLandscapeTableDealsTheLandscapeCards()
     {
         using (Client client = Seated(new Client(Mode.Store, true), "H5", "CK", "D6", "S7"))
         {
@@ -75,7 +75,7 @@ public class BlackjackRoundTests
     }
 
     [Fact]
-    public void B3_ABetLargerThanTheBalanceShowsTheNotEnoughPopupAndStartsNoRound()
+    public void ABetLargerThanTheBalanceShowsTheNotEnoughPopupAndStartsNoRound()
     {
         using (Client client = Seated(new Client()))
         {
@@ -91,7 +91,7 @@ public class BlackjackRoundTests
     }
 
     [Fact]
-    public void B3_ADealTheServerRefusesGivesTheStakeBackAndTheDealButton()
+    public void ADealTheServerRefusesGivesTheStakeBackAndTheDealButton()
     {
         using (Client client = Seated(new Client(), "H5", "CK", "D6", "S7"))
         {
@@ -105,7 +105,7 @@ public class BlackjackRoundTests
     }
 
     [Fact]
-    public void B4_HitAddsACardAndLeavesDoubleAndSplitDisabled()
+    public void HitAddsACardAndLeavesDoubleAndSplitDisabled()
     {
         using (Client client = Seated(new Client(), "H5", "CK", "D6", "S7", "C2"))
         {
@@ -122,7 +122,7 @@ public class BlackjackRoundTests
     }
 
     [Fact]
-    public void B5_StandGivesTheTurnToTheNextSeat()
+    public void StandGivesTheTurnToTheNextSeat()
     {
         using (Client client = Seated(new Client(), "H5", "S9", "CK", "D6", "HQ", "S7"))
         {
@@ -138,7 +138,7 @@ public class BlackjackRoundTests
     }
 
     [Fact]
-    public void B6_DoubleDownDoublesTheBetDrawsOneCardAndPaysTheDoubledBet()
+    public void DoubleDownDoublesTheBetDrawsOneCardAndPaysTheDoubledBet()
     {
         using (Client client = Seated(new Client(), "H5", "CK", "D6", "S7", "D10"))
         {
@@ -154,7 +154,7 @@ public class BlackjackRoundTests
     }
 
     [Fact]
-    public void B6_DoubleDownIsOfferedOnlyWithinTheGamesDoubleStartValues()
+    public void DoubleDownIsOfferedOnlyWithinTheGamesDoubleStartValues()
     {
         var client = new Client();
         client.CopyData("games.json", games => games
@@ -168,7 +168,7 @@ public class BlackjackRoundTests
     }
 
     [Fact]
-    public void B7_SplitMakesTwoHandsOnTheSeatWithABetEach()
+    public void SplitMakesTwoHandsOnTheSeatWithABetEach()
     {
         using (Client client = Seated(new Client(), "H8", "CK", "D8", "S7", "C3", "D2"))
         {
@@ -185,7 +185,7 @@ public class BlackjackRoundTests
     }
 
     [Fact]
-    public void B8_RoundEndTurnsTheHoleCardDrawsForTheDealerPaysAndGoesBackToTheBets()
+    public void RoundEndTurnsTheHoleCardDrawsForTheDealerPaysAndGoesBackToTheBets()
     {
         // seat 1 a natural, seat 2 19; the dealer 6 + 10 draws a 2: 18
         using (Client client = Seated(new Client(), "HA", "S10", "C6", "HK", "D9", "S10", "D2"))
@@ -207,7 +207,7 @@ public class BlackjackRoundTests
     }
 
     [Fact]
-    public void B9_TheTableRulesPopupOpensAndCloses()
+    public void TheTableRulesPopupOpensAndCloses()
     {
         using (Client client = Seated(new Client()))
         {
@@ -222,7 +222,7 @@ public class BlackjackRoundTests
     }
 
     [Fact]
-    public void B10_SoundOffStaysOffAfterARestart()
+    public void SoundOffStaysOffAfterARestart()
     {
         using (Client client = Seated(new Client()))
         {

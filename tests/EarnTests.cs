@@ -7,7 +7,7 @@ using SyreRia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs E1-E13, B12 and A19's not-enough popup: earning through the start, against the in-process server.</summary>
+/// <summary>Earning, the interstitial and the not-enough popup through the start, against the in-process server.</summary>
 public class EarnTests
 {
     /// <summary>A guest at the table of the mode; the games served in credits by a games.json copy in the data folder.</summary>
@@ -46,7 +46,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void E1_TheGetMoreButtonOpensTheEarnMenuOfTheModeOrInCreditsTheCreditsPopup()
+    public void TheGetMoreButtonOpensTheEarnMenuOfTheModeOrInCreditsTheCreditsPopup()
     {
         using (Client client = Guest())
         {
@@ -71,7 +71,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void E2_TheVastAdCountsDownToItsClaimWhichCreditsTheViewAndClosingAwardsNothing()
+    public void TheVastAdCountsDownToItsClaimWhichCreditsTheViewAndClosingAwardsNothing()
     {
         using (Client client = Guest())
         {
@@ -92,7 +92,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void E2_ThreeOffersThenTheWatchButtonWaitsForTheCooldown()
+    public void ThreeOffersThenTheWatchButtonWaitsForTheCooldown()
     {
         using (Client client = Guest())
         {
@@ -114,7 +114,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void E3_TheClickThroughOpensTheAdvertisersPageAndCreditsItsBonusOnce()
+    public void TheClickThroughOpensTheAdvertisersPageAndCreditsItsBonusOnce()
     {
         using (Client client = Guest())
         {
@@ -132,7 +132,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void B12_PastTheThresholdTheDealShowsTheInterstitialWhoseSkipResetsTheProgressAndDeals()
+    public void PastTheThresholdTheDealShowsTheInterstitialWhoseSkipResetsTheProgressAndDeals()
     {
         using (Client client = Guest())
         {
@@ -159,7 +159,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void A19_E6_ADealTheBalanceCannotCoverOpensNotEnoughWhoseButtonShowsTheQuickAd()
+    public void ADealTheBalanceCannotCoverOpensNotEnoughWhoseButtonShowsTheQuickAd()
     {
         using (Client client = Guest())
         {
@@ -179,7 +179,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void E7_SurvataAsksThePostalCodeDisqualifiesTooSoonAndCreditsACompleteSurvey()
+    public void SurvataAsksThePostalCodeDisqualifiesTooSoonAndCreditsACompleteSurvey()
     {
         using (Client client = Guest())
         {
@@ -213,7 +213,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void E8_E9_TheTypeFormSurveyThenTapResearchsLeftAndFinishedThenSurvata()
+    public void TheTypeFormSurveyThenTapResearchsLeftAndFinishedThenSurvata()
     {
         using (Client client = Guest())
         {
@@ -250,7 +250,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void E10_E11_ThePromoSendsAGoodEmailAndTheBonusCodeIsRedeemedOnce()
+    public void ThePromoSendsAGoodEmailAndTheBonusCodeIsRedeemedOnce()
     {
         using (Client client = Guest(Mode.Airport))
         {
@@ -287,7 +287,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void E11_TheLoginPopupShowsTheBonusCodeWhosePanelOpensTheGuide()
+    public void TheLoginPopupShowsTheBonusCodeWhosePanelOpensTheGuide()
     {
         using (Client client = Guest())
         {
@@ -300,7 +300,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void E12_BuyingCreditsAsksForTheCardWhoseDeclineAlertsAndWhoseApprovalCreditsThatARoundStakesAndPays()
+    public void BuyingCreditsAsksForTheCardWhoseDeclineAlertsAndWhoseApprovalCreditsThatARoundStakesAndPays()
     {
         using (Client client = Guest(Mode.Store, true))
         {
@@ -331,7 +331,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void E13_TheUpsellOffersTheBonusProductAndADealWithoutEnoughCreditsLeadsToTheCreditsPopup()
+    public void TheUpsellOffersTheBonusProductAndADealWithoutEnoughCreditsLeadsToTheCreditsPopup()
     {
         using (Client client = Guest(Mode.Store, true))
         {
@@ -352,7 +352,7 @@ public class EarnTests
     }
 
     [Fact]
-    public void E2_AnAdServerAnsweringNothingOrNoVastFailsTheRequestAndClosesItsSpinner()
+    public void AnAdServerAnsweringNothingOrNoVastFailsTheRequestAndClosesItsSpinner()
     {
         using (Client client = Guest())
         {

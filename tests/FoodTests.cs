@@ -38,7 +38,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F1_F2_TheVenuesDeviceGetsThePromoStripAndAnUnknownDeviceTheUnavailablePage()
+    public void TheVenuesDeviceGetsThePromoStripAndAnUnknownDeviceTheUnavailablePage()
     {
         using (Client client = Start())
         {
@@ -55,7 +55,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F3_F4_F5_F6_TheMenuItsCategoriesSubCategoriesFoodsDrinksAndTheEnlargedFood()
+    public void TheMenuItsCategoriesSubCategoriesFoodsDrinksAndTheEnlargedFood()
     {
         using (Client client = Start())
         {
@@ -79,7 +79,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F4_ASubCategoryItemGoneBeforeItsImageArrivesIsLeftAlone()
+    public void ASubCategoryItemGoneBeforeItsImageArrivesIsLeftAlone()
     {
         System.IO.TextWriter log = System.Console.Error;
         var printed = new System.IO.StringWriter();
@@ -111,7 +111,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F7_F8_F9_OptionsKeepTheirRulesAndPriceTheSameOrderMergesUpToFiveAndSuggestionsFollow()
+    public void OptionsKeepTheirRulesAndPriceTheSameOrderMergesUpToFiveAndSuggestionsFollow()
     {
         using (Client client = Start())
         {
@@ -161,7 +161,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F7_UntickingTheChoiceOfAnOptionalOneChoiceGroupTakesItOffThePrice()
+    public void UntickingTheChoiceOfAnOptionalOneChoiceGroupTakesItOffThePrice()
     {
         using (Client client = Start())
         {
@@ -179,7 +179,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F10_ASuggestionsOptionsOpenWhenItsModifiersFailedToLoad()
+    public void ASuggestionsOptionsOpenWhenItsModifiersFailedToLoad()
     {
         using (Client client = Start())
         {
@@ -193,7 +193,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F10_F11_TheCheckHasTheServersTotalsAndTheGratuityAndADeclinedCardKeepsTheOrder()
+    public void TheCheckHasTheServersTotalsAndTheGratuityAndADeclinedCardKeepsTheOrder()
     {
         using (Client client = Start())
         {
@@ -211,7 +211,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F11_F17_AnApprovedCardCompletesTheOrderAwardsTheTokensAndSendsTheReceipt()
+    public void AnApprovedCardCompletesTheOrderAwardsTheTokensAndSendsTheReceipt()
     {
         using (Client client = Start())
         {
@@ -248,7 +248,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F12_TheHolderOpensATabOnTheReaderWithTheCardsPinAndTheTip()
+    public void TheHolderOpensATabOnTheReaderWithTheCardsPinAndTheTip()
     {
         using (Client client = Start())
         {
@@ -270,7 +270,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F13_AddingToTheTabTakesTheCardsPinAndTheFourthWrongPinClosesTheTab()
+    public void AddingToTheTabTakesTheCardsPinAndTheFourthWrongPinClosesTheTab()
     {
         using (Client client = Start())
         {
@@ -301,7 +301,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F14_F16_TheTipOfTheTabChangesWithThePinAndTheTabCloses()
+    public void TheTipOfTheTabChangesWithThePinAndTheTabCloses()
     {
         using (Client client = Start())
         {
@@ -322,7 +322,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F15_TheTabTheServerHoldsForTheDeviceIsLoadedWhenASessionStarts()
+    public void TheTabTheServerHoldsForTheDeviceIsLoadedWhenASessionStarts()
     {
         using (Client client = Start())
         {
@@ -340,7 +340,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void D12_AnOnSitePrizeIsAvailableOrderedAtTheVenueAndRedeemed()
+    public void AnOnSitePrizeIsAvailableOrderedAtTheVenueAndRedeemed()
     {
         using (Client client = Start())
         {
@@ -361,7 +361,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F12_F15_OnADeviceThatWritesDecimalsWithACommaTheTabKeepsTheReadersTipAndTheServersAmounts()
+    public void OnADeviceThatWritesDecimalsWithACommaTheTabKeepsTheReadersTipAndTheServersAmounts()
     {
         System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
         using (Client client = Start())
@@ -385,7 +385,7 @@ public class FoodTests
     }
 
     [Fact]
-    public void F14_TheTipFlowAnswersOnceAndOnlyAfterTheServerTookTheTip()
+    public void TheTipFlowAnswersOnceAndOnlyAfterTheServerTookTheTip()
     {
         using (Client client = Start())
         {

@@ -28,7 +28,7 @@ public class GameChromeTests
     }
 
     [Fact]
-    public void A12_TheTermsPopupLoadsTheRulesPageAndItsCloseMessageGoesBackToTheWelcomePopup()
+    public void TheTermsPopupLoadsTheRulesPageAndItsCloseMessageGoesBackToTheWelcomePopup()
     {
         using (var client = new Client())
         {
@@ -91,7 +91,7 @@ public class GameChromeTests
     }
 
     [Fact]
-    public void A16_NotificationsRotateOnTheGameScreenAndEachOpensItsTarget()
+    public void NotificationsRotateOnTheGameScreenAndEachOpensItsTarget()
     {
         using (var client = new Client())
         {
@@ -150,7 +150,7 @@ public class GameChromeTests
     }
 
     [Fact]
-    public void A18_LeavingAsAGuestAsksFirst_ThenTheHostAppIsOpenedWithTheSession()
+    public void LeavingAsAGuestAsksFirst_ThenTheHostAppIsOpenedWithTheSession()
     {
         using (var client = new Client())
         {
@@ -204,7 +204,7 @@ public class GameChromeTests
     }
 
     [Fact]
-    public void A19_TheTopBarFollowsTheServersBalancesAndItsButtonsOpenEarningAndTheRewardsCenter()
+    public void TheTopBarFollowsTheServersBalancesAndItsButtonsOpenEarningAndTheRewardsCenter()
     {
         using (var client = new Client())
         {
@@ -223,7 +223,7 @@ public class GameChromeTests
     }
 
     [Fact]
-    public void A20_LocalNotificationsAreScheduledAndCancelledAndTheShownOnesClearedAtTheNextStart()
+    public void LocalNotificationsAreScheduledAndCancelledAndTheShownOnesClearedAtTheNextStart()
     {
         TextWriter log = Console.Error;
         var printed = new StringWriter();

@@ -35,7 +35,7 @@ public class JackpotWheelTests
     }
 
     [Fact]
-    public void B11_TheJackpotCountsTheGamesLeftOffersTheSpinAtTheThresholdCreditsThePrizeAndStartsAgain()
+    public void TheJackpotCountsTheGamesLeftOffersTheSpinAtTheThresholdCreditsThePrizeAndStartsAgain()
     {
         using (var client = airport())
         {

@@ -48,7 +48,7 @@ public class PremiumTests
     }
 
     [Fact]
-    public void C1_TheWelcomeRetriesAGuestSessionThatFailedOnceThenShowsTheTableTheTopBarAndTheLeaderboard()
+    public void TheWelcomeRetriesAGuestSessionThatFailedOnceThenShowsTheTableTheTopBarAndTheLeaderboard()
     {
         using (var client = new Client(Mode.Premium))
         {
@@ -63,7 +63,7 @@ public class PremiumTests
     }
 
     [Fact]
-    public void C2_TheLeaderboardShowsTheGlobalTerminalAndVenueBoards()
+    public void TheLeaderboardShowsTheGlobalTerminalAndVenueBoards()
     {
         using (var client = premium())
         {
@@ -109,7 +109,7 @@ public class PremiumTests
     }
 
     [Fact]
-    public void C3_AfterARoundTheInitialsAreTypedAndTheScoreSubmittedThenABetterScoreGoesOnTheLeaderboard()
+    public void AfterARoundTheInitialsAreTypedAndTheScoreSubmittedThenABetterScoreGoesOnTheLeaderboard()
     {
         using (var client = premium())
         {
@@ -140,7 +140,7 @@ public class PremiumTests
     }
 
     [Fact]
-    public void C3_AScoreSubmittedFromTheLeaderboardEndsTheFlowOnceAfterTheSubmit()
+    public void AScoreSubmittedFromTheLeaderboardEndsTheFlowOnceAfterTheSubmit()
     {
         using (var client = premium())
         {
@@ -156,7 +156,7 @@ public class PremiumTests
     }
 
     [Fact]
-    public void C4_StartOverCancelledLeavesAllAsItWasAResetGivesTheInitialTokensAndClearsTheGame()
+    public void StartOverCancelledLeavesAllAsItWasAResetGivesTheInitialTokensAndClearsTheGame()
     {
         using (var client = premium())
         {
@@ -184,7 +184,7 @@ public class PremiumTests
     }
 
     [Fact]
-    public void C5_SwitchGameListsTheVenuesGamesAndOpensTheChosenOne()
+    public void SwitchGameListsTheVenuesGamesAndOpensTheChosenOne()
     {
         using (var client = premium())
         {
@@ -203,7 +203,7 @@ public class PremiumTests
     }
 
     [Fact]
-    public void C6_LeavingThePremiumGameAsksFirstThenOpensTheMainMenu()
+    public void LeavingThePremiumGameAsksFirstThenOpensTheMainMenu()
     {
         using (var client = premium())
         {

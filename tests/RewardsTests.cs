@@ -6,7 +6,7 @@ using SyreRia;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rewards center (issue 15) as the start builds it, the stand-in server in-process.</summary>
+/// <summary>The rewards center as the start builds it, the stand-in server in-process.</summary>
 public class RewardsTests
 {
     /// <summary>A guest at the table who holds <paramref name="points"/> reward points: the server's account is given
@@ -66,7 +66,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D1_TheTopBarOpensAndClosesTheRewardsCenterAndARewardIdOpensItsClaimPopup()
+    public void TheTopBarOpensAndClosesTheRewardsCenterAndARewardIdOpensItsClaimPopup()
     {
         using (var client = Guest(0))
         {
@@ -85,7 +85,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D1_ClosingTheRewardsCenterEndsItsFlowOnce()
+    public void ClosingTheRewardsCenterEndsItsFlowOnce()
     {
         using (var client = Guest(0))
         {
@@ -99,7 +99,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D2_D3_TheLandscapeMainPageHasTheFeaturedTabThenACategorysRewardsAndThePointsHeld()
+    public void TheLandscapeMainPageHasTheFeaturedTabThenACategorysRewardsAndThePointsHeld()
     {
         using (var client = Guest(30, Mode.Store, true))
         {
@@ -117,7 +117,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D4_D5_D9_AGuestsClaimAsksToSignUpThenForTheNameThenCompletesWithTheClaimCode()
+    public void AGuestsClaimAsksToSignUpThenForTheNameThenCompletesWithTheClaimCode()
     {
         using (var client = Guest(500))
         {
@@ -145,7 +145,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D6_D11_DrawingEntriesStayFrom1To100AndCostEntriesTimesThePrice()
+    public void DrawingEntriesStayFrom1To100AndCostEntriesTimesThePrice()
     {
         using (var client = Guest(600, Mode.Store, true))
         {
@@ -173,7 +173,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D7_ADearerRewardShowsThePointsMissingAndGoesBackToTheReward()
+    public void ADearerRewardShowsThePointsMissingAndGoesBackToTheReward()
     {
         using (var client = Guest(30))
         {
@@ -188,7 +188,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D8_InsideTheRewardsCenterAWrongPasswordIsRefusedAResetIsSentAndALogInClaims()
+    public void InsideTheRewardsCenterAWrongPasswordIsRefusedAResetIsSentAndALogInClaims()
     {
         using (var client = Guest(60))
         {
@@ -221,7 +221,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D9_D10_TheAddressFormTakesAnyZipThenAWrongOrLateSkillAnswerForfeitsAndARightOneClaims()
+    public void TheAddressFormTakesAnyZipThenAWrongOrLateSkillAnswerForfeitsAndARightOneClaims()
     {
         using (var client = Guest(700))
         {
@@ -274,7 +274,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D13_D14_TheProfileOpensTheClaimsListWhoseContactUsChecksTheDetailsThenSends()
+    public void TheProfileOpensTheClaimsListWhoseContactUsChecksTheDetailsThenSends()
     {
         using (var client = Guest(30))
         {
@@ -303,7 +303,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D15_TheOfficialRulesPageTakesAFreePointsMessageAndClosingReopensTheDrawing()
+    public void TheOfficialRulesPageTakesAFreePointsMessageAndClosingReopensTheDrawing()
     {
         using (var client = Guest(0))
         {
@@ -320,7 +320,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D16_AfterTheFirstWinWithPointsTheNextDealShowsTheWonPrizesPopupWhichOpensTheRewardsCenter()
+    public void AfterTheFirstWinWithPointsTheNextDealShowsTheWonPrizesPopupWhichOpensTheRewardsCenter()
     {
         using (var client = Guest(2))
         {
@@ -333,7 +333,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void A11_AnAirportGuestsFirstWinLeadsToRegisteringWithThePointsKeptThenClaimingWithoutSigningIn()
+    public void AnAirportGuestsFirstWinLeadsToRegisteringWithThePointsKeptThenClaimingWithoutSigningIn()
     {
         using (var client = Guest(12, Mode.Airport))
         {
@@ -359,7 +359,7 @@ public class RewardsTests
     }
 
     [Fact]
-    public void D17_TheRecentPrizesWonListTheClaimsAndThePrizesPopupOpensTheRewardsCenter()
+    public void TheRecentPrizesWonListTheClaimsAndThePrizesPopupOpensTheRewardsCenter()
     {
         using (var client = Guest(30))
         {

@@ -4,7 +4,7 @@ using Xunit;
 public class SessionIdleTests
 {
     [Fact]
-    public void A14_AnIdlePlayerIsWarnedAtTheWarningTimeAndLosesTheSessionAtTheCloseTime()
+    public void AnIdlePlayerIsWarnedAtTheWarningTimeAndLosesTheSessionAtTheCloseTime()
     {
         // settings.json: the warning after 120 s without a touch, the session closed after 150 s.
         using (var client = new Client())

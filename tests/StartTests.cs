@@ -4,7 +4,7 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void A1_StartShowsTheProgressThenTheWelcomePopupWithTheInitialTokens()
+    public void StartShowsTheProgressThenTheWelcomePopupWithTheInitialTokens()
     {
         using (var client = new Client())
         {
@@ -16,7 +16,7 @@ public class StartTests
     }
 
     [Fact]
-    public void A2_PlayAsGuestNeedsTheTermsThenOpensAGuestSession()
+    public void PlayAsGuestNeedsTheTermsThenOpensAGuestSession()
     {
         using (var client = new Client())
         {
@@ -34,7 +34,7 @@ public class StartTests
     }
 
     [Fact]
-    public void B1_TheTableHasTheDealerTwoSeatsWithBetChoosersAndADealButton()
+    public void TheTableHasTheDealerTwoSeatsWithBetChoosersAndADealButton()
     {
         using (var client = new Client())
         {
