@@ -15,7 +15,7 @@ using Xunit;
 public class CardReaderTests
 {
     // A card-reader bridge that asks for the swipe and then declines the card, as the bridge does for a declined card.
-    static async Task<string> declineOneCard(HttpListener listener)
+    static async Task<string> DeclineOneCard(HttpListener listener)
     {
         WebSocket socket = (await (await listener.GetContextAsync()).AcceptWebSocketAsync(null)).WebSocket;
         var buffer = new byte[8192];
@@ -46,7 +46,7 @@ public class CardReaderTests
         var listener = new HttpListener();
         listener.Prefixes.Add("http://" + url);
         listener.Start();
-        Task<string> bridge = declineOneCard(listener);
+        Task<string> bridge = DeclineOneCard(listener);
 
         try
         {

@@ -11,7 +11,7 @@ public class JackpotTests
     JackpotPanel panel;
 
     // The game screen's jackpot as its prefab holds it: the panel and the controller pointing at each other.
-    void build()
+    void Build()
     {
         Player.Build(() =>
         {
@@ -31,7 +31,7 @@ public class JackpotTests
     [Fact]
     public void ProgressCountsTheGamesToASpinAndTheSpinWaitsForTheRoundToEnd()
     {
-        build();
+        Build();
         bool activated = false;
         controller.GameActivateEvent += () => activated = true;
 

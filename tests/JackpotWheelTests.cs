@@ -7,7 +7,7 @@ using Xunit;
 public class JackpotWheelTests
 {
     // An airport guest at the table.
-    static Client airport()
+    static Client AirportGuest()
     {
         var client = new Client(Mode.Airport);
         client.WaitFor("WelcomePopup(Clone)");
@@ -18,7 +18,7 @@ public class JackpotWheelTests
     }
 
     // A round lost on both seats at ten units each (twenty games to the jackpot): 12 and 12 against the dealer's 20.
-    static void loseARound(Client client)
+    static void LoseARound(Client client)
     {
         client.Server.StackShoe("H10", "S10", "D10", "H2", "S2", "DQ");
         for (int i = 0; i < 4; i++)
@@ -37,13 +37,13 @@ public class JackpotWheelTests
     [Fact]
     public void TheJackpotCountsTheGamesLeftOffersTheSpinAtTheThresholdCreditsThePrizeAndStartsAgain()
     {
-        using (var client = airport())
+        using (var client = AirportGuest())
         {
-            loseARound(client);
+            LoseARound(client);
             Assert.Contains("progressText \"Play 30 More!\"", client.Show("JackpotPanel"));
-            loseARound(client);
+            LoseARound(client);
             Assert.Contains("progressText \"Play 10 More!\"", client.Show("JackpotPanel"));
-            loseARound(client);
+            LoseARound(client);
             string shown = client.Show();
             Assert.Contains("progressText \"Jackpot Spin Ready!\"", shown);
             Assert.Contains("jackpotStartButton [button]", shown);

@@ -11,7 +11,7 @@ using Xunit;
 public class PremiumTests
 {
     // A premium guest at the table, the welcome leaderboard closed.
-    static Client premium()
+    static Client PremiumGuest()
     {
         var client = new Client(Mode.Premium);
         client.WaitFor("tokensLabel \"1,000\"");
@@ -21,23 +21,23 @@ public class PremiumTests
     }
 
     // Another tablet's player: a guest who submits a score from its terminal and venue.
-    static void otherPlayer(Client client, string nickname, int score, string terminal, string venue)
+    static void OtherPlayer(Client client, string nickname, int score, string terminal, string venue)
     {
         using (var http = new HttpClient())
         {
-            string token = (string)post(http, client, "/client/auth/guest", "")["accessToken"];
-            post(http, client, "/client/games/premium/pass/score/submit", "code=blackjack-pp&emoticon=ScoreSubmitEmoticons_1&nickname=" + nickname
+            string token = (string)Post(http, client, "/client/auth/guest", "")["accessToken"];
+            Post(http, client, "/client/games/premium/pass/score/submit", "code=blackjack-pp&emoticon=ScoreSubmitEmoticons_1&nickname=" + nickname
                 + "&score=" + score + "&terminalName=" + terminal + "&venueName=" + venue + "&accessToken=" + token);
         }
     }
 
-    static JObject post(HttpClient http, Client client, string path, string query)
+    static JObject Post(HttpClient http, Client client, string path, string query)
     {
         return JObject.Parse(http.PostAsync(client.Server.Url + path + "?" + query, null).Result.Content.ReadAsStringAsync().Result);
     }
 
     // What the typed command prints while the code runs.
-    static string printed(System.Action run)
+    static string Printed(System.Action run)
     {
         TextWriter screen = Player.Out;
         var shown = new StringWriter();
@@ -65,12 +65,12 @@ public class PremiumTests
     [Fact]
     public void TheLeaderboardShowsTheGlobalTerminalAndVenueBoards()
     {
-        using (var client = premium())
+        using (var client = PremiumGuest())
         {
             FloInfo here = GALROREL.I.Flo.Info;
-            otherPlayer(client, "BOB", 900, "ELSEWHERE", "ELSEWHERE");
-            otherPlayer(client, "ANN", 500, here.TerminalName, "ELSEWHERE");
-            otherPlayer(client, "JOE", 700, here.TerminalName, here.VenueName);
+            OtherPlayer(client, "BOB", 900, "ELSEWHERE", "ELSEWHERE");
+            OtherPlayer(client, "ANN", 500, here.TerminalName, "ELSEWHERE");
+            OtherPlayer(client, "JOE", 700, here.TerminalName, here.VenueName);
 
             client.Do("click leaderboardButton");
             string shown = client.WaitFor("nameText \"BOB\"");
@@ -96,7 +96,7 @@ public class PremiumTests
 
     // A round won at the first seat with a bet of five units (five points): 20 against the dealer's 17, or, doubled, 21
     // from a 12.
-    static void winARound(Client client, bool doubled = false)
+    static void WinARound(Client client, bool doubled = false)
     {
         if (doubled) client.Server.StackShoe("H5", "CK", "S7", "S7", "D9");
         else client.Server.StackShoe("SK", "H10", "DQ", "C7");
@@ -111,9 +111,9 @@ public class PremiumTests
     [Fact]
     public void AfterARoundTheInitialsAreTypedAndTheScoreSubmittedThenABetterScoreGoesOnTheLeaderboard()
     {
-        using (var client = premium())
+        using (var client = PremiumGuest())
         {
-            winARound(client);
+            WinARound(client);
             string shown = client.WaitFor("You reached #1 on the");
             Assert.Contains("venueName \"Global leaderboard!\"", shown);
             Assert.Contains("scoreText \"5\"", shown);
@@ -128,7 +128,7 @@ public class PremiumTests
             Assert.Contains("playButton [button]", shown);
             client.Do("click playButton");
 
-            winARound(client, true);
+            WinARound(client, true);
             shown = client.WaitFor("scoreText \"15\"");
             Assert.Contains("nameText \"ABC\"", shown);
             Assert.DoesNotContain("You reached", shown);
@@ -142,7 +142,7 @@ public class PremiumTests
     [Fact]
     public void AScoreSubmittedFromTheLeaderboardEndsTheFlowOnceAfterTheSubmit()
     {
-        using (var client = premium())
+        using (var client = PremiumGuest())
         {
             var results = new System.Collections.Generic.List<ScoreSubmitFlow.Result>();
             GALROREL.I.Flow.StartScoreSubmitFlow(5, r => results.Add(r));
@@ -158,7 +158,7 @@ public class PremiumTests
     [Fact]
     public void StartOverCancelledLeavesAllAsItWasAResetGivesTheInitialTokensAndClearsTheGame()
     {
-        using (var client = premium())
+        using (var client = PremiumGuest())
         {
             client.Server.Accounts.Single().PremiumTokens = 250;
             client.Do("click UserBetView(Clone)/upBetButton");
@@ -186,14 +186,14 @@ public class PremiumTests
     [Fact]
     public void SwitchGameListsTheVenuesGamesAndOpensTheChosenOne()
     {
-        using (var client = premium())
+        using (var client = PremiumGuest())
         {
             client.Do("click moreGamesButton");
             string shown = client.WaitFor("GameSwitchItem(Clone)");
             Assert.Equal(3, shown.Split('\n').Count(l => l.Contains("GameSwitchItem(Clone)")));
 
             client.Do("click GameSwitchItem(Clone)/button");
-            string opened = printed(() =>
+            string opened = Printed(() =>
             {
                 client.Do("call PlatformService.HandleGuidedModeExit {\"result\":\"Success\"}");
                 Player.RunFor(1f);
@@ -205,7 +205,7 @@ public class PremiumTests
     [Fact]
     public void LeavingThePremiumGameAsksFirstThenOpensTheMainMenu()
     {
-        using (var client = premium())
+        using (var client = PremiumGuest())
         {
             client.Do("click homeButton");
             Assert.Contains("PremiumGameLeaveConfirmPopup(Clone)", client.WaitFor("PremiumGameLeaveConfirmPopup(Clone)"));
@@ -216,7 +216,7 @@ public class PremiumTests
             client.Do("click homeButton");
             client.WaitFor("PremiumGameLeaveConfirmPopup(Clone)");
             client.Do("call PremiumGameLeaveConfirmPopup.OnMainMenuButtonClicked");
-            string opened = printed(() =>
+            string opened = Printed(() =>
             {
                 client.Do("call PlatformService.HandleGuidedModeExit {\"result\":\"Success\"}");
                 Player.RunFor(1f);

@@ -12,9 +12,9 @@ public class UIComponentTests
     {
         public bool Done;
 
-        public void Wait(Coroutine animation) { StartCoroutine(wait(animation)); }
+        public void Wait(Coroutine animation) { StartCoroutine(WaitAndMarkDone(animation)); }
 
-        IEnumerator wait(Coroutine animation)
+        IEnumerator WaitAndMarkDone(Coroutine animation)
         {
             yield return animation;
             Done = true;
