@@ -262,9 +262,9 @@ public class RewardsTests
             client.WaitFor("RCSkillQuestionAcceptPopup(Clone)");
             client.Do("click continueButton");
             shown = client.WaitFor("questionTextField");
-            Match q = Regex.Match(shown, @"Multiply (\d+) and (\d+)\s+Divide by (\d+)\s+Add (\d+)\s+Subtract (\d+)");
-            int[] v = Enumerable.Range(1, 5).Select(i => int.Parse(q.Groups[i].Value)).ToArray();
-            client.Do("type answerInputField " + (v[0] * v[1] / v[2] + v[3] - v[4]));
+            Match question = Regex.Match(shown, @"Multiply (\d+) and (\d+)\s+Divide by (\d+)\s+Add (\d+)\s+Subtract (\d+)");
+            int[] numbers = Enumerable.Range(1, 5).Select(i => int.Parse(question.Groups[i].Value)).ToArray();
+            client.Do("type answerInputField " + (numbers[0] * numbers[1] / numbers[2] + numbers[3] - numbers[4]));
             client.Do("click submitButton");
             client.WaitFor("RCClaimCompletePopup(Clone)");
             Account account = Account(client);
