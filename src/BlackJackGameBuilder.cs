@@ -65,8 +65,8 @@ public class BlackJackGameBuilder : MonoBehaviour
 				}
 				break;
 			case SyreRia.ScreenService.CommonScene.GameScenePortrait:
-                DealerGameTable dTable = createDealerTable(DealerTablePositionPortrait);
-				blackJackGame.SetDealerTable(dTable);
+                DealerGameTable portraitDealerTable = createDealerTable(DealerTablePositionPortrait);
+				blackJackGame.SetDealerTable(portraitDealerTable);
 
 				for (int i = 0; i < UserGameTables; i++)
 				{
@@ -75,8 +75,8 @@ public class BlackJackGameBuilder : MonoBehaviour
 				}
 				break;
 			default:
-                DealerGameTable d = createDealerTable(DealerTablePositionAirport);
-				blackJackGame.SetDealerTable(d);
+                DealerGameTable airportDealerTable = createDealerTable(DealerTablePositionAirport);
+				blackJackGame.SetDealerTable(airportDealerTable);
 
 				for (int i = 0; i < UserGameTables; i++)
 				{

@@ -4,8 +4,8 @@
 
 public class BlackJackHand
 {
-    const int ASE_MIN_VALUE = 1;
-    const int ASE_MAX_VALUE = 11;
+    const int ACE_MIN_VALUE = 1;
+    const int ACE_MAX_VALUE = 11;
 
     #region Members
 
@@ -42,13 +42,13 @@ public class BlackJackHand
 
         if (hand is BJUserHand)
         {
-            BJUserHand uHand = (BJUserHand)hand;
-            splitCounter = uHand.SplitCounter;
-            maxSplitCount = uHand.MaxSplitCount;
-            bet = uHand.Bet;
-            doubledDown = uHand.DoubledDown;
-            tokensWon = uHand.TokensWon;
-            rewardPointsWon = uHand.RewardPointsWon;
+            BJUserHand userHand = (BJUserHand)hand;
+            splitCounter = userHand.SplitCounter;
+            maxSplitCount = userHand.MaxSplitCount;
+            bet = userHand.Bet;
+            doubledDown = userHand.DoubledDown;
+            tokensWon = userHand.TokensWon;
+            rewardPointsWon = userHand.RewardPointsWon;
 
             int ddStartMin = config.DoubleStartMin;
             int ddStartMax = config.DoubleStartMax;
@@ -129,7 +129,7 @@ public class BlackJackHand
                     result += card.Value;
 
             if (aceCount > 0)
-                return result + aceCount + ASE_MAX_VALUE - ASE_MIN_VALUE;
+                return result + aceCount + ACE_MAX_VALUE - ACE_MIN_VALUE;
             else
                 return result + aceCount;
         }

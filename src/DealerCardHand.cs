@@ -18,7 +18,7 @@ public class DealerCardHand : CardHand
     public bool FirstCardShown { get { return holeCardShown; } }
 
     private DealerGameTable dealerGameTable { get { return table as DealerGameTable; } }
-    private DealerHandAnimator dealerHandAnimaton { get { return animator as DealerHandAnimator; } }
+    private DealerHandAnimator dealerHandAnimator { get { return animator as DealerHandAnimator; } }
     
     // Logic
     public override void AddCard(BlackJackCard cardData)
@@ -76,12 +76,12 @@ public class DealerCardHand : CardHand
 
     public Coroutine AnimateDealerPick(BlackJackCard cardData)
     {
-        return dealerHandAnimaton.AnimateDealerPick(cardData);
+        return dealerHandAnimator.AnimateDealerPick(cardData);
     }
 
     public Coroutine AnimateDealerGetsHand(BlackJackCard cardData)
     {
-        return dealerHandAnimaton.AnimateDealerGetsHand(cardData);
+        return dealerHandAnimator.AnimateDealerGetsHand(cardData);
     }
 
     public override void ShowHandValue()

@@ -147,8 +147,8 @@ public abstract class GameTable : MonoBehaviour
 
 	protected virtual void createGUITable()
 	{
-		Transform GUITablePrefab = gameResources.GetPrefabByName<Transform>(guiTablePrefabName);
-		guiTable = Instantiate(GUITablePrefab);
+		Transform guiTablePrefab = gameResources.GetPrefabByName<Transform>(guiTablePrefabName);
+		guiTable = Instantiate(guiTablePrefab);
 		guiTable.SetParent(blackJackGame.GUITablesRoot, false);
 	}
 

@@ -129,13 +129,13 @@ public class UserCardHand : CardHand
 	{
 		if(CanSplit)
 		{
-			Card c = cards[1];
+			Card splitCard = cards[1];
 			cards.RemoveAt(1);
 
 			handSplitten();
 			pair.handSplitten();
 
-			return c;
+			return splitCard;
 		}
 
 		return null;

@@ -71,8 +71,8 @@ public class UserCardHandView : CardHandView
 		{
 			if(userCardHand.CardsCount > 0)
 			{
-				float xPos = userCardHand.GetCard(0).Size.y * 0.5f;
-				betRectTr.position = TransformUtils.SetRectTransformToWorldPoint(Camera.main, betRectTr, cardsRoot.position + Vector3.down * xPos);
+				float halfCardHeight = userCardHand.GetCard(0).Size.y * 0.5f;
+				betRectTr.position = TransformUtils.SetRectTransformToWorldPoint(Camera.main, betRectTr, cardsRoot.position + Vector3.down * halfCardHeight);
 			}
 		}
 		else

@@ -40,11 +40,11 @@ public class WonAnimator : MonoBehaviour, IBlackjackAnimation
 
     private void initializeParams()
     {
-        float number2Width = hand.GetCard(0).Size.x;
+        float cardWidth = hand.GetCard(0).Size.x;
         float cardsOffset = hand.GetCard(1).transform.position.x - hand.GetCard(0).transform.position.x;
-        float width = ( hand.CardsCount - 1 ) * cardsOffset + number2Width;
+        float width = ( hand.CardsCount - 1 ) * cardsOffset + cardWidth;
         Vector3 position = hand.transform.position;
-        float x = position.x + width / 2 - ( number2Width + cardsOffset ) / 2;
+        float x = position.x + width / 2 - ( cardWidth + cardsOffset ) / 2;
         banner.transform.position = new Vector3(x, banner.transform.position.y, banner.transform.position.z);
     }
     
