@@ -170,9 +170,9 @@ public abstract class CardHandView : MonoBehaviour
 	{
 		if (cardHand.CardsCount > 0)
 		{
-			horizontalGroup.Widht = cardHand.GetCard(0).Size.x;
+			horizontalGroup.Width = cardHand.GetCard(0).Size.x;
 			horizontalGroup.ZOffset = -1f;
-			horizontalGroup.Offset = -horizontalGroup.Widht * WIDTH_MULTIPLIER;
+			horizontalGroup.Offset = -horizontalGroup.Width * WIDTH_MULTIPLIER;
 			horizontalGroup.UpdateGroup();
 		}
 	}

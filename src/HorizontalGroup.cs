@@ -1,19 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// Lays out the active children of its transform in a row: each one Widht + Offset further right
+/// Lays out the active children of its transform in a row: each one Width + Offset further right
 /// and ZOffset nearer than the one before (a negative Offset makes them overlap).
 /// </summary>
 public class HorizontalGroup : MonoBehaviour
 {
-    private float widht;
+    private float width;
     private float offset;
     private float zOffset;
 
-    public float Widht
+    public float Width
     {
-        get { return widht; }
-        set { widht = value; }
+        get { return width; }
+        set { width = value; }
     }
 
     public float Offset
@@ -36,7 +36,7 @@ public class HorizontalGroup : MonoBehaviour
             if (!child.gameObject.activeSelf)
                 continue;
 
-            child.localPosition = new Vector3(index * (widht + offset), 0f, index * zOffset);
+            child.localPosition = new Vector3(index * (width + offset), 0f, index * zOffset);
             index++;
         }
     }

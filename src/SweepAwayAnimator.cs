@@ -44,9 +44,9 @@ public class SweepAwayAnimator : BaseMonoBehaviour, IBlackjackAnimation
 
     private void initializeParams()
     {
-        horizontalGroup.Widht = hand.GetCard(0).Size.x;
+        horizontalGroup.Width = hand.GetCard(0).Size.x;
         horizontalGroup.ZOffset = -1;
-        horizontalGroup.Offset = -horizontalGroup.Widht * WIDTH_MULTIPLIER;
+        horizontalGroup.Offset = -horizontalGroup.Width * WIDTH_MULTIPLIER;
 
         foreach (Card card in cards)
         {
@@ -61,7 +61,7 @@ public class SweepAwayAnimator : BaseMonoBehaviour, IBlackjackAnimation
         isComplete = false;
         initializeParams();
         yield return new WaitForSeconds( 0.2F );
-        ValueChange(horizontalGroup.Offset, -horizontalGroup.Widht, 0.2F, value =>
+        ValueChange(horizontalGroup.Offset, -horizontalGroup.Width, 0.2F, value =>
         {
             horizontalGroup.Offset = value;
             horizontalGroup.UpdateGroup();
