@@ -25,13 +25,13 @@ public class EarnOffer : MonoBehaviour
 
     #region Public Methods
 
-    public void Initialize(bool videoOffersAvailable, int videOfferCoolDownSeconds)
+    public void Initialize(bool videoOffersAvailable, int videoOfferCoolDownSeconds)
     {
         StopAllCoroutines();
 
-        if (!videoOffersAvailable && videOfferCoolDownSeconds > 0)
+        if (!videoOffersAvailable && videoOfferCoolDownSeconds > 0)
         {
-            StartCoroutine(coolDown(videOfferCoolDownSeconds));
+            StartCoroutine(coolDown(videoOfferCoolDownSeconds));
         }
         else
         {

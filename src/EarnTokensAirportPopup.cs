@@ -73,7 +73,7 @@ public class EarnTokensAirportPopup : EarnTokensPopup
         int videoAdTokens,
         int videoAdRps,
         bool videoOffersAvailable,
-        int videOfferCoolDownSeconds,
+        int videoOfferCoolDownSeconds,
         bool surveyAvailable,
         int surveyTokens,
         int surveyRewardPoints,
@@ -89,7 +89,7 @@ public class EarnTokensAirportPopup : EarnTokensPopup
             videoAdTokens,
             videoAdRps,
             videoOffersAvailable,
-            videOfferCoolDownSeconds,
+            videoOfferCoolDownSeconds,
             surveyAvailable,
             surveyTokens,
             surveyRewardPoints,
@@ -192,7 +192,7 @@ public class EarnTokensAirportPopup : EarnTokensPopup
     {
         base.Start();
 
-        this.viewOfferEarnOffer.Initialize(videoOffersAvailable, videOfferCoolDownSeconds);
+        this.viewOfferEarnOffer.Initialize(videoOffersAvailable, videoOfferCoolDownSeconds);
 
         GALROREL.I.Analytics.TrackEvent("Watch & Earn Shown");
     }

@@ -23,7 +23,7 @@ public abstract class EarnTokensPopup : AbstractPopup
     protected int videoAdTokens;
     protected int videoAdRps;
     protected bool videoOffersAvailable;
-    protected int videOfferCoolDownSeconds;
+    protected int videoOfferCoolDownSeconds;
     protected bool surveyAvailable;
     protected int surveyTokens;
     protected int surveyRewardPoints;
@@ -56,7 +56,7 @@ public abstract class EarnTokensPopup : AbstractPopup
         this.videoAdTokens = videoAdTokens;
         this.videoAdRps = videoAdRps;
         this.videoOffersAvailable = videoOffersAvailable;
-        this.videOfferCoolDownSeconds = videoOfferCoolDownSeconds;
+        this.videoOfferCoolDownSeconds = videoOfferCoolDownSeconds;
         this.surveyAvailable = surveyAvailable;
         this.surveyTokens = surveyTokens;
         this.surveyRewardPoints = surveyRewardPoints;

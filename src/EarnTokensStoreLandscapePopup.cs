@@ -51,7 +51,7 @@ public class EarnTokensStoreLandscapePopup : EarnTokensPopup
         int videoAdTokens,
         int videoAdRps,
         bool videoOffersAvailable,
-        int videOfferCoolDownSeconds,
+        int videoOfferCoolDownSeconds,
         bool surveyAvailable,
         int surveyTokens,
         int surveyRewardPoints,
@@ -67,7 +67,7 @@ public class EarnTokensStoreLandscapePopup : EarnTokensPopup
             videoAdTokens,
             videoAdRps,
             videoOffersAvailable,
-            videOfferCoolDownSeconds,
+            videoOfferCoolDownSeconds,
             surveyAvailable,
             surveyTokens,
             surveyRewardPoints,
@@ -124,7 +124,7 @@ public class EarnTokensStoreLandscapePopup : EarnTokensPopup
     {
         base.Start();
 
-        this.viewOfferEarnOffer.Initialize(videoOffersAvailable, videOfferCoolDownSeconds);
+        this.viewOfferEarnOffer.Initialize(videoOffersAvailable, videoOfferCoolDownSeconds);
 
         GALROREL.I.Analytics.TrackEvent("Watch & Earn Shown");
     }

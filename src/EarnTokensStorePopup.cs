@@ -48,7 +48,7 @@ public class EarnTokensStorePopup : EarnTokensPopup
         int videoAdTokens,
         int videoAdRps,
         bool videoOffersAvailable,
-        int videOfferCoolDownSeconds,
+        int videoOfferCoolDownSeconds,
         bool surveyAvailable,
         int surveyTokens,
         int surveyRewardPoints,
@@ -64,7 +64,7 @@ public class EarnTokensStorePopup : EarnTokensPopup
             videoAdTokens,
             videoAdRps,
             videoOffersAvailable,
-            videOfferCoolDownSeconds,
+            videoOfferCoolDownSeconds,
             surveyAvailable,
             surveyTokens,
             surveyRewardPoints,
@@ -131,7 +131,7 @@ public class EarnTokensStorePopup : EarnTokensPopup
 
         GALROREL.I.Analytics.TrackEvent("Watch & Earn Shown");
 
-        this.viewOfferEarnOffer.Initialize(videoOffersAvailable, videOfferCoolDownSeconds);
+        this.viewOfferEarnOffer.Initialize(videoOffersAvailable, videoOfferCoolDownSeconds);
     }
 
     #endregion
