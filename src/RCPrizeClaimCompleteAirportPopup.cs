@@ -48,8 +48,8 @@ public class RCPrizeClaimCompleteAirportPopup : RCPrizeClaimCompletePopup {
 			break;
 		case "Gift Cards": 
 			title.text = "Your inbox just got a little bit happier.";
-			string descriptionText0 = "Your prize will be delivered to you via email at {0}. If you do not see the email, please check your junk or spam folders.";
-			description.text = string.Format (descriptionText0, GALROREL.I.Session.ConnectedAccount.Email);
+			string giftCardsDescription = "Your prize will be delivered to you via email at {0}. If you do not see the email, please check your junk or spam folders.";
+			description.text = string.Format (giftCardsDescription, GALROREL.I.Session.ConnectedAccount.Email);
 			break;
 		case "Donations": 
 			title.text = "Thank you for your generous donation!";
@@ -61,18 +61,18 @@ public class RCPrizeClaimCompleteAirportPopup : RCPrizeClaimCompletePopup {
 			break;
 		case "Discounts": 
 			title.text = "Your inbox just got a little bit happier.";
-			string descriptionText = "Your prize will be delivered to you via email at {0}. If you do not see the email, please check your junk or spam folders.";
-			description.text = string.Format (descriptionText, GALROREL.I.Session.ConnectedAccount.Email);
+			string discountsDescription = "Your prize will be delivered to you via email at {0}. If you do not see the email, please check your junk or spam folders.";
+			description.text = string.Format (discountsDescription, GALROREL.I.Session.ConnectedAccount.Email);
 			break;
 		case "Products": 
 			title.text = "Your just got a box of awesome!";
-			string descriptionText2 = "In order to complete your prize we must verify your age and residence. An email has been sent to {0} in with instructions on how to submit your ID for verification.";
-			description.text = string.Format (descriptionText2, GALROREL.I.Session.ConnectedAccount.Email);
+			string productsDescription = "In order to complete your prize we must verify your age and residence. An email has been sent to {0} in with instructions on how to submit your ID for verification.";
+			description.text = string.Format (productsDescription, GALROREL.I.Session.ConnectedAccount.Email);
 			break;
 		case "Prize Drawings": 
 			title.text = "You will receive an email notification if you’re the lucky winner!";
-			string descriptionText3 = "The email will be sent to {0}. If you do not see the email, please check your junk or spam folders.";
-			description.text = string.Format (descriptionText3, GALROREL.I.Session.ConnectedAccount.Email);
+			string prizeDrawingsDescription = "The email will be sent to {0}. If you do not see the email, please check your junk or spam folders.";
+			description.text = string.Format (prizeDrawingsDescription, GALROREL.I.Session.ConnectedAccount.Email);
 
 			break;
 		}

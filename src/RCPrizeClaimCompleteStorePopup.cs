@@ -25,8 +25,8 @@ public class RCPrizeClaimCompleteStorePopup : RCPrizeClaimCompletePopup {
 		switch (reward.Category) {
 		case "Gift Cards": 
 			title.text = "Your inbox just got a little bit happier.";
-			string descriptionText0 = "Your prize will be delivered to you via email at {0}. If you do not see the email, please check your spam folder.You can check on the status of your prize claim or contact us at any time on the";
-			description.text = string.Format (descriptionText0, GALROREL.I.Session.ConnectedAccount.Email) + " " + "Prize Claim Status".TextWithColor (Color.blue) + " page.";
+			string giftCardsDescription = "Your prize will be delivered to you via email at {0}. If you do not see the email, please check your spam folder.You can check on the status of your prize claim or contact us at any time on the";
+			description.text = string.Format (giftCardsDescription, GALROREL.I.Session.ConnectedAccount.Email) + " " + "Prize Claim Status".TextWithColor (Color.blue) + " page.";
 			break;
 		case "Donations": 
 			title.text = "Thank you for your generous donation!";
@@ -35,19 +35,19 @@ public class RCPrizeClaimCompleteStorePopup : RCPrizeClaimCompletePopup {
 			break;
 		case "Discounts": 
 			title.text = "Your inbox just got a little bit happier.";
-			string descriptionText = "Your prize will be delivered to you via email at {0}. If you do not see the email, please check your spam folder.You can check on the status of your prize claim or contact us at any time on the";
-			description.text = string.Format (descriptionText, GALROREL.I.Session.ConnectedAccount.Email) + " " + "Prize Claim Status".TextWithColor (Color.blue) + " page.";
+			string discountsDescription = "Your prize will be delivered to you via email at {0}. If you do not see the email, please check your spam folder.You can check on the status of your prize claim or contact us at any time on the";
+			description.text = string.Format (discountsDescription, GALROREL.I.Session.ConnectedAccount.Email) + " " + "Prize Claim Status".TextWithColor (Color.blue) + " page.";
 			break;
 		case "Products": 
 			title.text = "Your just got a box of awesome!";
-			string descriptionText2 = "In order to complete your prize we must verify your age and residence. An email has been sent to {0} in with instructions on how to submit\n your ID for verification.";
-			description.text = string.Format (descriptionText2, GALROREL.I.Session.ConnectedAccount.Email);
+			string productsDescription = "In order to complete your prize we must verify your age and residence. An email has been sent to {0} in with instructions on how to submit\n your ID for verification.";
+			description.text = string.Format (productsDescription, GALROREL.I.Session.ConnectedAccount.Email);
 			checkStatusButton.enabled = false;
 			break;
 		case "Prize Drawings": 
 			title.text = "You will receive an email notification if you’re the lucky winner!";
-			string descriptionText3 = "Your prize will be delivered to you via email at {0}. If you do not see the email please check your spam folder.You can check on the status of your prize claim or contact us at any time on the";
-			description.text = string.Format (descriptionText3, GALROREL.I.Session.ConnectedAccount.Email) + " " + "Prize Claim Status".TextWithColor (Color.blue) + " page.";
+			string prizeDrawingsDescription = "Your prize will be delivered to you via email at {0}. If you do not see the email please check your spam folder.You can check on the status of your prize claim or contact us at any time on the";
+			description.text = string.Format (prizeDrawingsDescription, GALROREL.I.Session.ConnectedAccount.Email) + " " + "Prize Claim Status".TextWithColor (Color.blue) + " page.";
 			break;
 		}
 	}
