@@ -173,8 +173,8 @@ public class BlackJackGameController : MonoBehaviour {
 
     private void readSoundSettings()
     {
-        var isEnabled = PlayerPrefs.GetInt(SoundPrefKey, 1);
-        SetSoundEnabled(isEnabled == 1 ? true : false);
+        var soundSetting = PlayerPrefs.GetInt(SoundPrefKey, 1);
+        SetSoundEnabled(soundSetting == 1 ? true : false);
     }
     #endregion
 

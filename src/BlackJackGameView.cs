@@ -150,7 +150,7 @@ public class BlackJackGameView : MonoBehaviour
         SetDealButtonEnable(false);
     }
 
-    private void onJackpotGameEnd(double winAMount)
+    private void onJackpotGameEnd(double winAmount)
     {
         setBlockerActive(false);
         SetDealButtonEnable(true);

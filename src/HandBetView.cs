@@ -266,11 +266,11 @@ public class HandBetView : MonoBehaviour
 		}
 	}
 
-	private void invokeBetChangeEvent(int betIndex)
+	private void invokeBetChangeEvent(int bet)
 	{
 		if (betChangeEvent != null)
 		{
-			betChangeEvent(betIndex);
+			betChangeEvent(bet);
 		}
 	}
 

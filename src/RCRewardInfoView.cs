@@ -90,11 +90,11 @@ public class RCRewardInfoView : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 
 		if (aboutText.rectTransform.rect.size.y < 110) {
-			float aboutHeight = aboutGameObject.GetComponent<RectTransform>().anchoredPosition.y;
-			float aboutLayoutElement = aboutGameObject.GetComponent<LayoutElement>().preferredHeight;
+			float aboutPositionY = aboutGameObject.GetComponent<RectTransform>().anchoredPosition.y;
+			float aboutPreferredHeight = aboutGameObject.GetComponent<LayoutElement>().preferredHeight;
 			
-			retailText.rectTransform.anchoredPosition = new Vector2 (retailText.rectTransform.anchoredPosition.x , (aboutHeight - aboutText.rectTransform.rect.size.y) + 35);
-			aboutGameObject.GetComponent<LayoutElement>().preferredHeight = aboutLayoutElement - (aboutLayoutElement - aboutText.rectTransform.rect.size.y);
+			retailText.rectTransform.anchoredPosition = new Vector2 (retailText.rectTransform.anchoredPosition.x , (aboutPositionY - aboutText.rectTransform.rect.size.y) + 35);
+			aboutGameObject.GetComponent<LayoutElement>().preferredHeight = aboutPreferredHeight - (aboutPreferredHeight - aboutText.rectTransform.rect.size.y);
 		}
 	}
 	

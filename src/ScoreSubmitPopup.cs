@@ -70,7 +70,7 @@ public class ScoreSubmitPopup : AbstractPopup
             leaderboardNameText.enabled = false;
         }
 
-        crateEmoticons("Textures/Emoticons/ScoreSubmitEmoticons");
+        createEmoticons("Textures/Emoticons/ScoreSubmitEmoticons");
 
         if (!string.IsNullOrEmpty(nickname))
         {
@@ -101,7 +101,7 @@ public class ScoreSubmitPopup : AbstractPopup
         }
     }
 
-    private void crateEmoticons(string emoticonsPath)
+    private void createEmoticons(string emoticonsPath)
     {
         emoticons = new Dictionary<string, Button>();
 
