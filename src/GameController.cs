@@ -68,7 +68,7 @@ public class GameController : AbstractScreen
         BlackJackGameController.Initialize((Game)GameService.I.CurrentGame, GameResourceManager.Instance.currentGameResources);
 
         if (!GALROREL.I.IsStore)
-            JackpotGameController.Initialize((BaseGame)GameService.I.CurrentGame, GALROREL.I.Settings.Settings.Jackpot, userGameInfo, jackpotInfo);
+            JackpotGameController.Initialize(GameService.I.CurrentGame, GALROREL.I.Settings.Settings.Jackpot, userGameInfo, jackpotInfo);
         BlackJackGameController.CreateGame();
 
         initialized = true;

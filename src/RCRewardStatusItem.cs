@@ -35,7 +35,7 @@ public class RCRewardStatusItem : MonoBehaviour {
     {
 		nameText.text = order.Reward.Name;
 		claimIdText.text = order.Id;
-		dateText.text = new DateTime((long)(DateTime.Now.Ticks - (order.CreatedAt * 10000))).ToString();
+		dateText.text = new DateTime(DateTime.Now.Ticks - (order.CreatedAt * 10000)).ToString();
 		
         if (order.Reward.PrizeDrawing) 
         {
