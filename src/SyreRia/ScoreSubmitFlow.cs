@@ -104,12 +104,12 @@ public class ScoreSubmitFlow : AbstractFlow  {
 			response.Entrances.Sort((x, y) => {
 				return (int)x.Type - (int)y.Type;
 			});
-			List<LeaderboardEntrance> last = GALROREL.I.PremiumPass.Entrances;
+			List<LeaderboardEntrance> lastEntrances = GALROREL.I.PremiumPass.Entrances;
 
 			GALROREL.I.PremiumPass.Entrances = response.Entrances;
 
             if (GALROREL.I.Games.IsSweepstakes) {
-			    if (last == null || last.Count == 0) {
+			    if (lastEntrances == null || lastEntrances.Count == 0) {
 					showLeaderboard(false);
 				} else if (score > this.lastScore) {
 				    showLeaderboardInfoPopup(response.Entrances[0]);

@@ -855,11 +855,11 @@ namespace SyreRia {
 				trackingEvents = new VastTrackingEvent[1];
 				trackingEvents[0] = ParseTrackingEvent (json ["Tracking"] as JObject);
 			} else if(json ["Tracking"] is JArray) {
-				JArray creaJArray = (JArray)json ["Tracking"];
-				trackingEvents = new VastTrackingEvent[creaJArray.Count];
+				JArray trackingJArray = (JArray)json ["Tracking"];
+				trackingEvents = new VastTrackingEvent[trackingJArray.Count];
 				
 				for (int i = 0; i < trackingEvents.Length; i++) {
-					trackingEvents[i] = ParseTrackingEvent (creaJArray [i] as JObject);
+					trackingEvents[i] = ParseTrackingEvent (trackingJArray [i] as JObject);
 				}
 			}
 			
