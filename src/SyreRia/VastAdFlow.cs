@@ -44,7 +44,7 @@ public class VastAdFlow : AbstractFlow  {
 		case AdType.WATCH_EARN: showWatchEarnPopup(); break;
 		case AdType.INTERSTITIAL: showInterstitialPopup(); break;
 		case AdType.PRE_GAME: showPregamePopup(); break;
-		case AdType.IN_GAME: showInegamePopup(); break;
+		case AdType.IN_GAME: showInGamePopup(); break;
 		}
 	}
 
@@ -78,7 +78,7 @@ public class VastAdFlow : AbstractFlow  {
 			}
 		});
 
-		GALROREL.I.StartCoroutine(performHud(Mathf.Min(settings.Ads.InterstitialSkipTime, duration)));
+		GALROREL.I.StartCoroutine(disableHudFor(Mathf.Min(settings.Ads.InterstitialSkipTime, duration)));
 	}
 
 	private void showPregamePopup() {
@@ -95,10 +95,10 @@ public class VastAdFlow : AbstractFlow  {
 			}
 		});
 
-		GALROREL.I.StartCoroutine(performHud(Mathf.Min(settings.Ads.InterstitialSkipTime, duration)));
+		GALROREL.I.StartCoroutine(disableHudFor(Mathf.Min(settings.Ads.InterstitialSkipTime, duration)));
 	}
 
-	private void showInegamePopup() {
+	private void showInGamePopup() {
 		Settings settings = GALROREL.I.Settings.Settings;
 
 		GALROREL.I.Popups.ShowInGameAdPopup(settings.Ads.InterstitialSkipTime, duration, url, clickThroughUrl, duration, vastEvents, (result) => {
@@ -108,7 +108,7 @@ public class VastAdFlow : AbstractFlow  {
 			}
 		});
 
-		GALROREL.I.StartCoroutine(performHud(Mathf.Min(settings.Ads.InterstitialSkipTime, duration)));
+		GALROREL.I.StartCoroutine(disableHudFor(Mathf.Min(settings.Ads.InterstitialSkipTime, duration)));
 	}
 
 	private string getClickThroughUrl(string url) {
@@ -128,7 +128,7 @@ public class VastAdFlow : AbstractFlow  {
 		}
 	}
 
-	private IEnumerator performHud(float time) {
+	private IEnumerator disableHudFor(float time) {
 		setHudInteractive(false);
 		yield return new WaitForSeconds(time);
 		setHudInteractive(true);

@@ -251,7 +251,7 @@ namespace SyreRia {
 	{
 		public string Id { get; set; }
 		public VastLinearAd Linear { get; set; }
-		public VastNonLinearAds NonLiner { get; set; }
+		public VastNonLinearAds NonLinearAds { get; set; }
 		public VastCompanionAd[] CompanionAds { get; set; }
 	}
 
@@ -725,7 +725,7 @@ namespace SyreRia {
 
 			creative.Id = id;
 			creative.Linear = linearAd;
-			creative.NonLiner = nonLinearAds;
+			creative.NonLinearAds = nonLinearAds;
 			creative.CompanionAds = companionAds;
 
 			return creative;
