@@ -22,8 +22,6 @@ namespace SyreRia
         {
             this.handler = handler;
 
-            RectTransform transform = this.TopToolBar.GetComponent<RectTransform>();
-
             UriBuilder uriBuilder = new UriBuilder(getRulesUrl());
 
             webView.url = uriBuilder.ToString();
@@ -34,8 +32,7 @@ namespace SyreRia
         private string getRulesUrl()
         {
             Settings settings = GALROREL.I.Settings.Settings;
-            string rulesUrl = settings.Legal.OfficialRulesUrl;
-            return rulesUrl;
+            return settings.Legal.OfficialRulesUrl;
         }
 
         protected override void processClose(UniWebViewMessage message)

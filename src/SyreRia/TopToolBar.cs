@@ -1,4 +1,3 @@
-using SyreRia;
 using UnityEngine;
 using UnityEngine.UI;
  

@@ -52,9 +52,6 @@ namespace SyreRia {
 
 		public virtual void ShowAd (AdType adType)
 		{
-			Settings settings = GALROREL.I.Settings.Settings;
-			AdSettings adSettings = settings.Ads;
-
 			switch (adType) {
 			case AdType.WATCH_EARN:
 			case AdType.INTERSTITIAL:
@@ -110,7 +107,7 @@ namespace SyreRia {
 			AdSettings adSettings = GALROREL.I.Settings.Settings.Ads;
 			string placement = GetAdTypeString (type);
 
-			string vastUrl = adSettings.VastTag
+			return adSettings.VastTag
 				.Replace ("[GALROREL_Game_Name]", GALROREL.I.Games.CurrentGame.Name)
 				.Replace ("[GALROREL_Player_ID]", GALROREL.I.Session.ConnectedAccount.Id.ToString())
 				.Replace ("[GALROREL_Terminal_Name]", GALROREL.I.Flo.Info.TerminalName)
@@ -123,8 +120,6 @@ namespace SyreRia {
 				.Replace("[Device_Name]", SystemInfo.deviceName)
 				.Replace("[Device_OS_Version]", SystemInfo.operatingSystem)
 			;
-
-			return vastUrl;
 		}
 
 		private VastEvents getTrackingEvents(Vast vast){
