@@ -39,9 +39,9 @@ namespace SyreRia
             ShowVideo();
         }
 
-        private void SetTime(int passedTime)
+        private void SetTime(int remainingTime)
         {
-            var t = TimeSpan.FromSeconds(passedTime);
+            var t = TimeSpan.FromSeconds(remainingTime);
             skipText.text = string.Format("{0}:{1:00}", Math.Floor(t.TotalMinutes), t.Seconds);
         }
 
