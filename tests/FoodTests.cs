@@ -88,6 +88,7 @@ public class FoodTests
         {
             using (var client = new Client())
             {
+                Wait(client, "WelcomePopup(Clone)");
                 var category = new FoodSubCategory { ImageUrl = client.Server.Url + "/images/menu/sides.png" };
                 FOFoodSubCategoryItem gone = null, kept = null;
                 Player.Post(() =>
